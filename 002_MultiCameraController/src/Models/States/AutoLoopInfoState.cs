@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using MultiCameraController.Models.Middlewares;
+
+namespace MultiCameraController.Models.States;
+
+/// <summary>
+/// Per-camera auto-loop status, keyed by camera name like the config table.
+/// </summary>
+public class AutoLoopInfoState
+{
+    #region property
+
+    /// <summary>
+    /// key:CameraName
+    /// value:AutoLoopInfo
+    /// </summary>
+    public Dictionary<string, AutoLoopInfo> AutoLoopInfoTable { get; set; } = new();
+
+    #endregion
+}

@@ -1,0 +1,10 @@
+namespace MultiCameraController.Models.States
+    {
+        public enum WhiteLevel100Mode
+        {
+            /// <summary>
+            /// Off is 0, so an unset value reads as Off.
+            /// </summary>
+            Off, On
+        }
+    }
