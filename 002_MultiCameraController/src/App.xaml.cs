@@ -8,6 +8,9 @@ using MultiCameraController.Views;
 using Prism.Ioc;
 using Prism.DryIoc;
 using Prism.Common;
+using MultiCameraController.Models;
+using MultiCameraController.Models.States;
+using Redux;
 
 namespace MultiCameraController
 {
@@ -163,6 +166,15 @@ namespace MultiCameraController
         {
             // Resolved through the container so its constructor dependencies are injected.
             return Container.Resolve<MainWindow>();
+        }
+
+        /// <summary>
+        /// Registers the stores and services the views and view models are built from.
+        /// </summary>
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterInstance(Stores.CreateDiscoveryStore());
+            containerRegistry.RegisterInstance(Stores.CreateStore());
         }
 
         /// <summary>

@@ -2,14 +2,17 @@ namespace CameraDiscoveryCore.Models.States
 {
     /// <summary>
     /// ChangeType tells subscribers how a list state moved: Initial after a clear, Increased when a
-    /// camera is appended, ValueChanged when an existing entry is replaced or a flag flips.
+    /// camera is appended, ValueChanged when an existing entry is replaced or a flag flips,
+    /// Restored when a whole list is loaded anew, OrderChanged when only the order moved.
     /// </summary>
     public enum ChangeType
     {
         Initial = 0,
         Increased = 1,
         Decreased = 2,
-        ValueChanged = 3
+        ValueChanged = 3,
+        Restored = 4,
+        OrderChanged = 5
     }
 
     /// <summary>

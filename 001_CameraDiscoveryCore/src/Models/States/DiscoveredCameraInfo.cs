@@ -179,7 +179,8 @@ namespace CameraDiscoveryCore.Models.States
         None = 0,
         Camera = 1,
         Controller = 2,
-        Undefined = 3
+        Undefined = 3,
+        UsbCamera = 4
     }
 
     /// <summary>
