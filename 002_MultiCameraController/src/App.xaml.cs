@@ -8,7 +8,9 @@ using MultiCameraController.Views;
 using Prism.Ioc;
 using Prism.DryIoc;
 using Prism.Common;
+using MultiCameraController.Interactions;
 using MultiCameraController.Models;
+using MultiCameraController.ViewModels;
 using MultiCameraController.Models.States;
 using Redux;
 
@@ -175,6 +177,11 @@ namespace MultiCameraController
         {
             containerRegistry.RegisterInstance(Stores.CreateDiscoveryStore());
             containerRegistry.RegisterInstance(Stores.CreateStore());
+            containerRegistry.RegisterSingleton<ICommonFileDialogService, CommonFileDialogService>();
+            containerRegistry.RegisterDialog<CameraManagementDialog, CameraManagementDialogViewModel>("CameraManagementDialog");
+            containerRegistry.RegisterDialog<CameraLogin, CameraLoginViewModel>("CameraLogin");
+            containerRegistry.RegisterDialog<FindCameraDialog, FindCameraDialogViewModel>("FindCameraDialog");
+            containerRegistry.RegisterDialog<MessageDialog, MessageDialogViewModel>("MessageDialog");
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using CameraDiscoveryCore.Models.Middlewares;
+using MultiCameraController.Models.Middlewares;
 using MultiCameraController.Models.Reducers;
 using MultiCameraController.Models.States;
 using Redux;
@@ -17,6 +18,6 @@ public static class Stores
 
     public static IStore<State> CreateStore()
     {
-        return new Store<State>(new Reducer().Reduce, new State());
+        return new Store<State>(new Reducer().Reduce, new State(), new CameraMiddleware().ControlCamera);
     }
 }

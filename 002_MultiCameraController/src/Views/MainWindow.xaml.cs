@@ -1,4 +1,5 @@
 using System.Windows;
+using Prism.Services.Dialogs;
 
 namespace MultiCameraController.Views;
 
@@ -7,8 +8,16 @@ namespace MultiCameraController.Views;
 /// </summary>
 public partial class MainWindow : Window
 {
-    public MainWindow()
+    private readonly IDialogService _dialogService;
+
+    public MainWindow(IDialogService dialogService)
     {
+        _dialogService = dialogService;
         InitializeComponent();
+    }
+
+    private void CameraManagementClick(object sender, RoutedEventArgs e)
+    {
+        _dialogService.ShowDialog("CameraManagementDialog", null, null);
     }
 }

@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace MultiCameraController.Views;
+
+/// <summary>
+/// The camera management dialog's group part.
+/// </summary>
+public partial class GroupManagement : UserControl
+{
+    public GroupManagement()
+    {
+        InitializeComponent();
+    }
+}
