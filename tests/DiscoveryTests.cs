@@ -7,6 +7,8 @@ using CameraDiscoveryCore.Actions;
 using CameraDiscoveryCore.Models.Middlewares;
 using CameraDiscoveryCore.Models.States;
 using MultiCameraController.Models;
+using MultiCameraController.ViewModels;
+using Prism.Services.Dialogs;
 using Redux;
 
 namespace MultiCameraController.Tests;
@@ -50,6 +52,29 @@ public class DiscoveryTests
 
         var found = Assert.Single(state.CameraInfoList.Entity!);
         Assert.Equal("00-1a-2b-3c-4d-5e", found.MacAddress);
+    }
+
+    [Fact]
+    public void FindCameraDialogOffersUnregisteredCamerasAndHandsBackTheAddress()
+    {
+        RequireIsolatedNetwork();
+        using var registered = new CameraStandIn($"--mdns --vendor {Vendor} --mac 00:1a:2b:3c:4d:01 --model CAM-1", "127.0.0.1", 80);
+        using var unregistered = new CameraStandIn($"--mdns --vendor {Vendor} --mac 00:1a:2b:3c:4d:02 --model CAM-2", "127.0.0.2", 80);
+        var store = Stores.CreateStore();
+        CameraRegistrationTests.Connect(store, registered, "admin");
+        var dialog = new FindCameraDialogViewModel(Stores.CreateDiscoveryStore(), store);
+        IDialogResult? result = null;
+        dialog.RequestClose += r => result = r;
+
+        dialog.OnDialogOpened(new DialogParameters());
+        Assert.False(dialog.OnOkButtonClicked.CanExecute());
+        CameraRegistrationTests.WaitFor(() => dialog.CanReSearchClick);
+        dialog.SelectedCamera = Assert.Single(dialog.CameraList);
+        dialog.OnOkButtonClicked.Execute();
+
+        Assert.Equal("00-1A-2B-3C-4D-02", dialog.SelectedCamera.MacAddress);
+        Assert.Equal(ButtonResult.OK, result!.Result);
+        Assert.Equal("127.0.0.2", result.Parameters.GetValue<string>("SelectedItem"));
     }
 
     /// <summary>Dispatches a search and waits for its end; CanFind is false while it runs.</summary>
