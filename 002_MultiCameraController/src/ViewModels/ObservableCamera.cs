@@ -30,6 +30,16 @@ public class ObservableCamera : BindableBase
         _modelName = camera.ModelName;
         _state = ConvertCameraStateToString(camera.State);
         _currentPtSpeedControlMode = camera.PtSpeedControlMode;
+
+        // A camera whose speed mode was chosen before offers its modes at once; for one without a
+        // mode, the list waits for the camera to report pan/tilt control, which then sets the
+        // default mode.
+        if (store.GetState().InformationState.CameraInformationTable.TryGetValue(camera.MacAddress, out var information)
+            && information.CanUsePTControl.Entity && camera.PtSpeedControlMode != PtSpeedControlMode.None)
+        {
+            _canPtControl = true;
+            CreatePtSpeedControlModeList();
+        }
     }
 
     public string MacAddress
