@@ -1,4 +1,5 @@
 using System.Linq;
+using CameraDiscoveryCore.Models.States;
 using MultiCameraController.Actions;
 using MultiCameraController.Models;
 using MultiCameraController.Models.States;
@@ -57,10 +58,15 @@ public class CameraSelectionTests
     }
 
     [Fact]
-    public void SortIsKeptInTheStore()
+    public void ManagementChoicesAreKeptInTheStore()
     {
+        using var camera = new CameraStandIn("--mac 00-00-00-00-00-01");
         var store = Stores.CreateStore();
+        Connect(store, camera, "admin");
 
+        store.Dispatch(new PtSpeedControlModeComboBoxSelectedChangedAction { MacAddress = "00-00-00-00-00-01", PtSpeedMode = PtSpeedControlMode.PtSpeedAuto2 });
+        Assert.Equal(ChangeType.ValueChanged, store.GetState().ApplicationState.CameraList.ChangeType);
+        Assert.Equal(PtSpeedControlMode.PtSpeedAuto2, store.GetState().ApplicationState.CameraList.Entity!.Single().PtSpeedControlMode);
         store.Dispatch(new CameraManagementListSortChangedAction { ListSortInfomation = new ListSortInfomation { SortPath = nameof(ObservableCamera.CameraName), SortDirection = System.ComponentModel.ListSortDirection.Descending } });
 
         var sort = store.GetState().ApplicationState.CameraManagementListSort;
