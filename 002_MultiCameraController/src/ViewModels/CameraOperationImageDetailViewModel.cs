@@ -1421,7 +1421,7 @@ namespace MultiCameraController.ViewModels
             // camera, or the shooting mode is not one of the four listed and infrared mode is not
             // ElectronicShutter. Both conditions false clears the group.
             if (canImageDetailChange ||
-                (isAcceptedShootingMode && info.InfraredMode.Entity != MultiCameraController.Models.States.InfraredMode.ElectronicShutter))
+                (isAcceptedShootingMode && info.InfraredMode.Entity != InfraredState.ElectronicShutter))
             {
                 //シャープ
                 SharpnessLevelCurrentValue = imageDetail.SharpnessLevel.Value;
@@ -1498,7 +1498,7 @@ namespace MultiCameraController.ViewModels
             }
 
             if (canImageDetailChange ||
-                (isAcceptedShootingMode && info.InfraredMode.Entity != MultiCameraController.Models.States.InfraredMode.ElectronicShutter))
+                (isAcceptedShootingMode && info.InfraredMode.Entity != InfraredState.ElectronicShutter))
             {
                 //ブラック
                 BlackMasterPedestalCurrentValue = imageDetail.BlackMasterPedestal.Value;
@@ -1584,7 +1584,7 @@ namespace MultiCameraController.ViewModels
             }
 
             if (canImageDetailChange ||
-                (isAcceptedShootingMode && info.InfraredMode.Entity != MultiCameraController.Models.States.InfraredMode.ElectronicShutter))
+                (isAcceptedShootingMode && info.InfraredMode.Entity != InfraredState.ElectronicShutter))
             {
                 //ブラックガンマ
                 BlackGammaLebelCurrentValue = imageDetail.BlackGammaLebel.Value;
@@ -1674,7 +1674,7 @@ namespace MultiCameraController.ViewModels
             }
 
             if (canImageDetailChange ||
-                (isAcceptedShootingMode && info.InfraredMode.Entity != MultiCameraController.Models.States.InfraredMode.ElectronicShutter))
+                (isAcceptedShootingMode && info.InfraredMode.Entity != InfraredState.ElectronicShutter))
             {
                 //ニー
                 KneeSlopeCurrentValue = imageDetail.KneeSlope.Value;

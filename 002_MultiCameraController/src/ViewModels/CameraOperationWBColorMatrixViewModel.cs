@@ -353,7 +353,7 @@ namespace MultiCameraController.ViewModels
                         // Lowlight or Spotlight and infrared mode is not Auto. So the sliders can
                         // be populated even while CanWBColorMatrixControl is false.
                         bool isVisible = InformationViewDependencyList.Instance.CheckDependency(info, ViewDependencyFunction.WhiteBalanceColor) == CanUseStatus.Enable ||
-                            (isNotPortraitSportsLowlightSpotlight && info.InfraredMode.Entity != Infrared.InfraredMode.Auto);
+                            (isNotPortraitSportsLowlightSpotlight && info.InfraredMode.Entity != InfraredState.Auto);
                         if (isVisible)
                         {
                             WBColorMatrix wb = info.WBColorMatrix.Entity;

@@ -38,6 +38,15 @@ public sealed class CameraCommunication : ICameraCommunication
         return JsonNode.Parse(await response.Content.ReadAsStringAsync().ConfigureAwait(false))!.AsObject();
     }
 
+    public async Task<JsonObject> Control(string name, JsonNode? value)
+    {
+        var body = new JsonObject { ["name"] = name, ["value"] = value };
+        using var content = new StringContent(body.ToJsonString(), Encoding.UTF8, "application/json");
+        using var response = await _client.PostAsync("/api/control", content).ConfigureAwait(false);
+        response.EnsureSuccessStatusCode();
+        return JsonNode.Parse(await response.Content.ReadAsStringAsync().ConfigureAwait(false))!.AsObject();
+    }
+
     public void Dispose()
     {
         _client.Dispose();

@@ -16,7 +16,7 @@ namespace MultiCameraController.Models.Middlewares;
 /// Middleware that talks to the registered cameras: connects on the login dialog's actions and
 /// reads every registered camera's information again on a timer.
 /// </summary>
-public class CameraMiddleware
+public partial class CameraMiddleware
 {
     /// <summary>
     /// How the camera writes its information: enums by name.
@@ -67,9 +67,95 @@ public class CameraMiddleware
 
                     return next(action);
                 default:
-                    return next(action);
+                    var result = next(action);
+                    Send(store, Commands(store.GetState(), action));
+                    return result;
             }
         };
+    }
+
+    /// <summary>
+    /// The controlled cameras of the selected group, those an action without a MAC goes to.
+    /// </summary>
+    public static List<Camera> ControlledCameras(State state)
+    {
+        var controlled = state.ApplicationState.GroupList.Entity!.Single(g => g.IsSelected).GroupCameraList.Where(c => c.DoesControl).Select(c => c.MacAddress).ToList();
+        return state.ApplicationState.CameraList.Entity!.Where(c => controlled.Contains(c.MacAddress)).ToList();
+    }
+
+    /// <summary>
+    /// The information of the single controlled camera, or null unless exactly one is controlled.
+    /// </summary>
+    public static CameraInformation? SingleControlledInformation(State state, out string macAddress)
+    {
+        var cameras = ControlledCameras(state);
+        macAddress = cameras.Count == 1 ? cameras[0].MacAddress : string.Empty;
+        return cameras.Count == 1 ? state.InformationState.CameraInformationTable.GetValueOrDefault(macAddress) : null;
+    }
+
+    /// <summary>
+    /// The commands an action sends to cameras; each area adds its own.
+    /// </summary>
+    private List<CameraCommand> Commands(State state, IAction action)
+    {
+        var commands = new List<CameraCommand>();
+        ExposureCommands(state, action, commands);
+        ImageQualityCommands(state, action, commands);
+        FocusCommands(state, action, commands);
+        CropCommands(state, action, commands);
+        TraceCommands(state, action, commands);
+        SettingCommands(state, action, commands);
+        JoystickCommands(state, action, commands);
+        return commands;
+    }
+
+    partial void ExposureCommands(State state, IAction action, List<CameraCommand> commands);
+
+    partial void ImageQualityCommands(State state, IAction action, List<CameraCommand> commands);
+
+    partial void FocusCommands(State state, IAction action, List<CameraCommand> commands);
+
+    partial void CropCommands(State state, IAction action, List<CameraCommand> commands);
+
+    partial void TraceCommands(State state, IAction action, List<CameraCommand> commands);
+
+    partial void SettingCommands(State state, IAction action, List<CameraCommand> commands);
+
+    partial void JoystickCommands(State state, IAction action, List<CameraCommand> commands);
+
+    /// <summary>
+    /// Sends each camera its commands in order, then reports what the camera answered to the
+    /// last one (its document after the change); a camera that does not answer is reported with
+    /// no information.
+    /// </summary>
+    private async void Send(IStore<State> store, List<CameraCommand> commands)
+    {
+        await Task.WhenAll(commands.GroupBy(c => c.MacAddress).Select(async camera =>
+        {
+            var communication = CommunicationsOf(camera.Key).SingleOrDefault().Value;
+            if (communication == null)
+            {
+                return;
+            }
+
+            CameraInformation? information = null;
+            try
+            {
+                JsonObject? document = null;
+                foreach (var command in camera)
+                {
+                    document = await communication.Control(command.Name, JsonSerializer.SerializeToNode(command.Value, JsonOptions)).ConfigureAwait(false);
+                }
+
+                information = ToInformation(document!);
+            }
+            catch (Exception)
+            {
+                // No answer: reported with no information.
+            }
+
+            Dispatch(store, new CameraInformationReceivedAction { MacAddress = camera.Key, Information = information });
+        })).ConfigureAwait(false);
     }
 
     /// <summary>

@@ -14,4 +14,10 @@ public interface ICameraCommunication : IDisposable
     /// refuses the credentials.
     /// </summary>
     Task<JsonObject> ReadInformation();
+
+    /// <summary>
+    /// Sets the node at a dotted path of the camera's document (a setting or a command) and
+    /// returns the document the camera reports afterwards.
+    /// </summary>
+    Task<JsonObject> Control(string name, JsonNode? value);
 }

@@ -6,6 +6,6 @@ namespace MultiCameraController.Models.States
             /// <summary>
             /// On is 0 here, so an unset value reads as On.
             /// </summary>
-            On, Off
+            On, Off, Auto, ElectronicShutter
         }
     }
