@@ -258,10 +258,8 @@ namespace MultiCameraController.ViewModels
                     }
                     if (info.LoopNameList.IsChanged && info.LoopNameList.Entity.Count > 0)
                     {
-                        // LastUsedLoopNo is used directly as an index into LoopNameList, so the
-                        // list must be longer than that number; with loops numbered 1 to 5 the
-                        // list needs at least six entries, for example index 3 needs Count of four
-                        // or more.
+                        // LoopNameList is keyed by loop number, so LastUsedLoopNo looks up its
+                        // name directly.
                         SelectedLoopName = info.LoopNameList.Entity[info.LastUsedLoopNo.Entity];
                     }
                 }
@@ -427,8 +425,7 @@ namespace MultiCameraController.ViewModels
                         break;
                 }
                 // The name is looked up only when a loop number above zero is stored and names
-                // exist; otherwise it is cleared. The same index rule applies: LastUsedLoopNo 5
-                // needs a list of at least six names.
+                // exist; otherwise it is cleared.
                 SelectedLoopName = (info.LastUsedLoopNo.Entity > 0 && info.LoopNameList.Entity.Count > 0) ? info.LoopNameList.Entity[info.LastUsedLoopNo.Entity] : string.Empty;
             }
             else

@@ -372,7 +372,7 @@ namespace MultiCameraController.ViewModels
                         UnsupportedThumbnailVisibleList[index] = Visibility.Visible;
                     }
                     //サムネイルに対応しているが、ストリームがnull
-                    else if (trace.Thumbnail is not null && trace.Thumbnail.StreamSource is null)
+                    else if (trace.Thumbnail?.StreamSource is null)
                     {
                         NotExistThumbnailVisibleList[index] = Visibility.Visible;
                     }

@@ -1,5 +1,9 @@
 using System.Windows;
+using System.Windows.Controls;
+using MultiCameraController.Actions;
+using MultiCameraController.Models.States;
 using Prism.Services.Dialogs;
+using Redux;
 
 namespace MultiCameraController.Views;
 
@@ -9,15 +13,30 @@ namespace MultiCameraController.Views;
 public partial class MainWindow : Window
 {
     private readonly IDialogService _dialogService;
+    private readonly IStore<State> _store;
 
-    public MainWindow(IDialogService dialogService)
+    public MainWindow(IDialogService dialogService, IStore<State> store)
     {
         _dialogService = dialogService;
+        _store = store;
         InitializeComponent();
     }
 
     private void CameraManagementClick(object sender, RoutedEventArgs e)
     {
         _dialogService.ShowDialog("CameraManagementDialog", null, null);
+    }
+
+    /// <summary>
+    /// The selected operation tab goes to the store; the tabs' IsSelected follow the store back
+    /// through the operation area's view model. Selection changes of lists inside the tabs bubble
+    /// up here too and are skipped.
+    /// </summary>
+    private void OperationTabsSelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        if (e.OriginalSource == OperationTabs)
+        {
+            _store.Dispatch(new CameraOperationTabSelectedChangedAction { CameraOperationTab = (CameraOperationTab)OperationTabs.SelectedIndex });
+        }
     }
 }

@@ -15,10 +15,13 @@ public sealed partial class Reducer
 {
     public State Reduce(State state, IAction action)
     {
+        var information = ReduceInformationState(state.InformationState, action);
         return new State
         {
             ApplicationState = ReduceApplicationState(state.ApplicationState, action),
-            InformationState = ReduceInformationState(state.InformationState, action),
+            InformationState = information,
+            AutoLoopConfigState = ReduceAutoLoopConfigState(information),
+            AutoLoopInfoState = ReduceAutoLoopInfoState(information),
         };
     }
 
@@ -35,6 +38,8 @@ public sealed partial class Reducer
                 : state.Message.Unchanged(),
             GroupList = ReduceGroupList(state.GroupList, state.CameraList.Entity!, action),
             DisplayType = state.DisplayType.Unchanged(),
+            CameraOperationVisibility = ReduceCameraOperationVisibility(state.CameraOperationVisibility, action),
+            CameraOperationTabSelected = ReduceCameraOperationTabSelected(state.CameraOperationTabSelected, action),
         };
     }
 

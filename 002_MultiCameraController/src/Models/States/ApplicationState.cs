@@ -23,4 +23,8 @@ public class ApplicationState
     public DetectChanged<List<Group>> GroupList { get; set; } = new() { Entity = new List<Group> { new Group { IsSelected = true } } };
 
     public DetectChanged<ImageDisplayType> DisplayType { get; set; } = new() { Entity = ImageDisplayType.D3x3 };
+
+    public DetectChanged<CameraOperationVisibility> CameraOperationVisibility { get; set; } = new() { Entity = new CameraOperationVisibility() };
+
+    public DetectChanged<CameraOperationTab> CameraOperationTabSelected { get; set; } = new() { Entity = CameraOperationTab.Basic };
 }

@@ -4,14 +4,14 @@ using MultiCameraController.Models.Middlewares;
 namespace MultiCameraController.Models.States;
 
 /// <summary>
-/// Per-camera auto-loop settings, keyed by camera name, so renaming a camera orphans its entry.
+/// Per-camera auto-loop settings, keyed by MAC address.
 /// </summary>
 public class AutoLoopConfigState
 {
     #region property
 
     /// <summary>
-    /// key:CameraName
+    /// key:MacAddress
     /// value:AutoLoopConfig
     /// </summary>
     public Dictionary<string, AutoLoopConfig> AutoLoopConfigTable { get; set; } = new();

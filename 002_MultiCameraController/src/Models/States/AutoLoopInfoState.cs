@@ -4,14 +4,14 @@ using MultiCameraController.Models.Middlewares;
 namespace MultiCameraController.Models.States;
 
 /// <summary>
-/// Per-camera auto-loop status, keyed by camera name like the config table.
+/// Per-camera auto-loop status, keyed by MAC address like the config table.
 /// </summary>
 public class AutoLoopInfoState
 {
     #region property
 
     /// <summary>
-    /// key:CameraName
+    /// key:MacAddress
     /// value:AutoLoopInfo
     /// </summary>
     public Dictionary<string, AutoLoopInfo> AutoLoopInfoTable { get; set; } = new();

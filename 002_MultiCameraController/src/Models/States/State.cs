@@ -9,4 +9,8 @@ public class State
     public ApplicationState ApplicationState { get; set; } = new();
 
     public InformationState InformationState { get; set; } = new();
+
+    public AutoLoopConfigState AutoLoopConfigState { get; set; } = new();
+
+    public AutoLoopInfoState AutoLoopInfoState { get; set; } = new();
 }
