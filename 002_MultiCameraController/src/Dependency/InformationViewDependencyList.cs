@@ -19,11 +19,19 @@ public sealed class InformationViewDependencyList
     private static readonly Dictionary<ViewDependencyFunction, Func<CameraInformation, object?>> Values = new()
     {
         [ViewDependencyFunction.PTControl] = info => info.CanUsePTControl.Entity,
+        [ViewDependencyFunction.FocusDetectFaceae] = info => info.CanUseFocusDetectFaceae.Entity,
+        [ViewDependencyFunction.FocusDetectEye] = info => info.CanUseFocusDetectEye.Entity,
+        [ViewDependencyFunction.FocusTarget] = info => info.CanUseFocusTarget.Entity,
+        [ViewDependencyFunction.AutoFocusLock] = info => info.CanUseAutoFocusLock.Entity,
     };
 
     private readonly List<InformationViewDependency> _dependencies = new()
     {
         Usable(ViewDependencyFunction.PTControl),
+        Usable(ViewDependencyFunction.FocusDetectFaceae),
+        Usable(ViewDependencyFunction.FocusDetectEye),
+        Usable(ViewDependencyFunction.FocusTarget),
+        Usable(ViewDependencyFunction.AutoFocusLock),
     };
 
     public static InformationViewDependencyList Instance { get; } = new();

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace MultiCameraController.Models.States;
 
 /// <summary>
@@ -5,4 +7,13 @@ namespace MultiCameraController.Models.States;
 /// </summary>
 public class CustomPicture
 {
+    /// <summary>
+    /// The presets with their names and protect flags.
+    /// </summary>
+    public List<CustomPictureRow> CustomPictureList { get; set; } = new();
+
+    /// <summary>
+    /// The number of the preset in use.
+    /// </summary>
+    public int CurrentCustomPictureValue { get; set; }
 }

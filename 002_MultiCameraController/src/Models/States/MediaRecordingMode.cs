@@ -11,6 +11,10 @@ namespace MultiCameraController.Models.States
             Pre,
             SlowFastMotion_Audio,
             Frame,
-            Continuous
+            Continuous,
+            /// <summary>
+            /// No recording mode. Last, so the numbers of the others stay as they were.
+            /// </summary>
+            None
         }
     }
