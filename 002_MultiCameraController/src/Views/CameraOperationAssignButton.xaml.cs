@@ -1,4 +1,6 @@
 using System.Windows.Controls;
+using System.Windows.Input;
+using MultiCameraController.ViewModels;
 
 namespace MultiCameraController.Views;
 
@@ -11,5 +13,13 @@ public partial class CameraOperationAssignButton : UserControl
     {
         // Creates the assign button and its popup from XAML.
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// The mouse wheel over the popup closes it.
+    /// </summary>
+    private void AssignFuncDisplayPopupPreviewMouseWheel(object sender, MouseWheelEventArgs e)
+    {
+        (DataContext as CameraOperationAssignButtonViewModel)?.OnAssignFuncDisplayPopupPreviewMouseWheel.Execute();
     }
 }

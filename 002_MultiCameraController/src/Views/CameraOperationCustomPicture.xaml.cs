@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using MultiCameraController.ViewModels;
 
 namespace MultiCameraController.Views;
 
@@ -11,5 +12,18 @@ public partial class CameraOperationCustomPicture : UserControl
     {
         // Creates the CustomPictureNameList box; it is null before this call.
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// A preset picked in the box goes to the camera; the box following the camera's report (the
+    /// preset in use already) sends nothing.
+    /// </summary>
+    private void CustomPictureNameListSelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        if (DataContext is CameraOperationCustomPictureViewModel viewModel && CustomPictureNameList.SelectedValue is int number
+            && number != viewModel.CurrentCustomPictureValue)
+        {
+            viewModel.OnCustomPictureSelectionChanged.Execute(number);
+        }
     }
 }
