@@ -54,8 +54,9 @@ namespace MultiCameraController.ViewModels
         {
             var state = _store.GetState();
             // GroupList.IsChanged guards the recount, so application changes that leave the group
-            // list alone do not rebuild the panel.
-            if (state.ApplicationState.GroupList.IsChanged)
+            // list alone do not rebuild the panel; a camera list change (a camera leaving or
+            // regaining Connectable) rebuilds it too.
+            if (state.ApplicationState.GroupList.IsChanged || state.ApplicationState.CameraList.IsChanged)
             {
                 // Single requires exactly one selected group and throws if there is none or more
                 // than one. The panel is enabled only when the count of DoesControl cameras is

@@ -1,4 +1,4 @@
-using MultiCameraController.Models.States.Exposure;
+using static MultiCameraController.Models.States.Exposure;
 using Prism.Mvvm;
 
 namespace MultiCameraController.ViewModels

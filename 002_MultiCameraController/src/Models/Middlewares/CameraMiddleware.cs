@@ -190,6 +190,7 @@ public partial class CameraMiddleware
             camera.MacAddress = (string?)document["MacAddress"] ?? string.Empty;
             camera.ModelName = (string?)document["ModelName"] ?? string.Empty;
             camera.FirmVersion = (string?)document["FirmwareVersion"] ?? string.Empty;
+            camera.CanUseBaseIso = (bool?)document["CanUseBaseIso"] ?? false;
             camera.State = CameraState.Connectable;
             if (replacedMacAddress != camera.MacAddress && store.GetState().ApplicationState.CameraList.Entity!.Any(c => c.MacAddress == camera.MacAddress))
             {

@@ -1,0 +1,10 @@
+using Redux;
+
+namespace MultiCameraController.Actions;
+
+/// <summary>
+/// The shutter angle − button was clicked: the previous entry of the camera's angle list.
+/// </summary>
+public class ExposureAngleDecrementAction : IAction
+{
+}

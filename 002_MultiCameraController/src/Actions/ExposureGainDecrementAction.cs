@@ -1,0 +1,10 @@
+using Redux;
+
+namespace MultiCameraController.Actions;
+
+/// <summary>
+/// The gain − button was clicked: one step down from the controlled camera's current gain.
+/// </summary>
+public class ExposureGainDecrementAction : IAction
+{
+}
