@@ -182,6 +182,10 @@ namespace MultiCameraController
             containerRegistry.RegisterDialog<CameraLogin, CameraLoginViewModel>("CameraLogin");
             containerRegistry.RegisterDialog<FindCameraDialog, FindCameraDialogViewModel>("FindCameraDialog");
             containerRegistry.RegisterDialog<MessageDialog, MessageDialogViewModel>("MessageDialog");
+            containerRegistry.RegisterDialog<ControlSettingWindow, ControlSettingWindowViewModel>("ControlSettingWindow");
+            containerRegistry.RegisterDialog<ExportDialog, ExportDialogViewModel>("ExportDialog");
+            containerRegistry.RegisterDialog<ImportDialog, ImportDialogViewModel>("ImportDialog");
+            containerRegistry.RegisterDialog<SaveSettingDialog, SaveSettingDialogViewModel>("SaveSettingDialog");
         }
 
         /// <summary>

@@ -18,6 +18,8 @@ public static class Stores
 
     public static IStore<State> CreateStore()
     {
-        return new Store<State>(new Reducer().Reduce, new State(), new CameraMiddleware().ControlCamera);
+        // The joystick's middleware passes its camera moves to the rest of the chain, so it comes
+        // before the camera middleware.
+        return new Store<State>(new Reducer().Reduce, new State(), DeviceMiddleware.CaptureJoystick, new SettingFileMiddleware().ReadWriteSettings, new CameraMiddleware().ControlCamera);
     }
 }

@@ -91,6 +91,12 @@ namespace MultiCameraController.ViewModels
                 {
                     SelectedFilePath = _openFileDialogSettings.FileName,
                 });
+
+                // A file that was read offers its sections in the import dialog.
+                if (_store.GetState().ApplicationState.ImportConfig.Entity!.Status == Models.States.ImportStatus.Loaded)
+                {
+                    _dialogService.ShowDialog("ImportDialog", null, null);
+                }
             }
         }
 

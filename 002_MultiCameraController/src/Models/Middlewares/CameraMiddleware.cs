@@ -56,6 +56,10 @@ public partial class CameraMiddleware
                     next(action);
                     Refresh(store, CommunicationsOf(a.MacAddress));
                     return a;
+                case SaveSettingSaveButtonClickedAction a:
+                    next(action);
+                    SaveSettings(store, a);
+                    return a;
                 case DeleteCameraButtonClickedAction a:
                     lock (_lockCommunicationTable)
                     {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Threading;
 using ImTools;
 using MultiCameraController.Actions;
@@ -57,26 +58,36 @@ public class DeviceMiddleware
                 // action would start a second timer polling the same kind of joystick.
                 if (action is MainWindowLoadedAction)
                 {
-                    JoystickIO joystickIO = new JoystickIO(DirectInputManager.Instance);
-                    StoreJoystick storeJoystick = new StoreJoystick
-                    {
-                        Store = store,
-                        Joystick = joystickIO,
-                        Next = next
-                    };
-                    // Polls every 100 ms on the UI dispatcher, so ticks never overlap with each
-                    // other or with UI work.
-                    DispatcherTimer dispatcherTimer = new DispatcherTimer(DispatcherPriority.Normal)
-                    {
-                        Interval = new TimeSpan(0, 0, 0, 0, 100),
-                        Tag = storeJoystick
-                    };
-                    dispatcherTimer.Tick += JoystickTimerOperation;
-                    dispatcherTimer.Start();
+                    StartJoystickTimer(store, next);
                 }
                 return next(action);
             };
         };
+    }
+
+    /// <summary>
+    /// Kept out of the dispatch delegate so that dispatching any other action needs no WPF
+    /// assembly (the tests run the program's store without WPF).
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static void StartJoystickTimer(IStore<State> store, Redux.Dispatcher next)
+    {
+        JoystickIO joystickIO = new JoystickIO(DirectInputManager.Instance);
+        StoreJoystick storeJoystick = new StoreJoystick
+        {
+            Store = store,
+            Joystick = joystickIO,
+            Next = next
+        };
+        // Polls every 100 ms on the UI dispatcher, so ticks never overlap with each
+        // other or with UI work.
+        DispatcherTimer dispatcherTimer = new DispatcherTimer(DispatcherPriority.Normal)
+        {
+            Interval = new TimeSpan(0, 0, 0, 0, 100),
+            Tag = storeJoystick
+        };
+        dispatcherTimer.Tick += JoystickTimerOperation;
+        dispatcherTimer.Start();
     }
 
     private static void JoystickTimerOperation(object sender, EventArgs e)
@@ -384,7 +395,7 @@ public class DeviceMiddleware
                     }
                 }
             case JoystickControllerFunction.ReleaseControlTarget:
-                store.Dispatch(new ControlCameraSelectionClearedAction());
+                store.Dispatch(new ControlCameraSelectionClearClickedAction());
                 break;
             case JoystickControllerFunction.FocusTargetLeft:
                 ChangeFocusTarget(FocusTargetAction.Prev, store);

@@ -26,6 +26,8 @@ public sealed partial class Reducer
             table[connected.Camera.MacAddress] = connected.Information;
         }
 
+        ReduceSaveSettingResult(table, action);
+
         return new InformationState { CameraInformationTable = table };
     }
 

@@ -35,6 +35,36 @@ public sealed partial class Reducer
                 : state.Message.Unchanged(),
             GroupList = ReduceGroupList(state.GroupList, state.CameraList.Entity!, action),
             DisplayType = state.DisplayType.Unchanged(),
+
+            // control settings (Reducer.Settings.cs)
+            IsControlSettingWindowOpening = ReduceControlSettingWindowOpening(state.IsControlSettingWindowOpening, action),
+            JoystickKeyAssignmentIsButtonCameraControl = ReduceFlag(state.JoystickKeyAssignmentIsButtonCameraControl, (action as JoystickKeyAssignmentCameraControlChangedAction)?.IsCameraControl),
+            JoystickKeyAssignmentSelectedDeviceType = ReduceJoystickKeyAssignmentSelectedDeviceType(state, action),
+            JoystickKeyAssignmentIsButtonCustom = ReduceJoystickKeyAssignmentIsButtonCustom(state, action),
+            FunctionJoystickKeyAssignmentList = ReduceFunctionJoystickKeyAssignmentList(state, action),
+            FunctionJoystickKeyAssignmentCustomList = ReduceFunctionJoystickKeyAssignmentCustomList(state, action),
+            RawJoystickControllerState = action is JoystickKeyAssignmentJoystickControllerStateAction raw
+                ? state.RawJoystickControllerState.Changed(raw.Value)
+                : state.RawJoystickControllerState.Unchanged(),
+            IsButtonPanDirectionForward = ReduceFlag(state.IsButtonPanDirectionForward, (action as ButtonPanDirectionChangedAction)?.IsDirectionForward ?? ImportedPTDirection(state, action)?.IsButtonPanDirectionForward),
+            IsButtonTiltDirectionForward = ReduceFlag(state.IsButtonTiltDirectionForward, (action as ButtonTiltDirectionChangedAction)?.IsDirectionForward ?? ImportedPTDirection(state, action)?.IsButtonTiltDirectionForward),
+            IsJoystickPanDirectionForward = ReduceFlag(state.IsJoystickPanDirectionForward, (action as JoystickPanDirectionChangedAction)?.IsDirectionForward ?? ImportedPTDirection(state, action)?.IsJoystickPanDirectionForward),
+            IsJoystickTiltDirectionForward = ReduceFlag(state.IsJoystickTiltDirectionForward, (action as JoystickTiltDirectionChangedAction)?.IsDirectionForward ?? ImportedPTDirection(state, action)?.IsJoystickTiltDirectionForward),
+            IsJoystickZoomDirectionForward = ReduceFlag(state.IsJoystickZoomDirectionForward, (action as JoystickZoomDirectionChangedAction)?.IsDirectionForward ?? ImportedPTDirection(state, action)?.IsJoystickZoomDirectionForward),
+            IsJoystickPtzSpeedDirectionForward = ReduceFlag(state.IsJoystickPtzSpeedDirectionForward, (action as JoystickPtzSpeedDirectionChangedAction)?.IsDirectionForward ?? ImportedPTDirection(state, action)?.IsJoystickPtzSpeedDirectionForward),
+            IsVisiblePowerCondition = ReduceFlag(state.IsVisiblePowerCondition, (action as VisiblePowerConditionChangedAction)?.IsVisiblePowerCondition ?? ImportedApplicationConfig(state, action)?.IsVisiblePowerCondition),
+            IsVisibleAudioLevelCondition = ReduceFlag(state.IsVisibleAudioLevelCondition, (action as VisibleAudioLevelConditionChangedAction)?.IsVisibleAudioLevelCondition ?? ImportedApplicationConfig(state, action)?.IsVisibleAudioLevelCondition),
+            ImportConfig = ReduceImportConfig(state.ImportConfig, action),
+            DoesExportSuccess = action is ExportFileWrittenAction written
+                ? state.DoesExportSuccess.Changed(written.IsSuccess)
+                : state.DoesExportSuccess.Unchanged(),
+
+            // joystick (Reducer.Joystick.cs)
+            PresetPageNumber = ReducePresetPageNumber(state.PresetPageNumber, action),
+            SpeedMode = state.SpeedMode.Unchanged(),
+            ShotMode = state.ShotMode.Unchanged(),
+            ShotSpeed = state.ShotSpeed.Unchanged(),
+            ShotTime = state.ShotTime.Unchanged(),
         };
     }
 
@@ -132,6 +162,12 @@ public sealed partial class Reducer
 
             case ControlCameraSelectionClearClickedAction:
                 return ChangeSelectedGroup(current, list => list.Select(c => WithControl(c, false)).ToList());
+
+            case JoystickLeftCameraSelectOperationAction:
+                return ChangeSelectedGroup(current, list => SelectNeighbourCamera(list, cameras, -1));
+
+            case JoystickRightCameraSelectOperationAction:
+                return ChangeSelectedGroup(current, list => SelectNeighbourCamera(list, cameras, 1));
 
             default:
                 return current.Unchanged();

@@ -6,7 +6,7 @@ namespace MultiCameraController.Models.States;
 /// The program's own state: registered cameras, groups and view settings. Equals is not
 /// overridden, so readers compare slices by reference.
 /// </summary>
-public class ApplicationState
+public partial class ApplicationState
 {
     public DetectChanged<List<Camera>> CameraList { get; set; } = new() { Entity = new List<Camera>() };
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Documents;
 using DryIoc;
-using static MultiCameraController.ViewModels.JoystickKeyAssignment.JoystickKeyAssignmentDeviceTypeModeBase;
+using static MultiCameraController.ViewModels.JoystickKeyAssignment.JoystickKeyAssignmentDeviceTypeMode;
 namespace MultiCameraController.ViewModels.JoystickKeyAssignment
     {
         // インターフェイス　ジョイスティックキーアサイン 一般設定 コントローラ種別
@@ -10,8 +10,8 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
             void Initialize(); void InitializeAssignments(); void RestoreAssignments(); void RestoreStyle();
 
             /// <summary>
-            /// ObservableFunctionJoystickKeyAssignment is a nested type brought into scope by the
-            /// using static of JoystickKeyAssignmentDeviceTypeModeBase.
+            /// ObservableFunctionJoystickKeyAssignment is a type of this namespace; the using static
+            /// names the shared mode implementation, JoystickKeyAssignmentDeviceTypeMode.
             /// </summary>
             List<ObservableFunctionJoystickKeyAssignment> BeforeUpdate(ObservableFunctionJoystickKeyAssignment assignment);
 

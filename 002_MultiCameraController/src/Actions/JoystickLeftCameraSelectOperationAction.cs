@@ -1,0 +1,10 @@
+using Redux;
+
+namespace MultiCameraController.Actions;
+
+/// <summary>
+/// Control the previous camera of the selected group (joystick).
+/// </summary>
+public class JoystickLeftCameraSelectOperationAction : IAction
+{
+}

@@ -1,0 +1,10 @@
+using Redux;
+
+namespace MultiCameraController.Actions;
+
+/// <summary>
+/// Show the next preset page.
+/// </summary>
+public class PresetPageNextButtonClickedAction : IAction
+{
+}

@@ -1,0 +1,10 @@
+using Redux;
+
+namespace MultiCameraController.Actions;
+
+/// <summary>
+/// Show the previous preset page.
+/// </summary>
+public class PresetPagePreviousButtonClickedAction : IAction
+{
+}
