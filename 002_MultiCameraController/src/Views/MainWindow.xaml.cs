@@ -22,6 +22,14 @@ public partial class MainWindow : Window
         InitializeComponent();
     }
 
+    /// <summary>
+    /// The joystick polling starts once the window has loaded.
+    /// </summary>
+    private void MainWindowLoaded(object sender, RoutedEventArgs e)
+    {
+        _store.Dispatch(new MainWindowLoadedAction());
+    }
+
     private void CameraManagementClick(object sender, RoutedEventArgs e)
     {
         _dialogService.ShowDialog("CameraManagementDialog", null, null);
@@ -38,5 +46,15 @@ public partial class MainWindow : Window
         {
             _store.Dispatch(new CameraOperationTabSelectedChangedAction { CameraOperationTab = (CameraOperationTab)OperationTabs.SelectedIndex });
         }
+    }
+
+    private void ControlSettingClick(object sender, RoutedEventArgs e)
+    {
+        _dialogService.ShowDialog("ControlSettingWindow", null, null);
+    }
+
+    private void SaveSettingClick(object sender, RoutedEventArgs e)
+    {
+        _dialogService.ShowDialog("SaveSettingDialog", null, null);
     }
 }
