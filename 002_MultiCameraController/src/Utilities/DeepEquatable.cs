@@ -7,7 +7,7 @@ namespace MultiCameraController.Utilities;
 /// <see cref="DeepEquality"/>), whatever the instances: a DistinctUntilChanged key that lets a new
 /// but equal state through no further.
 /// </summary>
-public sealed class DeepEquatable<T> : IEquatable<DeepEquatable<T>>
+public class DeepEquatable<T> : IEquatable<DeepEquatable<T>>
 {
     private readonly T _value;
 
