@@ -182,6 +182,7 @@ namespace MultiCameraController
             containerRegistry.RegisterDialog<CameraLogin, CameraLoginViewModel>("CameraLogin");
             containerRegistry.RegisterDialog<FindCameraDialog, FindCameraDialogViewModel>("FindCameraDialog");
             containerRegistry.RegisterDialog<MessageDialog, MessageDialogViewModel>("MessageDialog");
+            containerRegistry.RegisterDialog<TraceConfigDialog, TraceConfigDialogViewModel>("TraceConfigDialog");
         }
 
         /// <summary>

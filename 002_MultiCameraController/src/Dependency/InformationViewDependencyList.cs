@@ -19,11 +19,26 @@ public sealed class InformationViewDependencyList
     private static readonly Dictionary<ViewDependencyFunction, Func<CameraInformation, object?>> Values = new()
     {
         [ViewDependencyFunction.PTControl] = info => info.CanUsePTControl.Entity,
+        [ViewDependencyFunction.Crop] = info => info.ColorbarMode.Entity,
     };
 
     private readonly List<InformationViewDependency> _dependencies = new()
     {
         Usable(ViewDependencyFunction.PTControl),
+        // The crops cannot be used while the camera outputs colour bars.
+        new InformationViewDependency
+        {
+            DependencySource = ViewDependencyFunction.Crop,
+            List =
+            {
+                new DependencyList
+                {
+                    Status = CanUseStatus.Enable,
+                    Function = ViewDependencyFunction.Crop,
+                    Dependent = { new Condition { Function = ViewDependencyFunction.Crop, Value = { false } } },
+                },
+            },
+        },
     };
 
     public static InformationViewDependencyList Instance { get; } = new();

@@ -1,4 +1,9 @@
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
+using MultiCameraController.Models.States;
+using MultiCameraController.ViewModels;
 
 namespace MultiCameraController.Views;
 
@@ -11,5 +16,47 @@ public partial class CameraOperationCrop : UserControl
     {
         // Creates the output lists and crop slider declared in XAML.
         InitializeComponent();
+    }
+
+    private CameraOperationCropViewModel ViewModel => (CameraOperationCropViewModel)DataContext;
+
+    /// <summary>
+    /// Only a choice the user makes is sent: the lists are rebuilt, and their selection reset,
+    /// whenever the camera reports.
+    /// </summary>
+    private void OutputSelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        var list = (ComboBox)sender;
+        if (list.IsDropDownOpen || list.IsKeyboardFocusWithin)
+        {
+            Run((string)list.Tag == "1" ? ViewModel.OnOutput1SelectionChanged : ViewModel.OnOutput2SelectionChanged, (OutputSourceCrop?)list.SelectedValue);
+        }
+    }
+
+    private void SliderMouseDown(object sender, MouseButtonEventArgs e)
+    {
+        Run(ViewModel.OnStartMouseMoveSlider, null);
+    }
+
+    /// <summary>
+    /// The view model reads the slider's value, so the binding hands it over first.
+    /// </summary>
+    private void SliderValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+    {
+        BindingOperations.GetBindingExpression(CropScaleSlider, Slider.ValueProperty)?.UpdateSource();
+        Run(ViewModel.OnCropScaleCurrentValueChanging, null);
+    }
+
+    private void SliderMouseUp(object sender, MouseButtonEventArgs e)
+    {
+        Run(ViewModel.OnCropScaleCurrentValueChanged, (double?)CropScaleSlider.Value);
+    }
+
+    private static void Run(ICommand command, object? parameter)
+    {
+        if (command.CanExecute(parameter))
+        {
+            command.Execute(parameter);
+        }
     }
 }

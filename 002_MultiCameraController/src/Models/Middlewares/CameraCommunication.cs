@@ -47,6 +47,13 @@ public sealed class CameraCommunication : ICameraCommunication
         return JsonNode.Parse(await response.Content.ReadAsStringAsync().ConfigureAwait(false))!.AsObject();
     }
 
+    public async Task<byte[]> ReadImage()
+    {
+        using var response = await _client.GetAsync("/api/image").ConfigureAwait(false);
+        response.EnsureSuccessStatusCode();
+        return await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+    }
+
     public void Dispose()
     {
         _client.Dispose();

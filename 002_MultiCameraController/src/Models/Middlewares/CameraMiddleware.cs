@@ -205,6 +205,7 @@ public partial class CameraMiddleware
 
                 _communicationTable[camera.MacAddress] = communication;
                 _refreshTimer ??= new Timer(_ => Refresh(store, CommunicationsOf(null)), null, RefreshInterval, RefreshInterval);
+                StartVideo(store);
             }
 
             result = new CameraConnectedAction { Camera = camera, Information = ToInformation(document), ReplacedMacAddress = replacedMacAddress };

@@ -20,4 +20,10 @@ public interface ICameraCommunication : IDisposable
     /// returns the document the camera reports afterwards.
     /// </summary>
     Task<JsonObject> Control(string name, JsonNode? value);
+
+    /// <summary>
+    /// Reads the camera's current frame (an encoded image); throws when the camera does not
+    /// answer.
+    /// </summary>
+    Task<byte[]> ReadImage();
 }

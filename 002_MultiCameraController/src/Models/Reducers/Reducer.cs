@@ -19,6 +19,8 @@ public sealed partial class Reducer
         {
             ApplicationState = ReduceApplicationState(state.ApplicationState, action),
             InformationState = ReduceInformationState(state.InformationState, action),
+            VideoState = ReduceVideoState(state.VideoState, action),
+            MetaDataState = ReduceMetaDataState(state.MetaDataState, action),
         };
     }
 
@@ -35,6 +37,14 @@ public sealed partial class Reducer
                 : state.Message.Unchanged(),
             GroupList = ReduceGroupList(state.GroupList, state.CameraList.Entity!, action),
             DisplayType = state.DisplayType.Unchanged(),
+            CropOperationList = ReduceCropOperationList(state.CropOperationList, action),
+            CurrentCropSizeChangeOperation = action is CropSizeChangeOperationAction size
+                ? state.CurrentCropSizeChangeOperation.Changed(size.Scale)
+                : state.CurrentCropSizeChangeOperation.Unchanged(),
+            CurrentCropSliderOperation = ReduceCurrentCropSliderOperation(state.CurrentCropSliderOperation, action),
+            TraceConfigClickMode = action is TraceConfigClickModeButtonClickedAction clickMode
+                ? state.TraceConfigClickMode.Changed(clickMode.ClickImageMode)
+                : state.TraceConfigClickMode.Unchanged(),
         };
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MultiCameraController.ViewModels;
 
 namespace MultiCameraController.Models.States;
 
@@ -23,4 +24,24 @@ public class ApplicationState
     public DetectChanged<List<Group>> GroupList { get; set; } = new() { Entity = new List<Group> { new Group { IsSelected = true } } };
 
     public DetectChanged<ImageDisplayType> DisplayType { get; set; } = new() { Entity = ImageDisplayType.D3x3 };
+
+    /// <summary>
+    /// How the program works on each registered camera's crops.
+    /// </summary>
+    public DetectChanged<List<CropOperation>> CropOperationList { get; set; } = new() { Entity = new List<CropOperation>() };
+
+    /// <summary>
+    /// The scale (WidthMax / Width) of a crop being resized on the image.
+    /// </summary>
+    public DetectChanged<double> CurrentCropSizeChangeOperation { get; set; } = new();
+
+    /// <summary>
+    /// The crop panel's scale slider, while dragged and when released.
+    /// </summary>
+    public DetectChanged<CropSliderOperation> CurrentCropSliderOperation { get; set; } = new() { Entity = new CropSliderOperation() };
+
+    /// <summary>
+    /// What a click on the trace-config dialog's image does; Off moves the camera there.
+    /// </summary>
+    public DetectChanged<ClickImageMode> TraceConfigClickMode { get; set; } = new() { Entity = ClickImageMode.Off };
 }

@@ -9,4 +9,8 @@ public class State
     public ApplicationState ApplicationState { get; set; } = new();
 
     public InformationState InformationState { get; set; } = new();
+
+    public VideoState VideoState { get; set; } = new();
+
+    public MetaDataState MetaDataState { get; set; } = new();
 }

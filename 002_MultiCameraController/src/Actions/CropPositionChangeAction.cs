@@ -1,0 +1,15 @@
+using MultiCameraController.Models.States;
+using Redux;
+
+namespace MultiCameraController.Actions;
+
+/// <summary>
+/// A crop of a camera was moved: its new centre in relative units.
+/// </summary>
+public class CropPositionChangeAction : IAction
+{
+    public string MacAddress { get; set; } = string.Empty;
+    public TargetCrop SelectedTargetCrop { get; set; }
+    public int CenterX { get; set; }
+    public int CenterY { get; set; }
+}
