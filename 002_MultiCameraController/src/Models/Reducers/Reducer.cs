@@ -36,7 +36,9 @@ public sealed partial class Reducer
                 ? state.Message.Changed(failed.Message)
                 : state.Message.Unchanged(),
             GroupList = ReduceGroupList(state.GroupList, state.CameraList.Entity!, action),
-            DisplayType = state.DisplayType.Unchanged(),
+            DisplayType = action is DisplayTypeButtonClickedAction display
+                ? state.DisplayType.Changed(display.DisplayType)
+                : state.DisplayType.Unchanged(),
             CropOperationList = ReduceCropOperationList(state.CropOperationList, action),
             CurrentCropSizeChangeOperation = action is CropSizeChangeOperationAction size
                 ? state.CurrentCropSizeChangeOperation.Changed(size.Scale)
