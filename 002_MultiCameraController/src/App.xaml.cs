@@ -186,6 +186,7 @@ namespace MultiCameraController
             containerRegistry.RegisterDialog<ExportDialog, ExportDialogViewModel>("ExportDialog");
             containerRegistry.RegisterDialog<ImportDialog, ImportDialogViewModel>("ImportDialog");
             containerRegistry.RegisterDialog<SaveSettingDialog, SaveSettingDialogViewModel>("SaveSettingDialog");
+            containerRegistry.RegisterDialog<TraceConfigDialog, TraceConfigDialogViewModel>("TraceConfigDialog");
         }
 
         /// <summary>

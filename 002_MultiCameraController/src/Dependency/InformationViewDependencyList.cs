@@ -23,6 +23,7 @@ public sealed class InformationViewDependencyList
         [ViewDependencyFunction.FocusDetectEye] = info => info.CanUseFocusDetectEye.Entity,
         [ViewDependencyFunction.FocusTarget] = info => info.CanUseFocusTarget.Entity,
         [ViewDependencyFunction.AutoFocusLock] = info => info.CanUseAutoFocusLock.Entity,
+        [ViewDependencyFunction.Crop] = info => info.ColorbarMode.Entity,
     };
 
     private readonly List<InformationViewDependency> _dependencies = new()
@@ -32,6 +33,20 @@ public sealed class InformationViewDependencyList
         Usable(ViewDependencyFunction.FocusDetectEye),
         Usable(ViewDependencyFunction.FocusTarget),
         Usable(ViewDependencyFunction.AutoFocusLock),
+        // The crops cannot be used while the camera outputs colour bars.
+        new InformationViewDependency
+        {
+            DependencySource = ViewDependencyFunction.Crop,
+            List =
+            {
+                new DependencyList
+                {
+                    Status = CanUseStatus.Enable,
+                    Function = ViewDependencyFunction.Crop,
+                    Dependent = { new Condition { Function = ViewDependencyFunction.Crop, Value = { false } } },
+                },
+            },
+        },
     };
 
     public static InformationViewDependencyList Instance { get; } = new();

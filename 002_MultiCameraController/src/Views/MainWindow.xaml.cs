@@ -1,6 +1,8 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using MultiCameraController.Actions;
+using MultiCameraController.Models.Middlewares;
 using MultiCameraController.Models.States;
 using Prism.Services.Dialogs;
 using Redux;
@@ -56,5 +58,16 @@ public partial class MainWindow : Window
     private void SaveSettingClick(object sender, RoutedEventArgs e)
     {
         _dialogService.ShowDialog("SaveSettingDialog", null, null);
+    }
+
+    /// <summary>
+    /// The dialog shows a controlled camera, so it opens only while one is controlled.
+    /// </summary>
+    private void TraceConfigClick(object sender, RoutedEventArgs e)
+    {
+        if (CameraMiddleware.ControlledCameras(_store.GetState()).Any())
+        {
+            _dialogService.ShowDialog("TraceConfigDialog", null, null);
+        }
     }
 }

@@ -22,6 +22,8 @@ public sealed partial class Reducer
             InformationState = information,
             AutoLoopConfigState = ReduceAutoLoopConfigState(information),
             AutoLoopInfoState = ReduceAutoLoopInfoState(information),
+            VideoState = ReduceVideoState(state.VideoState, action),
+            MetaDataState = ReduceMetaDataState(state.MetaDataState, action),
         };
     }
 
@@ -37,7 +39,17 @@ public sealed partial class Reducer
                 ? state.Message.Changed(failed.Message)
                 : state.Message.Unchanged(),
             GroupList = ReduceGroupList(state.GroupList, state.CameraList.Entity!, action),
-            DisplayType = state.DisplayType.Unchanged(),
+            DisplayType = action is DisplayTypeButtonClickedAction display
+                ? state.DisplayType.Changed(display.DisplayType)
+                : state.DisplayType.Unchanged(),
+            CropOperationList = ReduceCropOperationList(state.CropOperationList, action),
+            CurrentCropSizeChangeOperation = action is CropSizeChangeOperationAction size
+                ? state.CurrentCropSizeChangeOperation.Changed(size.Scale)
+                : state.CurrentCropSizeChangeOperation.Unchanged(),
+            CurrentCropSliderOperation = ReduceCurrentCropSliderOperation(state.CurrentCropSliderOperation, action),
+            TraceConfigClickMode = action is TraceConfigClickModeButtonClickedAction clickMode
+                ? state.TraceConfigClickMode.Changed(clickMode.ClickImageMode)
+                : state.TraceConfigClickMode.Unchanged(),
             CameraOperationVisibility = ReduceCameraOperationVisibility(state.CameraOperationVisibility, action),
             CameraOperationTabSelected = ReduceCameraOperationTabSelected(state.CameraOperationTabSelected, action),
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MultiCameraController.ViewModels;
 
 namespace MultiCameraController.Models.States;
 
@@ -27,4 +28,23 @@ public partial class ApplicationState
     public DetectChanged<CameraOperationVisibility> CameraOperationVisibility { get; set; } = new() { Entity = new CameraOperationVisibility() };
 
     public DetectChanged<CameraOperationTab> CameraOperationTabSelected { get; set; } = new() { Entity = CameraOperationTab.Basic };
+    /// <summary>
+    /// How the program works on each registered camera's crops.
+    /// </summary>
+    public DetectChanged<List<CropOperation>> CropOperationList { get; set; } = new() { Entity = new List<CropOperation>() };
+
+    /// <summary>
+    /// The scale (WidthMax / Width) of a crop being resized on the image.
+    /// </summary>
+    public DetectChanged<double> CurrentCropSizeChangeOperation { get; set; } = new();
+
+    /// <summary>
+    /// The crop panel's scale slider, while dragged and when released.
+    /// </summary>
+    public DetectChanged<CropSliderOperation> CurrentCropSliderOperation { get; set; } = new() { Entity = new CropSliderOperation() };
+
+    /// <summary>
+    /// What a click on the trace-config dialog's image does; Off moves the camera there.
+    /// </summary>
+    public DetectChanged<ClickImageMode> TraceConfigClickMode { get; set; } = new() { Entity = ClickImageMode.Off };
 }

@@ -13,4 +13,7 @@ public class State
     public AutoLoopConfigState AutoLoopConfigState { get; set; } = new();
 
     public AutoLoopInfoState AutoLoopInfoState { get; set; } = new();
+    public VideoState VideoState { get; set; } = new();
+
+    public MetaDataState MetaDataState { get; set; } = new();
 }
