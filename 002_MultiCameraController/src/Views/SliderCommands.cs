@@ -5,17 +5,17 @@ using System.Windows.Input;
 namespace MultiCameraController.Views;
 
 /// <summary>
-/// Joins a slider of the image-quality panels to its view model's commands: Changing runs while
+/// Joins a slider of the operation panels to its view model's commands: Changing runs while
 /// the user moves the slider (only the shown value follows), Changed runs when the user lets go
 /// (with the slider's value as parameter), so the camera is set once per move.
 /// </summary>
-public static class ImageQualitySlider
+public static class SliderCommands
 {
     public static readonly DependencyProperty ChangingProperty = DependencyProperty.RegisterAttached(
-        "Changing", typeof(ICommand), typeof(ImageQualitySlider), new PropertyMetadata(null, OnChangingChanged));
+        "Changing", typeof(ICommand), typeof(SliderCommands), new PropertyMetadata(null, OnChangingChanged));
 
     public static readonly DependencyProperty ChangedProperty = DependencyProperty.RegisterAttached(
-        "Changed", typeof(ICommand), typeof(ImageQualitySlider), new PropertyMetadata(null, OnChangedChanged));
+        "Changed", typeof(ICommand), typeof(SliderCommands), new PropertyMetadata(null, OnChangedChanged));
 
     public static ICommand? GetChanging(DependencyObject obj) => (ICommand?)obj.GetValue(ChangingProperty);
 
@@ -44,7 +44,7 @@ public static class ImageQualitySlider
     {
         if (d is Slider slider && e.OldValue == null)
         {
-            slider.PreviewMouseUp += (s, _) => Run(GetChanged(slider), slider.Value);
+            slider.PreviewMouseLeftButtonUp += (s, _) => Run(GetChanged(slider), slider.Value);
         }
     }
 
