@@ -194,14 +194,19 @@ public class ExposureTests
     [Fact]
     public void DetailBaseIsoInfraredAndEnhancedNd()
     {
-        using var camera = new CameraStandIn($"--mac {Mac}");
-        var store = Connected(camera);
+        var first = new CameraStandIn($"--mac {Mac}");
+        var store = Connected(first);
         var detail = new CameraOperationExposureDetailViewModel(store);
         var exposure = new CameraOperationExposureViewModel(store);
         Control(store);
         Assert.True(detail.CanExposureDetailControl && detail.CanBaseIsoChange);
         Assert.Equal(new[] { "auto", "iso800_12db", "iso3200_12db", "iso12800_12db" }, detail.BaseIsoList.Select(i => i.Value));
         Assert.False(detail.IsInfraredOnSelected);
+        // The camera goes silent, then answers again on the same address.
+        first.Dispose();
+        WaitFor(() => !detail.CanInfraredModeChange);
+        using var camera = new CameraStandIn($"--mac {Mac}", first.Host, first.Port);
+        WaitFor(() => detail.CanInfraredModeChange && detail.CanEnhancedNdFilterModeChange);
 
         detail.OnBaseIsoChanged!.Execute("iso3200_12db");
         WaitFor(() => detail.CurrentBaseIso == "iso3200_12db");

@@ -60,10 +60,15 @@ public class FocusTests
     [Fact]
     public void CustomPictureListSelectionAndProtectFollowTheCamera()
     {
-        using var camera = new CameraStandIn($"--mac {Mac}");
+        var first = new CameraStandIn($"--mac {Mac}");
         var store = Stores.CreateStore();
         var vm = new CameraOperationCustomPictureViewModel(store);
-        Control(store, camera);
+        Control(store, first);
+        WaitFor(() => vm.CustomPictureList.Count == 3);
+        // The camera goes silent, then answers again on the same address.
+        first.Dispose();
+        WaitFor(() => vm.CustomPictureList.Count == 0);
+        using var camera = new CameraStandIn($"--mac {Mac}", first.Host, first.Port);
         WaitFor(() => vm.CustomPictureList.Count == 3);
         Assert.Equal(new[] { "1 Standard False", "2 Landscape False", "3 Custom True" }, vm.CustomPictureList.Select(p => $"{p.Number} {p.Name} {p.IsProtect}"));
         Assert.Equal(1, vm.CurrentCustomPictureValue);
@@ -143,7 +148,7 @@ public class FocusTests
     [Fact]
     public void WiperRunsWhileTheCameraReportsIt()
     {
-        using var camera = new CameraStandIn($"--mac {Mac}");
+        var camera = new CameraStandIn($"--mac {Mac}");
         var store = Stores.CreateStore();
         var vm = new CameraOperationOtherFunctionViewModel(store);
         Control(store, camera);
@@ -153,6 +158,10 @@ public class FocusTests
 
         WaitFor(() => camera.Document()["WiperExecute"] != null);
         camera.Set("CanUseWiper", false);
+        WaitFor(() => !vm.CanWiperControl);
+        camera.Set("CanUseWiper", true);
+        WaitFor(() => vm.CanWiperControl);
+        camera.Dispose();
         WaitFor(() => !vm.CanWiperControl);
     }
 

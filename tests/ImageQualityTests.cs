@@ -123,7 +123,7 @@ public class ImageQualityTests
     [Fact]
     public void ColorMatrixShowsTheCameraGainsAndSetsThem()
     {
-        using var camera = Camera();
+        var camera = Camera();
         camera.Set("WBColorMatrix.CanUseGGain", false);
         var store = Stores.CreateStore();
         var panel = new CameraOperationWBColorMatrixViewModel(store);
@@ -137,6 +137,10 @@ public class ImageQualityTests
         WaitFor(() => panel.WhiteBalanceBGainCurrentDisplayValue == "12");
         store.Dispatch(new SelectedCameraControlChangedAction { MacAddress = Mac });
         Assert.Equal(string.Empty, panel.WhiteBalanceBGainCurrentDisplayValue);
+        store.Dispatch(new SelectedCameraControlChangedAction { MacAddress = Mac });
+        Assert.True(panel.CanWhiteBalanceRGainCurrentValueChange);
+        camera.Dispose();
+        WaitFor(() => !panel.CanWhiteBalanceRGainCurrentValueChange && panel.WhiteBalanceBGainCurrentDisplayValue == string.Empty);
     }
 
     [Fact]

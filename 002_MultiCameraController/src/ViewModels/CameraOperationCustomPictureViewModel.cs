@@ -121,9 +121,9 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 
 	private void StateChanged()
 	{
-		// Application-state updates refresh the panel only when the group list changed, so
-		// unrelated application changes leave the list untouched.
-		if (_store.GetState().ApplicationState.GroupList.IsChanged)
+		// Application-state updates refresh the panel only when the group list or the camera list
+		// changed, so unrelated application changes leave the list untouched.
+		if (_store.GetState().ApplicationState.GroupList.IsChanged || _store.GetState().ApplicationState.CameraList.IsChanged)
 		{
 			UpdateControlEnable(isInfoChange: false);
 		}

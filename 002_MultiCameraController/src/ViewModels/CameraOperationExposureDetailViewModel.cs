@@ -57,8 +57,9 @@ namespace MultiCameraController.ViewModels
         private void StateChanged()
         {
             // A group selection change refreshes every control, because the target camera may have
-            // changed.
-            if (_store.GetState().ApplicationState.GroupList.IsChanged)
+            // changed; so does a camera list change, because the camera may have stopped or started
+            // answering.
+            if (_store.GetState().ApplicationState.GroupList.IsChanged || _store.GetState().ApplicationState.CameraList.IsChanged)
             {
                 CanExposureDetailControl = UpdateCanExposureDetailControl();
                 // false forces a full refresh of every control rather than only the info fields

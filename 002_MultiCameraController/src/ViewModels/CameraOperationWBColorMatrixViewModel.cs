@@ -264,9 +264,10 @@ namespace MultiCameraController.ViewModels
 
         private void StateChanged()
         {
-            // The subscription fires on any change to ApplicationState, but only group list
-            // changes affect which camera is targeted, so other changes are ignored here.
-            if (_store.GetState().ApplicationState.GroupList.IsChanged)
+            // The subscription fires on any change to ApplicationState, but only group list changes
+            // affect which camera is targeted, and camera list changes whether it answers, so other
+            // changes are ignored here.
+            if (_store.GetState().ApplicationState.GroupList.IsChanged || _store.GetState().ApplicationState.CameraList.IsChanged)
             {
                 CanWBColorMatrixControl = UpdateCanWBColorMatrixControl();
 

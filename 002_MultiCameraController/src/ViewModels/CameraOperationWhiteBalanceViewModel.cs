@@ -750,13 +750,13 @@ namespace MultiCameraController.ViewModels
         #endregion
 
         /// <summary>
-        /// Reacts to application state changes. Controls are recomputed only when the group list
-        /// itself is flagged as changed, so selection changes refresh the panel and unrelated
-        /// changes do not.
+        /// Reacts to application state changes. Controls are recomputed only when the group list or
+        /// the camera list is flagged as changed, so selection changes and a camera that stops or
+        /// starts answering refresh the panel and unrelated changes do not.
         /// </summary>
         private void StateChanged()
         {
-            if (_store.GetState().ApplicationState.GroupList.IsChanged)
+            if (_store.GetState().ApplicationState.GroupList.IsChanged || _store.GetState().ApplicationState.CameraList.IsChanged)
             {
                 CanWhiteBalanceControl = UpdateCanWhiteBalanceControl();
                 UpdateControlEnable();

@@ -89,9 +89,9 @@ namespace MultiCameraController.ViewModels
             var currentState = _store.GetState();
 
 
-            // Only a change to the group list triggers a re-check here; other application-state
-            // changes that pass the structural comparison are ignored.
-            if(currentState.ApplicationState.GroupList.IsChanged   )
+            // Only a change to the group list or the camera list triggers a re-check here; other
+            // application-state changes that pass the structural comparison are ignored.
+            if(currentState.ApplicationState.GroupList.IsChanged || currentState.ApplicationState.CameraList.IsChanged)
             {
                 UpdateOtherFucntionCanControl();
                 
