@@ -83,6 +83,14 @@ public class TraceTests
         panel.OnStopClicked.Execute();
 
         WaitFor(() => (bool?)camera.Document()["StopLoop"] == true);
+        // Loop numbers the camera does not list select nothing and show no name.
+        camera.Set("LastUsedLoopNo", 6);
+        camera.Set("LoopNameList.5", "Stage");
+        WaitFor(() => panel.SelectedLoopName == string.Empty && store.GetState().AutoLoopConfigState.AutoLoopConfigTable[Mac].LoopNameList.Entity![5] == "Stage");
+        camera.Set("LastUsedLoopNo", 0);
+        WaitFor(() => store.GetState().AutoLoopConfigState.AutoLoopConfigTable[Mac].LastUsedLoopNo.Entity == 0);
+        camera.Set("LastUsedLoopNo", 2);
+        WaitFor(() => panel.SelectedLoopName == "Loop 2" && panel.DoesAutoLoop2Selected);
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using Prism.Commands;
 using Prism.Mvvm;
 using Redux;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
 using MultiCameraController.Models.Middlewares;
@@ -259,8 +260,8 @@ namespace MultiCameraController.ViewModels
                     if (info.LoopNameList.IsChanged && info.LoopNameList.Entity.Count > 0)
                     {
                         // LoopNameList is keyed by loop number, so LastUsedLoopNo looks up its
-                        // name directly.
-                        SelectedLoopName = info.LoopNameList.Entity[info.LastUsedLoopNo.Entity];
+                        // name directly; a number it does not list shows no name.
+                        SelectedLoopName = info.LoopNameList.Entity.GetValueOrDefault(info.LastUsedLoopNo.Entity, string.Empty);
                     }
                 }
                 else
@@ -308,10 +309,9 @@ namespace MultiCameraController.ViewModels
         {
             if (info.Runnable.Entity.RunnableList.Count() > 0)
             {
-                // When the list is non-empty, an entry whose Number equals _selectNumber must
-                // exist; if none matches (for example _selectNumber is 0 after a reset),
-                // SingleOrDefault yields null and reading IsExecutable throws.
-                if (info.Runnable.Entity.RunnableList.SingleOrDefault(l => l.Number == _selectNumber).IsExecutable)
+                // When no entry's Number equals _selectNumber (for example _selectNumber is 0 after
+                // a reset), the selection reads as not executable.
+                if (info.Runnable.Entity.RunnableList.SingleOrDefault(l => l.Number == _selectNumber)?.IsExecutable == true)
                 {
                     IsWarningIconVisible = false;
                     // Stop and Stopping count as busy together with Running, so stop stays
@@ -425,8 +425,8 @@ namespace MultiCameraController.ViewModels
                         break;
                 }
                 // The name is looked up only when a loop number above zero is stored and names
-                // exist; otherwise it is cleared.
-                SelectedLoopName = (info.LastUsedLoopNo.Entity > 0 && info.LoopNameList.Entity.Count > 0) ? info.LoopNameList.Entity[info.LastUsedLoopNo.Entity] : string.Empty;
+                // exist; otherwise, or when the names do not list that number, it is cleared.
+                SelectedLoopName = (info.LastUsedLoopNo.Entity > 0 && info.LoopNameList.Entity.Count > 0) ? info.LoopNameList.Entity.GetValueOrDefault(info.LastUsedLoopNo.Entity, string.Empty) : string.Empty;
             }
             else
             {
