@@ -177,7 +177,14 @@ public class SettingsTests
         Connect(store, silent, "admin");
         silent.Dispose();
 
-        store.Dispatch(new SaveSettingSaveButtonClickedAction { MacAddressList = { "00-00-00-00-00-01", "00-00-00-00-00-02" } });
+        // Each save's answer is shown, even when it repeats the last one.
+        for (var save = 0; save < 2; save++)
+        {
+            var shown = false;
+            using var subscription = store.Subscribe(state => shown |= state.InformationState.CameraInformationTable["00-00-00-00-00-01"].CurrentResultSave is { IsChanged: true, Entity: ResultSave.Success });
+            store.Dispatch(new SaveSettingSaveButtonClickedAction { MacAddressList = { "00-00-00-00-00-01", "00-00-00-00-00-02" } });
+            WaitFor(() => shown);
+        }
 
         Assert.True((bool)live.Document()["SaveSetting"]!);
         WaitFor(() => store.GetState().InformationState.CameraInformationTable["00-00-00-00-00-02"].CurrentResultSave.Entity == ResultSave.Failure);

@@ -78,6 +78,8 @@ public sealed class HttpFrontend
             return Text(400, "name must be a non-empty string");
         if (!body.TryGetPropertyValue("value", out var value)) return Text(400, "value is missing");
         if (!_doc.TrySet(name, value)) return Text(400, "name is not a settable dotted path");
+        // A camera told to save its settings reports that save as made.
+        if (name == "SaveSetting") _doc.TrySet("CurrentResultSave", "Success");
         return Json(_doc.ToJson());
     }
 

@@ -10,4 +10,7 @@ public class CameraInformationReceivedAction : IAction
 {
     public string MacAddress { get; set; } = string.Empty;
     public CameraInformation? Information { get; set; }
+
+    /// <summary>True for the camera's answer to a request to save its settings.</summary>
+    public bool IsSaveAnswer { get; set; }
 }

@@ -27,7 +27,7 @@ public partial class CameraMiddleware
             {
                 var communication = CommunicationsOf(macAddress).Single().Value;
                 var document = await communication.Control("SaveSetting", JsonValue.Create(true)).ConfigureAwait(false);
-                result = new CameraInformationReceivedAction { MacAddress = macAddress, Information = ToInformation(document) };
+                result = new CameraInformationReceivedAction { MacAddress = macAddress, Information = ToInformation(document), IsSaveAnswer = true };
             }
             catch (Exception)
             {

@@ -151,13 +151,19 @@ public sealed partial class Reducer
     }
 
     /// <summary>
-    /// A camera that did not answer its save request is shown as failed.
+    /// A camera that did not answer its save request is shown as failed; the result a camera
+    /// answered is shown even when it repeats the last one.
     /// </summary>
     private static void ReduceSaveSettingResult(Dictionary<string, CameraInformation> table, IAction action)
     {
         if (action is SaveSettingFailedAction a && table.TryGetValue(a.MacAddress, out var information))
         {
             information.CurrentResultSave = information.CurrentResultSave.Changed(ResultSave.Failure);
+        }
+
+        if (action is CameraInformationReceivedAction { IsSaveAnswer: true } r && table.TryGetValue(r.MacAddress, out var answered))
+        {
+            answered.CurrentResultSave = answered.CurrentResultSave.Changed(answered.CurrentResultSave.Entity);
         }
     }
 }
