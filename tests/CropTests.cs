@@ -128,7 +128,9 @@ public class CropTests
         store.Dispatch(new StopFocusTrackingClickedAction { MacAddress = Mac });
         store.Dispatch(new FocusGuideClickedAction { MacAddress = Mac, XPosition = 500, YPosition = 600 });
 
-        WaitFor(() => camera.Document()["FocusGuide"] != null);
+        // Each dispatch sends on its own, so the commands may land in any order.
+        WaitFor(() => camera.Document() is var d && (int?)d["CropList"]!["1"]!["CenterX"] == 6000 && (int?)d["CropList"]!["2"]!["CenterX"] == 3000
+            && new[] { "TouchFocus", "StartFocusTracking", "StopFocusTracking", "FocusGuide" }.All(name => d[name] != null));
         var document = camera.Document();
         Assert.Equal("{\"IsFixed\":false,\"CenterX\":3000,\"CenterY\":4000,\"Width\":2500,\"WidthMax\":10000,\"WidthMin\":2500}", document["CropList"]!["2"]!.ToJsonString());
         Assert.Equal((6000, 7000, 3000), ((int)document["CropList"]!["1"]!["CenterX"]!, (int)document["CropList"]!["1"]!["CenterY"]!, (int)document["CropList"]!["1"]!["Width"]!));

@@ -32,8 +32,9 @@ namespace Redux
     }
 
     /// <summary>
-    /// A store: actions pass the middlewares in order, the innermost dispatcher reduces under a
-    /// lock (dispatches come from mDNS, HTTP and timer threads) and then notifies.
+    /// A store: actions pass the middlewares in order, the innermost dispatcher reduces and
+    /// notifies under one lock (dispatches come from mDNS, HTTP and timer threads), so observers
+    /// see the states in order and GetState in a handler returns the state being notified.
     /// </summary>
     public class Store<TState> : IStore<TState>
     {
@@ -90,19 +91,15 @@ namespace Redux
 
         private IAction InnerDispatch(IAction action)
         {
-            TState state;
-            IObserver<TState>[] observers;
             lock (_lock)
             {
                 _state = _reducer(_state, action);
-                state = _state;
-                observers = _observers.ToArray();
-            }
-
-            StateChanged?.Invoke();
-            foreach (var observer in observers)
-            {
-                observer.OnNext(state);
+                var state = _state;
+                StateChanged?.Invoke();
+                foreach (var observer in _observers.ToArray())
+                {
+                    observer.OnNext(state);
+                }
             }
 
             return action;
