@@ -128,8 +128,8 @@ public class CropTests
         store.Dispatch(new StopFocusTrackingClickedAction { MacAddress = Mac });
         store.Dispatch(new FocusGuideClickedAction { MacAddress = Mac, XPosition = 500, YPosition = 600 });
 
-        // Each dispatch sends on its own, so the commands may land in any order.
-        WaitFor(() => camera.Document() is var d && (int?)d["CropList"]!["1"]!["CenterX"] == 6000 && (int?)d["CropList"]!["2"]!["CenterX"] == 3000
+        // Each dispatch sends on its own, so the commands may land in any order; each waits for its last.
+        WaitFor(() => camera.Document() is var d && (int?)d["CropList"]!["1"]!["Width"] == 3000 && (int?)d["CropList"]!["2"]!["CenterY"] == 4000
             && new[] { "TouchFocus", "StartFocusTracking", "StopFocusTracking", "FocusGuide" }.All(name => d[name] != null));
         var document = camera.Document();
         Assert.Equal("{\"IsFixed\":false,\"CenterX\":3000,\"CenterY\":4000,\"Width\":2500,\"WidthMax\":10000,\"WidthMin\":2500}", document["CropList"]!["2"]!.ToJsonString());

@@ -37,6 +37,21 @@ public class DiscoveryTests
         Assert.Equal(("CAM-1", "S100", Device.Camera, CameraType.Ptz), (found.ModelName, found.SerialNumber, found.Device, found.CameraType));
         Assert.Equal("127.0.0.1", found.Ipv4Address);
         Assert.True(found.IsIpv4Enabled);
+        // A later answer leaves the state already read as it was.
+        store.Dispatch(new FindCameraSuccessAction { Camera = new DiscoveredCameraInfo { MacAddress = "00-1a-2b-3c-4d-99", ModelName = "CAM-2" } });
+        Assert.Single(state.CameraInfoList.Entity!);
+        Assert.Equal(2, store.GetState().CameraInfoList.Entity!.Count);
+    }
+
+    [Fact]
+    public void AKeyWithoutValueInTheAnswerIsReadAsAbsent()
+    {
+        RequireIsolatedNetwork();
+        using var camera = new CameraStandIn($"--mdns --vendor {Vendor} --mac 00:1a:2b:3c:4d:5e --model CAM-1 --txt device", port: 80);
+
+        var state = Search(Stores.CreateDiscoveryStore());
+
+        Assert.Null(Assert.Single(state.CameraInfoList.Entity!).Device);
     }
 
     [Fact]

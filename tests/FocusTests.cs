@@ -80,6 +80,9 @@ public class FocusTests
 
         Assert.True(vm.CustomPictureList.Single(p => p.Number == 2).IsProtect);
         Assert.Equal("On", (string?)camera.Document()["CustomPicture"]!["CustomPictureList"]![1]!["Protect"]);
+        // A preset deleted on the camera leaves the list.
+        camera.Set("CustomPicture.CustomPictureList", JsonNode.Parse("[{\"Number\":1,\"Name\":\"Standard\",\"Protect\":\"Off\",\"CanUseProtect\":true}]"));
+        WaitFor(() => vm.CustomPictureList.Count == 1);
     }
 
     [Fact]

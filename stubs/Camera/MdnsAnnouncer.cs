@@ -24,6 +24,8 @@ public sealed class MdnsAnnouncer
         _profile.AddProperty("ser", o.Serial);
         _profile.AddProperty("device", o.Device);
         _profile.AddProperty("type", o.Type);
+        // --txt: one more TXT string as given (a key without '=' too), put first.
+        if (o.Txt != null) _profile.Resources.OfType<TXTRecord>().First().Strings.Insert(0, o.Txt);
         // The discovering side reads only Message.Answers, so move SRV/TXT/A there.
         _sd = new ServiceDiscovery(_mdns) { AnswersContainsAdditionalRecords = true };
     }

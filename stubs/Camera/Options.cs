@@ -19,6 +19,7 @@ public sealed class Options
     public string DataPath { get; private set; } = Path.Combine(AppContext.BaseDirectory, "camera.json");
     public bool Guest { get; private set; }
     public bool Mdns { get; private set; }
+    public string? Txt { get; private set; }
 
     public static Options Parse(string[] args)
     {
@@ -43,6 +44,7 @@ public sealed class Options
                 case "--data": o.DataPath = Next(); break;
                 case "--guest": o.Guest = true; break;
                 case "--mdns": o.Mdns = true; break;
+                case "--txt": o.Txt = Next(); break;
                 default: throw new ArgumentException($"unknown option {args[i]}");
             }
         }

@@ -40,6 +40,15 @@ namespace Prism.Events
             }
         }
 
+        /// <summary>Ends the subscriptions of this handler (delegates compare by target and method).</summary>
+        public void Unsubscribe(Action<TPayload> action)
+        {
+            lock (_subscriptions)
+            {
+                _subscriptions.RemoveAll(s => s.Value == action);
+            }
+        }
+
         public void Publish(TPayload payload)
         {
             KeyValuePair<SubscriptionToken, Action<TPayload>>[] subscriptions;

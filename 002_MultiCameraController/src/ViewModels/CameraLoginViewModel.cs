@@ -225,8 +225,8 @@ namespace MultiCameraController.ViewModels
             _onFindButtonClicked ?? (_onFindButtonClicked = new DelegateCommand(OpenFindCameraDialog));
 
         /// <summary>
-        /// These are the properties CanConnect reads. IsSSL is not listed, but changing it rewrites
-        /// PortNo, which is observed.
+        /// These are the properties CanConnect reads. IsSSL is listed too: it rewrites PortNo, but
+        /// a port already at the new default raises no change.
         /// </summary>
         public DelegateCommand OnConnectButtonClicked =>
             _onConnectButtonClicked ?? (_onConnectButtonClicked = new DelegateCommand(ApplyChangeIfValid, () => CanConnect)
@@ -235,7 +235,8 @@ namespace MultiCameraController.ViewModels
                                                                     .ObservesProperty(() => UserName)
                                                                     .ObservesProperty(() => Password)
                                                                     .ObservesProperty(() => PortNo)
-                                                                    .ObservesProperty(() => IsGuest));
+                                                                    .ObservesProperty(() => IsGuest)
+                                                                    .ObservesProperty(() => IsSSL));
 
         public DelegateCommand OnCancelButtonClicked =>
                 _onCancelButtonClicked ?? (_onCancelButtonClicked = new DelegateCommand(() => CloseDialog(false)));
@@ -294,7 +295,7 @@ namespace MultiCameraController.ViewModels
         /// <summary>
         /// Port 80 is accepted only without SSL and 443 only with SSL. Any port from 1024 to 65535
         /// is accepted either way. For example, 443 with SSL off is rejected and 8080 is accepted.
-        /// Empty input is rejected.
+        /// Empty or non-numeric input is rejected.
         /// </summary>
         private bool CanUsePortNo(string portNo)
         {
@@ -303,7 +304,11 @@ namespace MultiCameraController.ViewModels
                 return false;
             }
 
-            int parsedPortNo = int.Parse(portNo);
+            if (!int.TryParse(portNo, out int parsedPortNo))
+            {
+                return false;
+            }
+
             return (((parsedPortNo == HttpPort) && !IsSSL) || ((parsedPortNo == HttpsPort) && IsSSL)
                 || (((parsedPortNo >= PortRangeMin) && (parsedPortNo <= PortRangeMax)) || string.IsNullOrEmpty(portNo)));
         }

@@ -160,7 +160,12 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 		CanCustomPictureProtectChange = InformationViewDependencyList.Instance.CheckDependency(info, ViewDependencyFunction.CustomPictureProtect) == CanUseStatus.Enable;
 		bool flag = false;
 		// Rows are matched by Number: existing entries are updated in place, so bound items keep
-		// their identity, and unknown numbers are appended.
+		// their identity, unknown numbers are appended, and numbers the camera no longer reports
+		// are removed.
+		foreach (ObservableCustomPicture stale in CustomPictureList.Where((ObservableCustomPicture u) => !info.CustomPicture.Entity.CustomPictureList.Any((CustomPictureRow cp) => cp.Number == u.Number)).ToList())
+		{
+			CustomPictureList.Remove(stale);
+		}
 		foreach (CustomPictureRow customPicture in info.CustomPicture.Entity.CustomPictureList)
 		{
 			ObservableCustomPicture observableCustomPicture = CustomPictureList.FirstOrDefault((ObservableCustomPicture u) => u.Number == customPicture.Number);

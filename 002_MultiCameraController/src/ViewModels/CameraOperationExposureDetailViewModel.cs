@@ -97,9 +97,15 @@ namespace MultiCameraController.ViewModels
         private void InfoStateChanged()
         {
             // Recomputed on every info update, because the camera's capabilities can change even
-            // while the same group stays selected.
+            // while the same group stays selected. When it flips, every control is refreshed: the
+            // newly usable ones filled, the unusable ones cleared.
+            var wasExposureDetailControl = CanExposureDetailControl;
             CanExposureDetailControl = UpdateCanExposureDetailControl();
-            if (CanExposureDetailControl)
+            if (CanExposureDetailControl != wasExposureDetailControl)
+            {
+                UpdateControlEnable(false);
+            }
+            else if (CanExposureDetailControl)
             {
                 var state = _store.GetState();
                 var group = state.ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected);

@@ -272,11 +272,11 @@ namespace MultiCameraController.ViewModels
                         //一つ以上されていたらtrue それ以外はfalseにしていく
                         foreach (var pair in _traceList.Where(l => targetCameras.Contains(l.Key)))
                         {
-                            // Checks that the number exists, then reads by position. This relies
-                            // on trace i + 1 being stored at index i.
+                            // Checks that the number exists, then reads that trace by its number,
+                            // so the list may be short or unordered.
                             if (pair.Value.Trace.Any(a => a.Number == i + 1))
                             {
-                                Trace trace = pair.Value.Trace[i];
+                                Trace trace = pair.Value.Trace.First(a => a.Number == i + 1);
                                 if (trace.IsRecord)
                                 {
                                     flag = true;
@@ -440,8 +440,8 @@ namespace MultiCameraController.ViewModels
         }
 
         /// <summary>
-        /// Reads target by position for each of the ten names, so it expects at least ten entries
-        /// in trace-number order. Unrecorded traces show an empty name.
+        /// Reads target by trace number for each of the ten names, so it may be short or unordered.
+        /// Missing and unrecorded traces show an empty name.
         /// </summary>
         private void UpdateTraceNames(List<Trace> target)
         {
@@ -449,13 +449,14 @@ namespace MultiCameraController.ViewModels
             var index = 0;
             TraceNames.ForEach(i =>
             {
-                if (target[index] is null || !target[index].IsRecord)
+                var trace = target.FirstOrDefault(t => t.Number == index + 1);
+                if (trace is null || !trace.IsRecord)
                 {
                     nameList.Add(string.Empty);
                 }
                 else
                 {
-                    nameList.Add(target[index].Name);
+                    nameList.Add(trace.Name);
                 }
                 index++;
             });

@@ -132,8 +132,8 @@ namespace MultiCameraController.ViewModels
             _store.DistinctUntilChanged(state => new { state.InformationState })
                 .Subscribe(_ => InfoStateChanged());
             // Lets the mode list be changed from threads other than the UI thread, since store
-            // notifications may arrive on any thread. The lock belongs to the instance that exists
-            // now, so a list assigned later by UpdateWhiteBalanceModeList is not covered by it.
+            // notifications may arrive on any thread. A list assigned later by
+            // UpdateWhiteBalanceModeList is enabled there.
             BindingOperations.EnableCollectionSynchronization(WhiteBalanceModeList, new object());
 
         }
@@ -996,7 +996,8 @@ namespace MultiCameraController.ViewModels
                 list.Add(new ObservableWhiteBalanceList { Mode = m, DisplayString = ConvertWhiteBalanceModeToStringResource(m) });
             });
             // Replacing the whole collection raises one property change instead of a change for
-            // each item.
+            // each item. The new collection may be changed from other threads too.
+            BindingOperations.EnableCollectionSynchronization(list, new object());
             WhiteBalanceModeList = list;
         }
 

@@ -101,7 +101,7 @@ namespace MultiCameraController.ViewModels
         /// </summary>
         public DelegateCommand IsCheckChanged => _isCheckChanged ?? (_isCheckChanged = new DelegateCommand(() => UpdateCanExportClick()));
 
-        public DelegateCommand OnCancelButtonClicked => _onCancelButtonClicked ?? (_onCancelButtonClicked = new DelegateCommand(() => CloseDialog(true)));
+        public DelegateCommand OnCancelButtonClicked => _onCancelButtonClicked ?? (_onCancelButtonClicked = new DelegateCommand(() => CloseDialog(false)));
 
         public string Title => Resources.export;
 

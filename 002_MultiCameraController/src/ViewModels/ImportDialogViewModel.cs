@@ -45,8 +45,9 @@ namespace MultiCameraController.ViewModels
                 .DistinctUntilChanged(state => new AfterImmediatelyState<ApplicationState>(state.ApplicationState))
                 .Subscribe((_) => StateChanged());
 
-            UpdateCanImportClick();
+            // The Can flags clear the Does flags they disable, so the Import button follows them.
             UpdateCanSelectImportTarget();
+            UpdateCanImportClick();
 
         }
 
@@ -159,7 +160,7 @@ namespace MultiCameraController.ViewModels
             }));
 
         public DelegateCommand OnCancelButtonClicked =>
-            _onCancelButtonClicked ?? (_onCancelButtonClicked = new DelegateCommand(() => CloseDialog()));
+            _onCancelButtonClicked ?? (_onCancelButtonClicked = new DelegateCommand(() => CloseDialog(false)));
 
         public bool CanCloseDialog()
         {

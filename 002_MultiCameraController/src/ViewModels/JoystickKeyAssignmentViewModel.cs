@@ -281,7 +281,14 @@ namespace MultiCameraController.ViewModels
             // final assignments.
             _store.Dispatch(new ControlSettingWindowClosingAction());
 
+            // _token holds only the last subscription's token, so the others go by their handlers.
             _eventAggregator.GetEvent<PubSubEvent<ControlSettingWindowEvent>>()
+                .Unsubscribe(OnDialogClosed);
+            _eventAggregator.GetEvent<PubSubEvent<ControlSettingWindowExportClickedEvent>>()
+                .Unsubscribe(OnExportClicked);
+            _eventAggregator.GetEvent<PubSubEvent<ControlSettingWindowImportClickedEvent>>()
+                .Unsubscribe(OnImportClicked);
+            _eventAggregator.GetEvent<PubSubEvent<ControlSettingWindowTabClickedEvent>>()
                 .Unsubscribe(_token);
             // Stops the store subscription so a closed screen no longer reacts to state changes.
             _unsubscriber.Dispose();

@@ -129,14 +129,20 @@ namespace MultiCameraController.ViewModels
                 if (informationDictionary.TryGetValue(info.MacAddress, out CameraInformation camInfo))
                 {
                     // Image is the bitmap last picked up from the video state. It is null whenever
-                    // the camera is not fetching, and then reading its size throws.
-                    System.Windows.Size viewSize = new System.Windows.Size(Image.Width, Image.Height);
+                    // the camera is not fetching, and then the size is empty.
+                    System.Windows.Size viewSize = Image is null ? System.Windows.Size.Empty : new System.Windows.Size(Image.Width, Image.Height);
                     switch (_clickImageMode)
                     {
                         // In Off mode the click is sent with the current raw pan, tilt and zoom as
                         // the base values. Both the bitmap size and the on-screen area size go
                         // along, so the handler can map between them.
                         case ClickImageMode.Off:
+                            // Without a frame there is no image to place the click on.
+                            if (viewSize.IsEmpty)
+                            {
+                                return;
+                            }
+
                             _store.Dispatch(
                             new CameraImageClickedAction
                             {
@@ -729,14 +735,14 @@ namespace MultiCameraController.ViewModels
         }
         /// <summary>
         /// This runs on every timer tick. If no entry matches SelectedMacAddress, SingleOrDefault
-        /// gives a null camInfo and reading Focus throws. All markers are cleared and set to their
+        /// gives a null camInfo and nothing is drawn. All markers are cleared and set to their
         /// neutral values first, so a tick that draws nothing leaves nothing shown.
         /// </summary>
         private void UpdateMetaDateRectangles()
         {
-           CameraInformation camInfo = _store.GetState().InformationState.CameraInformationTable.
+           CameraInformation? camInfo = _store.GetState().InformationState.CameraInformationTable.
                 SingleOrDefault(c => c.Key == SelectedMacAddress).Value;
-            _isAutoFocus = camInfo.Focus.Entity.FocusMode == Focus.Mode.Auto;
+            _isAutoFocus = camInfo?.Focus.Entity.FocusMode == Focus.Mode.Auto;
             
             //現在のインスタンスを前画面から遷移するたびに新規に作る面倒を避けるため前回の情報を消去する
             Camera.MetaDataRectangles.Clear();
@@ -766,7 +772,7 @@ namespace MultiCameraController.ViewModels
             var metaDataState = _store.GetState().MetaDataState;
             // Detection boxes are drawn only in auto focus, with live video, in Focus click mode.
             // Focus guides are drawn only in manual focus, in FocusGuide click mode.
-            if ( camInfo.Focus.Entity.FocusMode == Focus.Mode.Auto
+            if ( camInfo?.Focus.Entity.FocusMode == Focus.Mode.Auto
                 && metaDataState.MetaDataTable.TryGetValue(SelectedMacAddress, out MetaDataInfo newInfo)
                 && this.VideoStatus == VideoStatus.Video
                 && _clickImageMode == ClickImageMode.Focus
@@ -783,7 +789,7 @@ namespace MultiCameraController.ViewModels
 
                 }
             }
-            else if(camInfo.Focus.Entity.FocusMode == Focus.Mode.Manual
+            else if(camInfo?.Focus.Entity.FocusMode == Focus.Mode.Manual
                 && metaDataState.MetaDataTable.TryGetValue(SelectedMacAddress, out MetaDataInfo newMng)
                 && this.VideoStatus == VideoStatus.Video
                 && _clickImageMode == ClickImageMode.FocusGuide)

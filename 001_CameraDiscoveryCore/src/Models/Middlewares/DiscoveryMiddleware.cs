@@ -91,8 +91,8 @@ namespace CameraDiscoveryCore.Models.Middlewares
         private string? GetKeyData(TXTRecord record, string key)
         {
             // Matches by prefix, so key "ser" also matches a string like "serial=..."; only the
-            // text after the first '=' is kept, and a string without '=' makes the index throw.
-            return record.Strings.FirstOrDefault(s => s.StartsWith(key, StringComparison.CurrentCulture))?.Split('=')[1].Trim();
+            // text after the first '=' is kept, and a string without '=' gives null.
+            return record.Strings.FirstOrDefault(s => s.StartsWith(key, StringComparison.CurrentCulture))?.Split('=').ElementAtOrDefault(1)?.Trim();
         }
 
         /// <summary>

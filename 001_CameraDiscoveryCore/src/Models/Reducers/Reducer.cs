@@ -12,8 +12,8 @@ namespace CameraDiscoveryCore.Models.Reducers
     public sealed class Reducer
     {
         /// <summary>
-        /// AppendCamera may mutate the shared list in place and answers arrive on mDNS event
-        /// threads, so list reads and writes go through this lock.
+        /// Answers arrive on mDNS event threads, so list reads and the building of new lists go
+        /// through this lock.
         /// </summary>
         private readonly object _cameraInfoListLock = new object();
 
@@ -48,8 +48,7 @@ namespace CameraDiscoveryCore.Models.Reducers
                     return this.AppendCamera(state, a);
 
                 case FindCameraRequestAction _:
-                    // A new search empties the existing list instance in place rather than
-                    // allocating one, so holders of the old state see it empty too.
+                    // A new search starts a new empty list; holders of the old state keep theirs.
                     return state.Changed(this.ClearStateEntity(state.Entity!), ChangeType.Initial);
 
                 default:
@@ -71,15 +70,12 @@ namespace CameraDiscoveryCore.Models.Reducers
                 // of adding a duplicate.
                 if (current.Entity!.Any(c => c.MacAddress == action.Camera!.MacAddress))
                 {
-                    // The merge path builds a new list, while the append path below mutates the
-                    // current one.
+                    // The merge path builds a new list, as the append path below does.
                     return current.Changed(current.Entity!.Select(c => c.MacAddress == action.Camera!.MacAddress ? c.CreateMergedInstance(action.Camera) : c).ToList(), ChangeType.ValueChanged);
                 }
 
-                // Adds to the same list object held by the previous state, so the previous state's
-                // Entity changes as well.
-                current.Entity!.Add(action.Camera!);
-                return current.Changed(current.Entity, ChangeType.Increased);
+                // Appends to a copy, so the previous state's Entity stays as it was.
+                return current.Changed(new List<DiscoveredCameraInfo>(current.Entity!) { action.Camera! }, ChangeType.Increased);
             }
         }
 
@@ -92,7 +88,7 @@ namespace CameraDiscoveryCore.Models.Reducers
         {
             lock (_cameraInfoListLock)
             {
-                entity.Clear();
+                entity = new List<DiscoveredCameraInfo>();
             }
 
             return entity;
