@@ -82,8 +82,11 @@ public sealed class JoystickTests : IDisposable
         Assert.Equal(new[] { Second }, Controlled());
 
         // Assigned to the focus target, the hat asks for the next one (the focus area sends it).
+        // Only notifications on this thread count: registered cameras' refreshes dispatch from
+        // timer threads at any moment.
         var reduced = 0;
-        store.StateChanged += () => reduced++;
+        var thread = Environment.CurrentManagedThreadId;
+        store.StateChanged += () => reduced += Environment.CurrentManagedThreadId == thread ? 1 : 0;
         Assert.IsType<FocusTargetButtonClickedAction>(store.Dispatch(new FocusTargetButtonClickedAction { Value = FocusTargetAction.Next }));
         Assert.Equal(1, reduced);
     }
