@@ -161,10 +161,7 @@ namespace CameraDiscoveryCore.Models.Middlewares
         {
             var addresses = answers.OfType<AddressRecord>();
             var texts = answers.OfType<TXTRecord>();
-            var address = this.ExtractValidAddresses(addresses);
-            var ipv4 = address.ipv4;
-            var ipv6 = address.ipv6;
-            var autoIp = address.autoIpv4;
+            var (ipv4, ipv6, autoIp) = this.ExtractValidAddresses(addresses);
             // Only the first TXT record of an answer is read; its absence leaves MAC null, so the
             // record is discarded.
             var text = texts.FirstOrDefault();
@@ -357,7 +354,7 @@ namespace CameraDiscoveryCore.Models.Middlewares
             {
                 // Ping timeout in milliseconds, used for link-local addresses.
                 var timeout = 120;
-                using var ping = new System.Net.NetworkInformation.Ping();
+                using var ping = new Ping();
                 var reply = ping.Send(address, timeout);
                 return reply.Status == IPStatus.Success;
             }
