@@ -135,17 +135,14 @@ namespace CameraDiscoveryCore.Models.States
         {
             // Each address is taken from source only when source has a non-empty one, so a later
             // answer missing an address never erases one learned earlier.
-            string ipv4;
             var chkIpv4 = !string.IsNullOrEmpty(source.Ipv4Address);
-            ipv4 = chkIpv4 ? source.Ipv4Address : Ipv4Address;
+            var ipv4 = chkIpv4 ? source.Ipv4Address : Ipv4Address;
 
-            string ipv6;
             var chkIpv6 = !string.IsNullOrEmpty(source.Ipv6Address);
-            ipv6 = chkIpv6 ? source.Ipv6Address : Ipv6Address;
+            var ipv6 = chkIpv6 ? source.Ipv6Address : Ipv6Address;
 
-            string autoip;
             var chkAutoIp = !string.IsNullOrEmpty(source.AutoIpAddress);
-            autoip = chkAutoIp ? source.AutoIpAddress : AutoIpAddress;
+            var autoip = chkAutoIp ? source.AutoIpAddress : AutoIpAddress;
 
             // Reachability flags follow their address: a flag comes from source only when that
             // source address was used. MAC, model, serial and types always stay from this
