@@ -806,21 +806,21 @@ namespace MultiCameraController.ViewModels
                     // Width. For example, with WidthMax 1920, WidthMin 480 and Width 960, the
                     // slider runs from 1.0 to 4.0 and sits at 2.0. A narrower crop gives a larger
                     // value.
-                    double maxMagnification = ( (double)crop.WidthMax / (double)crop.WidthMax );
+                    double minMagnification = ( (double)crop.WidthMax / (double)crop.WidthMax );
                     double currentMagnification = (double)crop.WidthMax / (double)crop.Width;
-                    double minMagnification = ( (double)crop.WidthMax / (double)crop.WidthMin );
+                    double maxMagnification = ( (double)crop.WidthMax / (double)crop.WidthMin );
 
                     // The ratio built from WidthMax goes to the slider minimum and the ratio built
                     // from WidthMin goes to the maximum, so the minimum stays at or below the
                     // maximum whenever WidthMin is at most WidthMax.
-                    this.CropScaleMinValue = maxMagnification;
-                    this.CropScaleMaxValue = minMagnification;
+                    this.CropScaleMinValue = minMagnification;
+                    this.CropScaleMaxValue = maxMagnification;
                     this.CropScaleCurrentValue = currentMagnification;
                     
                     // Labels use one decimal place, so 2.25 shows as "2.3" while the slider keeps
                     // the full double.
-                    this.CropScaleMinDisplayValue = $"{ maxMagnification :0.0}";
-                    this.CropScaleMaxDisplayValue = $"{ minMagnification :0.0}";
+                    this.CropScaleMinDisplayValue = $"{ minMagnification :0.0}";
+                    this.CropScaleMaxDisplayValue = $"{ maxMagnification :0.0}";
                     this.CropScaleCurrentDisplayValue = $"{ currentMagnification :0.0}";
                 }
             }
