@@ -1166,7 +1166,7 @@ namespace MultiCameraController.ViewModels
         {
             // Non-empty names carry a leading space, presumably so they can follow a label
             // directly. None and unknown destinations give an empty string.
-            var text = destination switch
+            return destination switch
             {
                 OutputDestination.SDI12G => " " + Resources.sdi12g,
                 OutputDestination.SDI3G => " " + Resources.sdi3g,
@@ -1176,7 +1176,6 @@ namespace MultiCameraController.ViewModels
                 OutputDestination.None => string.Empty,
                 _ => string.Empty,
             };
-            return text;
         }
 
         /// <summary>
@@ -1186,14 +1185,13 @@ namespace MultiCameraController.ViewModels
         /// <returns>変換した文字列</returns>
         private string ConvertOutputSourceCropToDisplayString(OutputSourceCrop input)
         {
-            var text = input switch
+            return input switch
             {
                 OutputSourceCrop.Overview => Resources.overview,
                 OutputSourceCrop.Crop1 => Resources.crop1,
                 OutputSourceCrop.Crop2 => Resources.crop2,
                 _ => string.Empty,
             };
-            return text;
         }
     }
 }
