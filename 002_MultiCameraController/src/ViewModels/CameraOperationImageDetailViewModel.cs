@@ -19,7 +19,7 @@ namespace MultiCameraController.ViewModels
     /// </summary>
     public class CameraOperationImageDetailViewModel : BindableBase
     {
-        public CameraOperationImageDetailViewModel(IStore<MultiCameraController.Models.States.State> store)
+        public CameraOperationImageDetailViewModel(IStore<State> store)
         {
             _store = store;
             // The anonymous-type projection makes DistinctUntilChanged compare ApplicationState by
@@ -51,7 +51,7 @@ namespace MultiCameraController.ViewModels
 
         #region field
 
-        private readonly IStore<MultiCameraController.Models.States.State> _store;
+        private readonly IStore<State> _store;
 
         #region ImageDetailControl
         private bool _canImageDetailControl;
@@ -1277,7 +1277,7 @@ namespace MultiCameraController.ViewModels
             // changed.
             CanImageDetailControl = UpdateCanImageDetailControl();
 
-            MultiCameraController.Models.States.Group selectGroup = _store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected);
+            Group selectGroup = _store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected);
             // Exactly one controlled camera in the selected group is required. With no selected
             // group the null-conditional makes the count null, so the comparison is false and
             // nothing is refreshed.
@@ -1319,7 +1319,7 @@ namespace MultiCameraController.ViewModels
         /// </summary>
         private bool UpdateCanImageDetailControl()
         {
-            MultiCameraController.Models.States.State state = _store.GetState();
+            State state = _store.GetState();
             // Single throws unless exactly one group is selected, so this method assumes that
             // precondition. SingleOrDefault in the next statement cannot give a different result
             // once it holds.
@@ -1328,7 +1328,7 @@ namespace MultiCameraController.ViewModels
                 var selectedCameraMacAddress = state.ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected)
                      ?.GroupCameraList.SingleOrDefault(c => c.DoesControl)
                      ?.MacAddress;
-                MultiCameraController.Models.States.InformationState info = _store.GetState().InformationState;
+                InformationState info = _store.GetState().InformationState;
 
                 // The result is true only when the camera has an information entry and the
                 // ImageDetail dependency reports Enable. An unknown MAC address yields false
@@ -1357,7 +1357,6 @@ namespace MultiCameraController.ViewModels
                     .Entity.Single(g => g.IsSelected)
                     .GroupCameraList.Single(c => c.DoesControl)
                     .MacAddress;
-                _ = _store.GetState().ApplicationState.CameraList.Entity.SingleOrDefault(c => c.MacAddress == selectedCameraMacAddress)?.State;
                 // Single throws if the selected camera is missing from CameraList or appears more
                 // than once. The camera must therefore be registered there before this panel
                 // refreshes.
