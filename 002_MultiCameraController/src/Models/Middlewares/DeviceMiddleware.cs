@@ -50,18 +50,15 @@ public class DeviceMiddleware
 
     public static Func<Redux.Dispatcher, Redux.Dispatcher> CaptureJoystick(IStore<State> store)
     {
-        return delegate(Redux.Dispatcher next)
+        return next => action =>
         {
-            return delegate(IAction action)
+            // The polling timer is created only on MainWindowLoadedAction. A second such
+            // action would start a second timer polling the same kind of joystick.
+            if (action is MainWindowLoadedAction)
             {
-                // The polling timer is created only on MainWindowLoadedAction. A second such
-                // action would start a second timer polling the same kind of joystick.
-                if (action is MainWindowLoadedAction)
-                {
-                    StartJoystickTimer(store, next);
-                }
-                return next(action);
-            };
+                StartJoystickTimer(store, next);
+            }
+            return next(action);
         };
     }
 
@@ -97,7 +94,7 @@ public class DeviceMiddleware
         JoystickIO joystickIO = storeJoystick.Joystick;
         // Single throws unless exactly one group is selected. This flag is computed once per tick
         // and reused for PTZ.
-        bool isExistControledList = store.GetState().ApplicationState.GroupList.Entity.Single((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl);
+        bool isExistControledList = store.GetState().ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl);
         List<FunctionJoystickKeyAssignment> functionJoystickKeys = store.GetState().ApplicationState.FunctionJoystickKeyAssignmentList.Entity;
         // While the control-setting window is open, the raw stick state is always reported for key
         // assignment. Camera control runs as well only when that window's camera-control option is
@@ -127,26 +124,26 @@ public class DeviceMiddleware
     private static void OnJoystickOperationAction(StoreJoystick storeJoystick, JoystickIO joystick, bool isExistControledList, List<FunctionJoystickKeyAssignment> functionJoystickKeys, IStore<State> store)
     {
         ApplicationState applicationState = store.GetState().ApplicationState;
-        bool flag = applicationState.JoystickKeyAssignmentSelectedDeviceType.Entity == JoystickKeyAssignmentDeviceType.AutoDetection;
+        bool isAutoDetection = applicationState.JoystickKeyAssignmentSelectedDeviceType.Entity == JoystickKeyAssignmentDeviceType.AutoDetection;
         bool isJoystickPtzSpeedDirectionForward = applicationState.IsJoystickPtzSpeedDirectionForward.Entity;
-        joystick.UpdatePosition(functionJoystickKeys, flag, isJoystickPtzSpeedDirectionForward);
+        joystick.UpdatePosition(functionJoystickKeys, isAutoDetection, isJoystickPtzSpeedDirectionForward);
         // A speed change counts as significant only above 300 units between two ticks. For example
         // 500 to 850 is a change of 350 and resends motion, while 500 to 700 is ignored.
-        bool flag2 = Math.Abs(joystick.CurrentPosition.PtzSpeedValue - joystick.PreviousPositon.PtzSpeedValue) > 300;
+        bool isPtzSpeedChanged = Math.Abs(joystick.CurrentPosition.PtzSpeedValue - joystick.PreviousPositon.PtzSpeedValue) > 300;
         // The POV is acted on only when its value changes, so holding the hat in one direction
         // selects just once.
         if (joystick.CurrentPosition.Pov != joystick.PreviousPositon.Pov)
         {
-            if (flag)
+            if (isAutoDetection)
             {
                 // Auto-detection ignores the user's assignments and fixes the POV hat to
                 // previous/next camera selection.
-                List<FunctionJoystickKeyAssignment> functionJoystickKeys2 = new List<FunctionJoystickKeyAssignment>
+                List<FunctionJoystickKeyAssignment> autoDetectionKeys = new List<FunctionJoystickKeyAssignment>
                 {
                     new FunctionJoystickKeyAssignment(JoystickControllerFunction.PovPrevious, JoystickControllerValue.POV),
                     new FunctionJoystickKeyAssignment(JoystickControllerFunction.PovNext, JoystickControllerValue.POV)
                 };
-                IdentifyPovAction(joystick.CurrentPosition.Pov, functionJoystickKeys2, store, storeJoystick);
+                IdentifyPovAction(joystick.CurrentPosition.Pov, autoDetectionKeys, store, storeJoystick);
             }
             else
             {
@@ -155,19 +152,19 @@ public class DeviceMiddleware
         }
         if (isExistControledList)
         {
-            (PanParameter, TiltParameter, ZoomParameter) tuple = joystick.ToDirectionFromPosition(joystick.CurrentPosition);
+            var (panParameter, tiltParameter, zoomParameter) = joystick.ToDirectionFromPosition(joystick.CurrentPosition);
             // Pan/tilt is sent when either axis moved since the last tick, or when the speed
             // slider jumped by more than 300 while the stick is held off-centre and at least one
             // controlled camera in the selected group allows PT control. A large slider change
             // alone, with the stick centred, sends nothing.
-            if (joystick.CurrentPosition.PanValue != joystick.PreviousPositon.PanValue || joystick.CurrentPosition.TiltValue != joystick.PreviousPositon.TiltValue || (flag2 && (tuple.Item1 != PanParameter.Stop || tuple.Item2 != TiltParameter.Stop) && store.GetState().ApplicationState.GroupList.Entity.Single((Group g) => g.IsSelected).GroupCameraList.Where((GroupCamera i) => i.DoesControl).Any((GroupCamera l) => InformationViewDependencyList.Instance.CheckDependency(store.GetState().InformationState.CameraInformationTable[l.MacAddress], ViewDependencyFunction.PTControl) == CanUseStatus.Enable)))
+            if (joystick.CurrentPosition.PanValue != joystick.PreviousPositon.PanValue || joystick.CurrentPosition.TiltValue != joystick.PreviousPositon.TiltValue || (isPtzSpeedChanged && (panParameter != PanParameter.Stop || tiltParameter != TiltParameter.Stop) && store.GetState().ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Where(i => i.DoesControl).Any(l => InformationViewDependencyList.Instance.CheckDependency(store.GetState().InformationState.CameraInformationTable[l.MacAddress], ViewDependencyFunction.PTControl) == CanUseStatus.Enable)))
             {
                 JoystickPtOperationAction action = new JoystickPtOperationAction
                 {
                     PtParameters = new PtParameters
                     {
-                        PanParameter = tuple.Item1,
-                        TiltParameter = tuple.Item2
+                        PanParameter = panParameter,
+                        TiltParameter = tiltParameter
                     },
                     PanValue = Math.Abs(joystick.CurrentPosition.PanValue),
                     TiltValue = Math.Abs(joystick.CurrentPosition.TiltValue),
@@ -177,34 +174,34 @@ public class DeviceMiddleware
             }
             // Zoom follows the same rule as pan/tilt, checked against the ZoomControl dependency.
             // It is evaluated on its own, so one tick can send both a PT and a zoom action.
-            if (joystick.CurrentPosition.ZoomValue != joystick.PreviousPositon.ZoomValue || (flag2 && tuple.Item3 != ZoomParameter.Stop && store.GetState().ApplicationState.GroupList.Entity.Single((Group g) => g.IsSelected).GroupCameraList.Where((GroupCamera i) => i.DoesControl).Any((GroupCamera l) => InformationViewDependencyList.Instance.CheckDependency(store.GetState().InformationState.CameraInformationTable[l.MacAddress], ViewDependencyFunction.ZoomControl) == CanUseStatus.Enable)))
+            if (joystick.CurrentPosition.ZoomValue != joystick.PreviousPositon.ZoomValue || (isPtzSpeedChanged && zoomParameter != ZoomParameter.Stop && store.GetState().ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Where(i => i.DoesControl).Any(l => InformationViewDependencyList.Instance.CheckDependency(store.GetState().InformationState.CameraInformationTable[l.MacAddress], ViewDependencyFunction.ZoomControl) == CanUseStatus.Enable)))
             {
-                JoystickZoomOperationAction action2 = new JoystickZoomOperationAction
+                JoystickZoomOperationAction action = new JoystickZoomOperationAction
                 {
-                    ZoomParameter = tuple.Item3,
+                    ZoomParameter = zoomParameter,
                     ZoomValue = Math.Abs(joystick.CurrentPosition.ZoomValue),
                     SliderValue = joystick.CurrentPosition.PtzSpeedValue
                 };
-                storeJoystick.Next(action2);
+                storeJoystick.Next(action);
             }
         }
         // In auto-detection mode buttons are not dispatched at all. The Any check skips the
         // per-button walk on ticks when nothing is pressed, which also means releasing every
         // button triggers nothing.
-        if (!flag && joystick.CurrentPosition.Buttons != null && joystick.CurrentPosition.Buttons.Any((bool i) => i))
+        if (!isAutoDetection && joystick.CurrentPosition.Buttons != null && joystick.CurrentPosition.Buttons.Any(i => i))
         {
             int count = -1;
             // Zip pairs buttons by index, so count is the button index. Only a rising edge,
             // released on the previous tick and pressed now, fires a function, so holding a button
             // fires it once.
-            joystick.CurrentPosition.Buttons.Zip(joystick.PreviousPositon.Buttons).Select(((bool First, bool Second) b) => (Current: b.First, Previous: b.Second)).ToArray().ForEach(delegate((bool Current, bool Previous) b)
+            joystick.CurrentPosition.Buttons.Zip(joystick.PreviousPositon.Buttons).Select(b => (Current: b.First, Previous: b.Second)).ToArray().ForEach(b =>
             {
                 count++;
                 if (b.Current != b.Previous && b.Current)
                 {
                     // SingleOrDefault throws if two assignments share the same button index. An
                     // unassigned button gives null and is ignored.
-                    JoystickControllerFunction? joystickControllerFunction = functionJoystickKeys.SingleOrDefault((FunctionJoystickKeyAssignment f) => (int)f.Key == count)?.Function;
+                    JoystickControllerFunction? joystickControllerFunction = functionJoystickKeys.SingleOrDefault(f => (int)f.Key == count)?.Function;
                     if (joystickControllerFunction.HasValue)
                     {
                         IdentifyAction(joystickControllerFunction.Value, store, storeJoystick);
@@ -236,7 +233,7 @@ public class DeviceMiddleware
         if (pov > 18000 && pov != -1)
         {
             // If both left functions are assigned to the POV, the first one in list order wins.
-            FunctionJoystickKeyAssignment functionJoystickKeyAssignment = functionJoystickKeys.Where((FunctionJoystickKeyAssignment k) => leftPovFunction.Contains(k.Function) && k.Key == JoystickControllerValue.POV).FirstOrDefault();
+            FunctionJoystickKeyAssignment functionJoystickKeyAssignment = functionJoystickKeys.Where(k => leftPovFunction.Contains(k.Function) && k.Key == JoystickControllerValue.POV).FirstOrDefault();
             if (functionJoystickKeyAssignment != null)
             {
                 joystickControllerFunction = functionJoystickKeyAssignment.Function;
@@ -244,10 +241,10 @@ public class DeviceMiddleware
         }
         else if (pov < 18000 && pov != 0 && pov != -1)
         {
-            FunctionJoystickKeyAssignment functionJoystickKeyAssignment2 = functionJoystickKeys.Where((FunctionJoystickKeyAssignment k) => rightPovFunction.Contains(k.Function) && k.Key == JoystickControllerValue.POV).FirstOrDefault();
-            if (functionJoystickKeyAssignment2 != null)
+            FunctionJoystickKeyAssignment functionJoystickKeyAssignment = functionJoystickKeys.Where(k => rightPovFunction.Contains(k.Function) && k.Key == JoystickControllerValue.POV).FirstOrDefault();
+            if (functionJoystickKeyAssignment != null)
             {
-                joystickControllerFunction = functionJoystickKeyAssignment2.Function;
+                joystickControllerFunction = functionJoystickKeyAssignment.Function;
             }
         }
         switch (joystickControllerFunction)
@@ -260,8 +257,8 @@ public class DeviceMiddleware
                 }
             case JoystickControllerFunction.PovNext:
                 {
-                    JoystickRightCameraSelectOperationAction action2 = new JoystickRightCameraSelectOperationAction();
-                    storeJoystick.Next(action2);
+                    JoystickRightCameraSelectOperationAction action = new JoystickRightCameraSelectOperationAction();
+                    storeJoystick.Next(action);
                     break;
                 }
             case JoystickControllerFunction.FocusTargetLeft:
@@ -285,107 +282,107 @@ public class DeviceMiddleware
                 }
             case JoystickControllerFunction.PovNext:
                 {
-                    JoystickRightCameraSelectOperationAction action2 = new JoystickRightCameraSelectOperationAction();
-                    storeJoystick.Next(action2);
+                    JoystickRightCameraSelectOperationAction action = new JoystickRightCameraSelectOperationAction();
+                    storeJoystick.Next(action);
                     break;
                 }
             case JoystickControllerFunction.ApplyPresetHome:
                 // SingleOrDefault returns null with no selected group, so the dereference throws,
                 // and it still throws when more than one group is selected.
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ApplyPresetHome(store);
                 }
                 break;
             case JoystickControllerFunction.ApplyPreset1:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ApplyPreset(1, store);
                 }
                 break;
             case JoystickControllerFunction.ApplyPreset2:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ApplyPreset(2, store);
                 }
                 break;
             case JoystickControllerFunction.ApplyPreset3:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ApplyPreset(3, store);
                 }
                 break;
             case JoystickControllerFunction.ApplyPreset4:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ApplyPreset(4, store);
                 }
                 break;
             case JoystickControllerFunction.ApplyPreset5:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ApplyPreset(5, store);
                 }
                 break;
             case JoystickControllerFunction.ApplyPreset6:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ApplyPreset(6, store);
                 }
                 break;
             case JoystickControllerFunction.ApplyPreset7:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ApplyPreset(7, store);
                 }
                 break;
             case JoystickControllerFunction.ApplyPreset8:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ApplyPreset(8, store);
                 }
                 break;
             case JoystickControllerFunction.ApplyPreset9:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ApplyPreset(9, store);
                 }
                 break;
             case JoystickControllerFunction.ApplyPreset10:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ApplyPreset(10, store);
                 }
                 break;
             case JoystickControllerFunction.PresetPageNext:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ControlPresetPageNext(store);
                 }
                 break;
             case JoystickControllerFunction.PresetPagePrevious:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     ControlPresetPagePrevious(store);
                 }
                 break;
             case JoystickControllerFunction.OneShotAf:
-                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected).GroupCameraList.Any((GroupCamera i) => i.DoesControl))
+                if (store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl))
                 {
                     store.Dispatch(new OneshotAutoFocusButtonClickedAction());
                 }
                 break;
             case JoystickControllerFunction.SelectAllCamera:
                 {
-                    IEnumerable<string> source = store.GetState().ApplicationState.GroupList.Entity.Single((Group g) => g.IsSelected).GroupCameraList.Where((GroupCamera i) => i.Order >= 0).Select((GroupCamera g) => g.MacAddress);
-                    List<string> source2 = store.GetState().ApplicationState.CameraList.Entity.Where((Camera c) => c.State == CameraState.Connectable && c.IsControlEnabled).Select((Camera g) => g.MacAddress).ToList();
-                    List<string> list = new List<string>();
+                    IEnumerable<string> groupCameras = store.GetState().ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Where(i => i.Order >= 0).Select(g => g.MacAddress);
+                    List<string> connectableCameras = store.GetState().ApplicationState.CameraList.Entity.Where(c => c.State == CameraState.Connectable && c.IsControlEnabled).Select(g => g.MacAddress).ToList();
+                    List<string> selectableCameras = new List<string>();
                     {
-                        foreach (string camera in source2)
+                        foreach (string camera in connectableCameras)
                         {
-                            if (source.Any((string c) => c == camera))
+                            if (groupCameras.Any(c => c == camera))
                             {
-                                list.Add(camera);
+                                selectableCameras.Add(camera);
                             }
                         }
                         // Selection of all cameras is left to the reducer. The connectable,
@@ -409,10 +406,8 @@ public class DeviceMiddleware
     private static void ApplyPresetHome(IStore<State> store)
     {
         Dictionary<string, List<Preset>> presetInfo = new Dictionary<string, List<Preset>>();
-        IEnumerable<string> targetCameras = (from g in store.GetState().ApplicationState.GroupList.Entity
-                                            where g.IsSelected
-                                            select g).Single().GroupCameraList.Where((GroupCamera c) => c.DoesControl).Select((GroupCamera c) => c.MacAddress);
-        store.GetState().InformationState.CameraInformationTable.Where<KeyValuePair<string, CameraInformation>>((KeyValuePair<string, CameraInformation> c) => targetCameras.Contains(c.Key)).ToList().ForEach(delegate (KeyValuePair<string, CameraInformation> c)
+        IEnumerable<string> targetCameras = store.GetState().ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Where(c => c.DoesControl).Select(c => c.MacAddress);
+        store.GetState().InformationState.CameraInformationTable.Where(c => targetCameras.Contains(c.Key)).ToList().ForEach(c =>
         {
             // Dictionary.Add would throw on a duplicate key, but the keys come from the table
             // itself, so each address appears once.
@@ -434,10 +429,8 @@ public class DeviceMiddleware
     private static void ApplyPreset(int number, IStore<State> store)
     {
         Dictionary<string, List<Preset>> presetInfo = new Dictionary<string, List<Preset>>();
-        IEnumerable<string> targetCameras = (from g in store.GetState().ApplicationState.GroupList.Entity
-                                            where g.IsSelected
-                                            select g).Single().GroupCameraList.Where((GroupCamera c) => c.DoesControl).Select((GroupCamera c) => c.MacAddress);
-        store.GetState().InformationState.CameraInformationTable.Where<KeyValuePair<string, CameraInformation>>((KeyValuePair<string, CameraInformation> c) => targetCameras.Contains(c.Key)).ToList().ForEach(delegate (KeyValuePair<string, CameraInformation> c)
+        IEnumerable<string> targetCameras = store.GetState().ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Where(c => c.DoesControl).Select(c => c.MacAddress);
+        store.GetState().InformationState.CameraInformationTable.Where(c => targetCameras.Contains(c.Key)).ToList().ForEach(c =>
         {
             presetInfo.Add(c.Key, c.Value.PresetList.Entity.Preset);
         });
@@ -476,11 +469,11 @@ public class DeviceMiddleware
         State state = store.GetState();
         // Focus target can change only when exactly one camera is controlled, that camera is
         // connectable, it has an information entry, and it supports FocusTarget.
-        if (state.ApplicationState.GroupList.Entity.Single((Group g) => g.IsSelected).GroupCameraList.Count((GroupCamera c) => c.DoesControl) == 1)
+        if (state.ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Count(c => c.DoesControl) == 1)
         {
-            string target = state.ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected)?.GroupCameraList.SingleOrDefault((GroupCamera c) => c.DoesControl)?.MacAddress;
-            CameraState? cameraState = state.ApplicationState.CameraList.Entity.SingleOrDefault((Camera c) => c.MacAddress == target)?.State;
-            if (target != null && state.InformationState.CameraInformationTable.TryGetValue(target, out var value) && cameraState == CameraState.Connectable && InformationViewDependencyList.Instance.CheckDependency(value, ViewDependencyFunction.FocusTarget) == CanUseStatus.Enable)
+            string target = state.ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected)?.GroupCameraList.SingleOrDefault(c => c.DoesControl)?.MacAddress;
+            CameraState? cameraState = state.ApplicationState.CameraList.Entity.SingleOrDefault(c => c.MacAddress == target)?.State;
+            if (target != null && state.InformationState.CameraInformationTable.TryGetValue(target, out var information) && cameraState == CameraState.Connectable && InformationViewDependencyList.Instance.CheckDependency(information, ViewDependencyFunction.FocusTarget) == CanUseStatus.Enable)
             {
                 store.Dispatch(new FocusTargetButtonClickedAction
                 {
@@ -493,23 +486,21 @@ public class DeviceMiddleware
     private static IDictionary<string, PresetShotExecute> CreatePresetExecuteShotList(IStore<State> store)
     {
         State state = store.GetState();
-        Dictionary<string, PresetShotExecute> dictionary = new Dictionary<string, PresetShotExecute>();
-        List<string> targetCameras = (from g in state.ApplicationState.GroupList.Entity
-                                     where g.IsSelected
-                                     select g).Single().GroupCameraList.Where((GroupCamera i) => i.DoesControl)
-                                     .Select((GroupCamera g) => g.MacAddress)
+        Dictionary<string, PresetShotExecute> shotExecuteList = new Dictionary<string, PresetShotExecute>();
+        List<string> targetCameras = state.ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Where(i => i.DoesControl)
+                                     .Select(g => g.MacAddress)
                                      .ToList();
-        foreach (KeyValuePair<string, CameraInformation> items in state.InformationState.CameraInformationTable.Where((KeyValuePair<string, CameraInformation> p) => targetCameras.Contains(p.Key)))
+        foreach (KeyValuePair<string, CameraInformation> item in state.InformationState.CameraInformationTable.Where(p => targetCameras.Contains(p.Key)))
         {
             PresetShotExecute presetShotExecute = new PresetShotExecute
             {
-                CanShotExecute = items.Value.CanUseShot.Entity
+                CanShotExecute = item.Value.CanUseShot.Entity
             };
             // Cameras that cannot execute a shot get 0 rather than a clamped value.
-            presetShotExecute.ShotValue = (presetShotExecute.CanShotExecute ? CreatePresetShotValue(items.Value.ShotMinMax.Entity, store) : 0);
-            dictionary[items.Key] = presetShotExecute;
+            presetShotExecute.ShotValue = (presetShotExecute.CanShotExecute ? CreatePresetShotValue(item.Value.ShotMinMax.Entity, store) : 0);
+            shotExecuteList[item.Key] = presetShotExecute;
         }
-        return dictionary;
+        return shotExecuteList;
     }
 
     private static int CreatePresetShotValue(PresetShotMinMax presetShotMinMax, IStore<State> store)
