@@ -35,7 +35,7 @@ public class Camera
     /// Defaults to HttpPort, matching IsSsl false; turning on SSL does not change the port by
     /// itself.
     /// </summary>
-    public uint PortNo { get; set; } = 80; // ポート番号
+    public uint PortNo { get; set; } = HttpPort; // ポート番号
     public bool IsSsl { get; set; } = false; // SSL接続フラグ
     public bool IsGuest { get; set; } = false; // ゲスト接続フラグ
     public bool IsControlEnabled { get; set; } = true; // 操作可・不可ステータス
