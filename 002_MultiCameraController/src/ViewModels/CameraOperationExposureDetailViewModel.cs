@@ -16,7 +16,7 @@ namespace MultiCameraController.ViewModels
 {
     public class CameraOperationExposureDetailViewModel : BindableBase
     {
-        private readonly IStore<MultiCameraController.Models.States.State> _store;
+        private readonly IStore<State> _store;
         private bool _canExposureDetailControl;
 
         private bool _canBaseIsoChange;
@@ -35,7 +35,7 @@ namespace MultiCameraController.ViewModels
         private DelegateCommand<bool?>? _onEnhancedNdFilterModeChanged;
 
         public CameraOperationExposureDetailViewModel(
-            IStore<MultiCameraController.Models.States.State> store
+            IStore<State> store
         )
         {
             _store = store;
@@ -75,22 +75,22 @@ namespace MultiCameraController.ViewModels
 
             // この機能はグループ内にカメラが一台の時のみ使用可能
             var controllableCameras = groupList.Single(g => g.IsSelected).GroupCameraList.Where(c => c.DoesControl);
-            // Despite its name, this is true only when the count is exactly one; zero or two
-            // cameras both make it false.
-            var isMultipleCameras = controllableCameras.Count() == 1;
+            // This is true only when the count is exactly one; zero or two cameras both make it
+            // false.
+            var isSingleCamera = controllableCameras.Count() == 1;
 
             var cameraList = _store.GetState().ApplicationState.CameraList.Entity;
             IsVisibleBaseIso = cameraList.Any(i => i.CanUseBaseIso);
             // With exactly one controllable camera, take that camera's base ISO flag from the
             // camera list; otherwise the result is false. The null-forgiving access throws if that
             // camera is absent from the camera list.
-            var canUserBaseIso = isMultipleCameras ? cameraList.FirstOrDefault(c => c.MacAddress.Equals(controllableCameras.Single().MacAddress))!.CanUseBaseIso : isMultipleCameras;
+            var canUserBaseIso = isSingleCamera ? cameraList.FirstOrDefault(c => c.MacAddress.Equals(controllableCameras.Single().MacAddress))!.CanUseBaseIso : isSingleCamera;
 
             // Enabled only when exactly one controllable camera is in the selected group, it has
             // an info entry, and either the exposure-detail dependency check passes or base ISO is
             // usable; the single operator binds loosest, so the base ISO pair can enable this
             // alone.
-            return isMultipleCameras && cameraInformationTable.TryGetValue(controllableCameras.Single().MacAddress, out var info)
+            return isSingleCamera && cameraInformationTable.TryGetValue(controllableCameras.Single().MacAddress, out var info)
                 && ((InformationViewDependencyList.Instance.CheckDependency(info, ViewDependencyFunction.ExposureDetail) == CanUseStatus.Enable) || IsVisibleBaseIso & canUserBaseIso);
         }
 
@@ -356,25 +356,24 @@ namespace MultiCameraController.ViewModels
             });
             // The list is sorted by numeric ISO, not by the camera's order: auto first, then, for
             // example, 160, 400, 640, 800.
-            ObservableCollection<ObservableBaseISO> baseIsoList = new ObservableCollection<ObservableBaseISO>(list.OrderBy(n => n.Iso));
-            return baseIsoList;
+            return new ObservableCollection<ObservableBaseISO>(list.OrderBy(n => n.Iso));
         }
 
-        ObservableBaseISO? SetParts(string msg, string mode, string iso, string gain, int isoVal, IsoGainMode isoGainMode)
+        ObservableBaseISO? SetParts(string baseIsoValue, string mode, string iso, string gain, int isoVal, IsoGainMode isoGainMode)
         {
             ObservableBaseISO? baseIso = null;
             if (mode == "auto")
             {
                 // In Gain mode this label differs from the baseIsoAutoGain label used in
                 // GetBaseIsoList.
-                baseIso = new ObservableBaseISO() { Value = msg, Iso = int.MinValue, DisplayString = Resources.baseIsoAuto };
+                baseIso = new ObservableBaseISO() { Value = baseIsoValue, Iso = int.MinValue, DisplayString = Resources.baseIsoAuto };
             }
             else if (mode == "iso")
             {
                 // Worked example: "iso500_3db" gives "Base ISO 500 (3dB)" in Gain mode and "Base
                 // ISO 500" in Iso mode.
                 var gainStr = (isoGainMode == IsoGainMode.Iso) ? string.Empty : " (" + gain + "dB)";
-                baseIso = new ObservableBaseISO() { Value = msg, Iso = isoVal, DisplayString = "Base ISO " + iso + gainStr };
+                baseIso = new ObservableBaseISO() { Value = baseIsoValue, Iso = isoVal, DisplayString = "Base ISO " + iso + gainStr };
             }
 
             return baseIso;
