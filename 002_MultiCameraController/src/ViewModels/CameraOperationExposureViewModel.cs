@@ -942,7 +942,7 @@ namespace MultiCameraController.ViewModels
         private bool CanSelectGainList(Exposure exposure)
         {
             if (exposure.CanUseGainIncrement
-               && exposure.CurrentGainIncrement == Exposure.GainIncrement.Normal
+               && exposure.CurrentGainIncrement == GainIncrement.Normal
                && exposure.CanUseGainList)
             {
                 return true;
@@ -1196,22 +1196,22 @@ namespace MultiCameraController.ViewModels
             CanIrisParametersChange = CanIrisModeChange || CanIrisValueChange;
         }
 
-        private List<double> ExtractIrisValueList(Exposure info)
+        private List<double> ExtractIrisValueList(Exposure exposure)
         {
-            if (info.CurrentIrisFTMode == IrisFTMode.FNo)
+            if (exposure.CurrentIrisFTMode == IrisFTMode.FNo)
             {
-                return info.IrisList;
+                return exposure.IrisList;
             }
-            return info.IrisTValueList;
+            return exposure.IrisTValueList;
         }
 
         /// <summary>
         /// Returns the position of the current value in the active list, or 0 if it is not there.
         /// </summary>
-        private int ExtractIrisValueIndex(Exposure info)
+        private int ExtractIrisValueIndex(Exposure exposure)
         {
-            var valueList = info.CurrentIrisFTMode == IrisFTMode.FNo ? info.IrisList : info.IrisTValueList;
-            var value = info.CurrentIrisFTMode == IrisFTMode.FNo ? info.IrisValue : info.IrisTValue;
+            var valueList = exposure.CurrentIrisFTMode == IrisFTMode.FNo ? exposure.IrisList : exposure.IrisTValueList;
+            var value = exposure.CurrentIrisFTMode == IrisFTMode.FNo ? exposure.IrisValue : exposure.IrisTValue;
             if (!valueList.Contains(value))
             {
                 return 0;
@@ -1348,8 +1348,8 @@ namespace MultiCameraController.ViewModels
         /// </summary>
         public int EnhancedNdFilterValue
         {
-            get => _extendNdFilterValue;
-            set => SetProperty(ref _extendNdFilterValue, value);
+            get => _enhancedNdFilterValue;
+            set => SetProperty(ref _enhancedNdFilterValue, value);
         }
 
         public string NdFilterMinValue
@@ -1388,7 +1388,7 @@ namespace MultiCameraController.ViewModels
         private bool _canNdFilterValueChange;
         private string _ndFilterMinValue;
         private string _ndFilterMaxValue;
-        private int _extendNdFilterValue;
+        private int _enhancedNdFilterValue;
         private int _ndFilterValueCount;
         private int _ndFilterMinValueCount;
         private int _ndFilterMaxValueCount;
