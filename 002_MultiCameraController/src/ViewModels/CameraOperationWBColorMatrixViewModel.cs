@@ -288,9 +288,9 @@ namespace MultiCameraController.ViewModels
             if (selectGroup?.GroupCameraList.Count(c => c.DoesControl) == 1)
             {
                 string? macAddress = selectGroup?.GroupCameraList.SingleOrDefault(c => c.DoesControl)?.MacAddress;
-                var informationState = _store.GetState().InformationState.CameraInformationTable;
+                var cameraInformationTable = _store.GetState().InformationState.CameraInformationTable;
 
-                if (macAddress is not null && informationState.TryGetValue(macAddress, out var info))
+                if (macAddress is not null && cameraInformationTable.TryGetValue(macAddress, out var info))
                 {
                     // Only changes to white balance, infrared, exposure or custom picture data
                     // trigger a refresh, because UpdateControlEnable reads the first three and the
@@ -317,10 +317,10 @@ namespace MultiCameraController.ViewModels
             if (state.ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Where(c => c.DoesControl).Count() == 1)
             {
                 string? macAddress = state.ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected)?.GroupCameraList.SingleOrDefault(c => c.DoesControl)?.MacAddress;
-                var informationState = _store.GetState().InformationState.CameraInformationTable;
+                var cameraInformationTable = _store.GetState().InformationState.CameraInformationTable;
 
                 return macAddress is not null &&
-                    informationState.TryGetValue(macAddress, out var info) &&
+                    cameraInformationTable.TryGetValue(macAddress, out var info) &&
                     InformationViewDependencyList.Instance.CheckDependency(info, ViewDependencyFunction.WhiteBalanceColor) == CanUseStatus.Enable;
             }
             return false;
@@ -338,9 +338,8 @@ namespace MultiCameraController.ViewModels
                 // If the camera is missing from the camera list, connectionState is null, which
                 // fails the Connectable test and clears the sliders.
                 CameraState? connectionState = state.ApplicationState.CameraList.Entity.SingleOrDefault(c => c.MacAddress == macAddress)?.State;
-                CameraInformation? info = null;
 
-                if (macAddress is not null && state.InformationState.CameraInformationTable.TryGetValue(macAddress, out info))
+                if (macAddress is not null && state.InformationState.CameraInformationTable.TryGetValue(macAddress, out var info))
                 {
                     if (connectionState == CameraState.Connectable)
                     {
