@@ -777,7 +777,7 @@ namespace MultiCameraController.ViewModels
             if (_store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected)?.GroupCameraList
                 .Count(c => c.DoesControl) == 1)
             {
-                string macAddress = ((_store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected))?.GroupCameraList.SingleOrDefault(c => c.DoesControl))?.MacAddress;
+                string macAddress = _store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected)?.GroupCameraList.SingleOrDefault(c => c.DoesControl)?.MacAddress;
                 if (macAddress == null)
                 {
                     return;
@@ -805,7 +805,7 @@ namespace MultiCameraController.ViewModels
             if (state.ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Where(c => c.DoesControl)
                 .Count() == 1)
             {
-                string macAddress = ((state.ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected))?.GroupCameraList.SingleOrDefault(c => c.DoesControl))?.MacAddress;
+                string macAddress = state.ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected)?.GroupCameraList.SingleOrDefault(c => c.DoesControl)?.MacAddress;
                 InformationState infoState = _store.GetState().InformationState;
                 // Control is allowed only when the camera's information is present and the
                 // WhiteBalance dependency reports Enable.
@@ -830,17 +830,17 @@ namespace MultiCameraController.ViewModels
             if (_store.GetState().ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Where(c => c.DoesControl)
                 .Count() == 1)
             {
-                string targetMacAddress = (_store.GetState().ApplicationState.GroupList.Entity
-                    .Single(g => g.IsSelected).GroupCameraList.Single(c => c.DoesControl)).MacAddress;
+                string targetMacAddress = _store.GetState().ApplicationState.GroupList.Entity
+                    .Single(g => g.IsSelected).GroupCameraList.Single(c => c.DoesControl).MacAddress;
                 Camera target = _store.GetState().ApplicationState.CameraList.Entity
                     .SingleOrDefault(c => c.MacAddress == targetMacAddress);
                 // A camera missing from CameraList gives a null state, which is not Connectable
                 // and so leads to clearing.
-                CameraState? state = target?.State;
+                CameraState? cameraState = target?.State;
                 if (targetMacAddress != null && _store.GetState().InformationState.CameraInformationTable.TryGetValue(targetMacAddress,
                         out var info))
                 {
-                    if (state == CameraState.Connectable && info.InfraredMode.Entity == InfraredState.Off)
+                    if (cameraState == CameraState.Connectable && info.InfraredMode.Entity == InfraredState.Off)
                     {
                         var whiteBalance = info.WhiteBalance.Entity;
                         _colorTemeratureValueList = whiteBalance.ColorTemperatureValueList;
