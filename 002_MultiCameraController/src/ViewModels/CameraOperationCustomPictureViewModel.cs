@@ -42,7 +42,7 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 		}
 		set
 		{
-			SetProperty(ref _customPictureList, value, "CustomPictureList");
+			SetProperty(ref _customPictureList, value);
 		}
 	}
 
@@ -54,7 +54,7 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 		}
 		set
 		{
-			SetProperty(ref _currentCustomPictureValue, value, "CurrentCustomPictureValue");
+			SetProperty(ref _currentCustomPictureValue, value);
 		}
 	}
 
@@ -66,7 +66,7 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 		}
 		set
 		{
-			SetProperty(ref _canCustomPictureControl, value, "CanCustomPictureControl");
+			SetProperty(ref _canCustomPictureControl, value);
 		}
 	}
 
@@ -78,7 +78,7 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 		}
 		set
 		{
-			SetProperty(ref _canCustomPictureProtectChange, value, "CanCustomPictureProtectChange");
+			SetProperty(ref _canCustomPictureProtectChange, value);
 		}
 	}
 
@@ -90,30 +90,30 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 		}
 		set
 		{
-			SetProperty(ref _isProtectOnSelected, value, "IsProtectOnSelected");
+			SetProperty(ref _isProtectOnSelected, value);
 		}
 	}
 
-	public DelegateCommand<int?> OnCustomPictureSelectionChanged => _onCustomPictureSelectionChanged ?? (_onCustomPictureSelectionChanged = new DelegateCommand<int?>(delegate(int? value)
+	public DelegateCommand<int?> OnCustomPictureSelectionChanged => _onCustomPictureSelectionChanged ?? (_onCustomPictureSelectionChanged = new DelegateCommand<int?>(value =>
 	{
 		ChangeCustomPicture(value);
-	}, (int? _) => CanCustomPictureControl).ObservesProperty(() => CanCustomPictureControl));
+	}, _ => CanCustomPictureControl).ObservesProperty(() => CanCustomPictureControl));
 
-	public DelegateCommand<bool?> OnProtectChanged => _onProtectChanged ?? (_onProtectChanged = new DelegateCommand<bool?>(delegate(bool? value)
+	public DelegateCommand<bool?> OnProtectChanged => _onProtectChanged ?? (_onProtectChanged = new DelegateCommand<bool?>(value =>
 	{
 		ChangeProtect(value);
-	}, (bool? _) => CanCustomPictureProtectChange).ObservesProperty(() => CanCustomPictureProtectChange));
+	}, _ => CanCustomPictureProtectChange).ObservesProperty(() => CanCustomPictureProtectChange));
 
 	public CameraOperationCustomPictureViewModel(IStore<State> store)
 	{
 		_store = store;
 		// Each selector wraps one slice in an anonymous object, so DistinctUntilChanged compares
 		// that slice by value and fires only when it changes.
-		_store.Select((State state) => new { state.ApplicationState }).DistinctUntilChanged().Subscribe(delegate
+		_store.Select(state => new { state.ApplicationState }).DistinctUntilChanged().Subscribe(_ =>
 		{
 			StateChanged();
 		});
-		_store.Select((State state) => new { state.InformationState }).DistinctUntilChanged().Subscribe(delegate
+		_store.Select(state => new { state.InformationState }).DistinctUntilChanged().Subscribe(_ =>
 		{
 			InfoStateChanged();
 		});
@@ -158,17 +158,17 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 	private void UpdateCustomPicture(CameraInformation info)
 	{
 		CanCustomPictureProtectChange = InformationViewDependencyList.Instance.CheckDependency(info, ViewDependencyFunction.CustomPictureProtect) == CanUseStatus.Enable;
-		bool flag = false;
+		bool isAdded = false;
 		// Rows are matched by Number: existing entries are updated in place, so bound items keep
 		// their identity, unknown numbers are appended, and numbers the camera no longer reports
 		// are removed.
-		foreach (ObservableCustomPicture stale in CustomPictureList.Where((ObservableCustomPicture u) => !info.CustomPicture.Entity.CustomPictureList.Any((CustomPictureRow cp) => cp.Number == u.Number)).ToList())
+		foreach (ObservableCustomPicture stale in CustomPictureList.Where(u => !info.CustomPicture.Entity.CustomPictureList.Any(cp => cp.Number == u.Number)).ToList())
 		{
 			CustomPictureList.Remove(stale);
 		}
 		foreach (CustomPictureRow customPicture in info.CustomPicture.Entity.CustomPictureList)
 		{
-			ObservableCustomPicture observableCustomPicture = CustomPictureList.FirstOrDefault((ObservableCustomPicture u) => u.Number == customPicture.Number);
+			ObservableCustomPicture observableCustomPicture = CustomPictureList.FirstOrDefault(u => u.Number == customPicture.Number);
 			if (observableCustomPicture != null)
 			{
 				observableCustomPicture.Name = customPicture.Name;
@@ -176,18 +176,18 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 				continue;
 			}
 			CustomPictureList.Add(new ObservableCustomPicture(customPicture.Number, customPicture.Name, customPicture.Protect == CustomPictureProtectMode.On));
-			flag = true;
+			isAdded = true;
 		}
 		// A new sorted collection replaces the list only after additions, so appended presets show
 		// in Number order, e.g. 1, 2, 5 rather than 1, 5, 2.
-		if (flag)
+		if (isAdded)
 		{
-			CustomPictureList = new ObservableCollection<ObservableCustomPicture>(CustomPictureList.OrderBy((ObservableCustomPicture c) => c.Number));
+			CustomPictureList = new ObservableCollection<ObservableCustomPicture>(CustomPictureList.OrderBy(c => c.Number));
 		}
 		CurrentCustomPictureValue = info.CustomPicture.Entity.CurrentCustomPictureValue;
 		// The lock state shown comes from the camera's row for the active preset, and shows
 		// unlocked when no row has that number.
-		CustomPictureRow customPictureRow = info.CustomPicture.Entity.CustomPictureList.FirstOrDefault((CustomPictureRow cp) => cp.Number == CurrentCustomPictureValue.Value);
+		CustomPictureRow customPictureRow = info.CustomPicture.Entity.CustomPictureList.FirstOrDefault(cp => cp.Number == CurrentCustomPictureValue.Value);
 		IsProtectOnSelected = customPictureRow != null && customPictureRow.Protect == CustomPictureProtectMode.On;
 	}
 
@@ -202,13 +202,10 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 	{
 		// Single throws unless exactly one group is selected, so this check assumes the group list
 		// always has one selection.
-		IEnumerable<GroupCamera> source = (from g in _store.GetState().ApplicationState.GroupList.Entity
-			where g.IsSelected
-			select g).Single().GroupCameraList.Where((GroupCamera c) => c.DoesControl);
-		CameraInformation info;
+		IEnumerable<GroupCamera> controlledCameras = _store.GetState().ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Where(c => c.DoesControl);
 		// Control is enabled only when exactly one camera in the group is controlled, its
 		// information is known, and it supports presets.
-		return source.Count() == 1 && _store.GetState().InformationState.CameraInformationTable.TryGetValue(source.Single().MacAddress, out info) && InformationViewDependencyList.Instance.CheckDependency(info, ViewDependencyFunction.CustomPicture) == CanUseStatus.Enable;
+		return controlledCameras.Count() == 1 && _store.GetState().InformationState.CameraInformationTable.TryGetValue(controlledCameras.Single().MacAddress, out var info) && InformationViewDependencyList.Instance.CheckDependency(info, ViewDependencyFunction.CustomPicture) == CanUseStatus.Enable;
 	}
 
 	private void InfoStateChanged()
@@ -217,8 +214,8 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 		if (CanCustomPictureControl)
 		{
 			State state = _store.GetState();
-			string text = state.ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected)?.GroupCameraList.SingleOrDefault((GroupCamera c) => c.DoesControl)?.MacAddress;
-			if (text != null && state.InformationState.CameraInformationTable.TryGetValue(text, out var _))
+			string macAddress = state.ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected)?.GroupCameraList.SingleOrDefault(c => c.DoesControl)?.MacAddress;
+			if (macAddress != null && state.InformationState.CameraInformationTable.TryGetValue(macAddress, out var _))
 			{
 				UpdateControlEnable(isInfoChange: true);
 			}
@@ -231,25 +228,25 @@ public class CameraOperationCustomPictureViewModel : BindableBase
 		if (CanCustomPictureControl)
 		{
 			State state = _store.GetState();
-			string target = state.ApplicationState.GroupList.Entity.SingleOrDefault((Group g) => g.IsSelected)?.GroupCameraList.SingleOrDefault((GroupCamera c) => c.DoesControl)?.MacAddress;
-			CameraState? cameraState = state.ApplicationState.CameraList.Entity.SingleOrDefault((Camera c) => c.MacAddress == target)?.State;
+			string target = state.ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected)?.GroupCameraList.SingleOrDefault(c => c.DoesControl)?.MacAddress;
+			CameraState? cameraState = state.ApplicationState.CameraList.Entity.SingleOrDefault(c => c.MacAddress == target)?.State;
 			// The camera must also be Connectable; otherwise control is turned off and the list is
 			// cleared.
-			if (target != null && state.InformationState.CameraInformationTable.TryGetValue(target, out var value) && cameraState == CameraState.Connectable)
+			if (target != null && state.InformationState.CameraInformationTable.TryGetValue(target, out var info) && cameraState == CameraState.Connectable)
 			{
 				if (isInfoChange)
 				{
 					// On information updates, the list is rebuilt only when the preset or color
 					// bar data changed, to avoid needless refreshes.
-					if (!value.CustomPicture.IsChanged && !value.ColorbarMode.IsChanged)
+					if (!info.CustomPicture.IsChanged && !info.ColorbarMode.IsChanged)
 					{
 						return;
 					}
-					UpdateCustomPicture(value);
+					UpdateCustomPicture(info);
 				}
 				else
 				{
-					UpdateCustomPicture(value);
+					UpdateCustomPicture(info);
 				}
 			}
 			else
