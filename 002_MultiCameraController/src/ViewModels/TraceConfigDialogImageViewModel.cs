@@ -122,7 +122,7 @@ namespace MultiCameraController.ViewModels
                     });
             }));
         public DelegateCommand<ClickedInfo> OnMouseUp =>
-            _onMouseUp ?? (_onMouseUp = new DelegateCommand<ClickedInfo>((ClickedInfo info) =>
+            _onMouseUp ?? (_onMouseUp = new DelegateCommand<ClickedInfo>(info =>
             {
                 var informationDictionary = _store.GetState().InformationState.CameraInformationTable;
                 // A click on a camera with no information entry is ignored in every mode.
@@ -233,7 +233,7 @@ namespace MultiCameraController.ViewModels
                 }
             }));
         public DelegateCommand<MouseUpInfo> OnDragMouseUp =>
-            _onDragMouseUp ?? (_onDragMouseUp = new DelegateCommand<MouseUpInfo>((MouseUpInfo info) =>
+            _onDragMouseUp ?? (_onDragMouseUp = new DelegateCommand<MouseUpInfo>(info =>
             {
                 var area = Camera;
                 if (area == null)
@@ -301,7 +301,7 @@ namespace MultiCameraController.ViewModels
 
             }));
         public DelegateCommand<MouseDownInfo> OnDragMouseDown =>
-            _onDragMouseDown ?? (_onDragMouseDown = new DelegateCommand<MouseDownInfo>((MouseDownInfo info) =>
+            _onDragMouseDown ?? (_onDragMouseDown = new DelegateCommand<MouseDownInfo>(info =>
             {
                 var area = Camera;
                 if (area == null)
@@ -320,7 +320,7 @@ namespace MultiCameraController.ViewModels
 
             }));
         public DelegateCommand<MouseSizeChangeInfo> OnDragMouseSizeChange =>
-            _onDragMouseSizeChange ?? (_onDragMouseSizeChange = new DelegateCommand<MouseSizeChangeInfo>((MouseSizeChangeInfo info) =>
+            _onDragMouseSizeChange ?? (_onDragMouseSizeChange = new DelegateCommand<MouseSizeChangeInfo>(info =>
             {
                 var area = Camera;
                 if (area == null)
@@ -790,11 +790,11 @@ namespace MultiCameraController.ViewModels
                 }
             }
             else if(camInfo?.Focus.Entity.FocusMode == Focus.Mode.Manual
-                && metaDataState.MetaDataTable.TryGetValue(SelectedMacAddress, out MetaDataInfo newMng)
+                && metaDataState.MetaDataTable.TryGetValue(SelectedMacAddress, out MetaDataInfo guideInfo)
                 && this.VideoStatus == VideoStatus.Video
                 && _clickImageMode == ClickImageMode.FocusGuide)
             {
-                newMng.MetaData.Entity?.FGuideObjects?.ForEach(d =>
+                guideInfo.MetaData.Entity?.FGuideObjects?.ForEach(d =>
                 {
                     // Guides whose status is false are skipped.
                     if (d.Status == true)
@@ -809,7 +809,7 @@ namespace MultiCameraController.ViewModels
                                                                                     Camera.ImageDisplayHeight);
                         Camera.SetFocusGuideFrameItem(x, y, rectWidth, rectHeight);
 
-                        var triP = Camera.CalculateTriangleTopPointFromMetaData(
+                        var triangleTopPoint = Camera.CalculateTriangleTopPointFromMetaData(
                                                                     d.RectanglCoordinate.XPosition, 
                                                                     d.RectanglCoordinate.YPosition,
                                                                     d.RectanglCoordinate.Width,
@@ -831,21 +831,21 @@ namespace MultiCameraController.ViewModels
 
                         switch (d.Level)
                         {
-                            case MultiCameraController.Models.States.MetaData.DirectionLevel.Unknown:
+                            case MetaData.DirectionLevel.Unknown:
                                 Camera.SetFocusGuideUnknownItem(rectangleTopPoint,
                                                                 d.Angle,
                                                                 y, rectHeight
                                                                 );
                                 break;
-                            case MultiCameraController.Models.States.MetaData.DirectionLevel.OutFocus:
-                                Camera.SetFocusGuideOutFocusItem(triP,
+                            case MetaData.DirectionLevel.OutFocus:
+                                Camera.SetFocusGuideOutFocusItem(triangleTopPoint,
                                                                 d.Angle,
                                                                 d.Dir,
                                                                 y, rectHeight
                                                                 );
                                 break;
-                            case MultiCameraController.Models.States.MetaData.DirectionLevel.Focus:
-                                Camera.SetFocusGuideFocusItem(triP,
+                            case MetaData.DirectionLevel.Focus:
+                                Camera.SetFocusGuideFocusItem(triangleTopPoint,
                                                                 d.Angle,
                                                                 y,
                                                                 rectHeight);
@@ -907,9 +907,7 @@ namespace MultiCameraController.ViewModels
             if (Camera.IsTouchFocus)
             {
                 Camera?.UpdateTargetCoordinate(focusframe.XPosition, focusframe.YPosition);
-                int xLower;
-                int yLower;
-                (xLower, yLower, _, _) = Camera.CalculateRectangleCoordinateFromMetaData(Camera.TargetCoordinate.X, Camera.TargetCoordinate.Y,
+                var (xLower, yLower, _, _) = Camera.CalculateRectangleCoordinateFromMetaData(Camera.TargetCoordinate.X, Camera.TargetCoordinate.Y,
                                                                                                 focusframe.Width, focusframe.Height, Camera.ImageDisplayWidth,
                                                                                                 Camera.ImageDisplayHeight);
                 Camera?.TouchFocusFigure.Add(new FocusFigure(xLower - focusframe.Width / 2, yLower - focusframe.Height / 2, focusframe.Width, focusframe.Height));
@@ -929,12 +927,12 @@ namespace MultiCameraController.ViewModels
             else
             {
                 // FaceCatch is the default. When the camera lists PeopleCatch, the sub mode
-                // selected for that camera is used instead. ret1 is null when the clicked camera
-                // has no information entry, and then .Value throws.
+                // selected for that camera is used instead. hasPeopleCatch is null when the clicked
+                // camera has no information entry, and then .Value throws.
                 FocusDetectState detectmode = FocusDetectState.FaceCatch;
-                KeyValuePair<string, CameraInformation> ret = _store.GetState().InformationState.CameraInformationTable.SingleOrDefault(c => c.Key == clickedInf.MacAddress);
-                bool? ret1 = ret.Value?.FocusDetectList.Entity.Contains(FocusDetectState.PeopleCatch);
-                if (ret1.Value)
+                KeyValuePair<string, CameraInformation> informationEntry = _store.GetState().InformationState.CameraInformationTable.SingleOrDefault(c => c.Key == clickedInf.MacAddress);
+                bool? hasPeopleCatch = informationEntry.Value?.FocusDetectList.Entity.Contains(FocusDetectState.PeopleCatch);
+                if (hasPeopleCatch.Value)
                 {
                     // Single throws unless exactly one camera in the list has this address.
                     Camera camera = _store.GetState().ApplicationState.CameraList.Entity.Single(c => c.MacAddress == clickedInf.MacAddress);
