@@ -220,15 +220,15 @@ namespace MultiCameraController.ViewModels
         /// </summary>
         private void UpdateCanControlTraceArea()
         {
-            bool can = _store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected)?.GroupCameraList.Any(c => c.DoesControl) ?? false;
-            if (can)
+            bool canControl = _store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected)?.GroupCameraList.Any(c => c.DoesControl) ?? false;
+            if (canControl)
             {
                 if (CanPrepareTrace.All(can => !can) && !CanExecuteTrace)
                 {
-                    can = false;
+                    canControl = false;
                 }
             }
-            CanControlTraceArea = can;
+            CanControlTraceArea = canControl;
         }
 
         Dictionary<string, TraceList> _traceList = new();
@@ -267,7 +267,7 @@ namespace MultiCameraController.ViewModels
                     List<bool> canPrepareTrace = new();
                     for (var i = 0; i < _canPrepareTraceNumber; i++)
                     {
-                        bool flag = false;
+                        bool isRecorded = false;
                         //カメラに設定されている、指定したトレース番号のトレースが記録されているかを確認する
                         //一つ以上されていたらtrue それ以外はfalseにしていく
                         foreach (var pair in _traceList.Where(l => targetCameras.Contains(l.Key)))
@@ -279,12 +279,12 @@ namespace MultiCameraController.ViewModels
                                 Trace trace = pair.Value.Trace.First(a => a.Number == i + 1);
                                 if (trace.IsRecord)
                                 {
-                                    flag = true;
+                                    isRecorded = true;
                                     break;
                                 }
                             }
                         }
-                        canPrepareTrace.Add(flag);
+                        canPrepareTrace.Add(isRecorded);
                     }
                     // Replaced as a whole list so the setter's count check and the command's
                     // ObservesProperty both run.
@@ -386,9 +386,9 @@ namespace MultiCameraController.ViewModels
             }
             // The lists were edited in place, so SetProperty never ran and the view must be told
             // explicitly.
-            RaisePropertyChanged("UnsupportedThumbnailVisibleList");
-            RaisePropertyChanged("NotExistThumbnailVisibleList");
-            RaisePropertyChanged("ThumbnailVisibleList");
+            RaisePropertyChanged(nameof(UnsupportedThumbnailVisibleList));
+            RaisePropertyChanged(nameof(NotExistThumbnailVisibleList));
+            RaisePropertyChanged(nameof(ThumbnailVisibleList));
         }
 
         /// <summary>
@@ -402,18 +402,18 @@ namespace MultiCameraController.ViewModels
             InitializeVisibility();
 
             //選択しているグループのカメラのMACを取得
-            List<string> mac = _store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Where(i => i.DoesControl).Select(g => g.MacAddress).ToList();
+            List<string> macAddresses = _store.GetState().ApplicationState.GroupList.Entity.SingleOrDefault(g => g.IsSelected).GroupCameraList.Where(i => i.DoesControl).Select(g => g.MacAddress).ToList();
 
             // With several cameras, one trace can differ per camera, so only the multi-selection
             // overlay is shown.
-            if (mac.Count > 1)
+            if (macAddresses.Count > 1)
             {
                 MultiSelectedCameraVisibleList = Enumerable.Repeat(Visibility.Visible, _canPrepareTraceNumber).ToList();
                 return;
             }
 
             // With no controlled camera, only the trace-number headers appear.
-            if (mac.Count == 0)
+            if (macAddresses.Count == 0)
             {
                 HeaderTraceNumberVisibleList = Enumerable.Repeat(Visibility.Visible, _canPrepareTraceNumber).ToList();
                 return;
@@ -423,7 +423,7 @@ namespace MultiCameraController.ViewModels
             TraceNameVisibleList = Enumerable.Repeat(Visibility.Visible, _canPrepareTraceNumber).ToList();
 
             //トレース詳細を更新する
-            if (_traceList.TryGetValue(mac[0], out var updateInfo))
+            if (_traceList.TryGetValue(macAddresses[0], out var updateInfo))
             {
                 // Names and thumbnails stay at their cleared values when the camera reports no
                 // traces.
@@ -435,7 +435,7 @@ namespace MultiCameraController.ViewModels
                     UpdateTraceThumbnail(updateInfo.Trace);
                 }
                 //サムネイル表示エリアの有無を設定する
-                UpdateTraceThumbnailAreaVisibility(updateInfo.Trace, mac[0]);
+                UpdateTraceThumbnailAreaVisibility(updateInfo.Trace, macAddresses[0]);
             }
         }
 
