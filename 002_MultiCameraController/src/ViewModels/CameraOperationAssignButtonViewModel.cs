@@ -157,9 +157,9 @@ namespace MultiCameraController.ViewModels
         private void ExecuteAssign(string number)
         {
             // A command parameter that is not an integer is ignored and nothing is dispatched.
-            if (int.TryParse(number, out int value))
+            if (int.TryParse(number, out int buttonNumber))
             {
-                _store.Dispatch(new AssignButtonClickedAction { Number = value });
+                _store.Dispatch(new AssignButtonClickedAction { Number = buttonNumber });
             }
         }
 
@@ -306,11 +306,11 @@ namespace MultiCameraController.ViewModels
             {
                 return result;
             }
-            if (!AssignFunctionName.NameTable.TryGetValue(name, out var text))
+            if (!AssignFunctionName.NameTable.TryGetValue(name, out var displayText))
             {
                 return result + name;
             }
-            return result + text;
+            return result + displayText;
         }
     }
 }

@@ -438,9 +438,9 @@ namespace MultiCameraController.ViewModels
             }
             // The run status is applied after the configuration so that its start, stop and
             // warning values override the defaults set above. A missing entry shows the warning.
-            if (targetMac != null && state.AutoLoopInfoState.AutoLoopInfoTable.TryGetValue(targetMac, out AutoLoopInfo AutoLoopinfo))
+            if (targetMac != null && state.AutoLoopInfoState.AutoLoopInfoTable.TryGetValue(targetMac, out AutoLoopInfo autoLoopInfo))
             {
-                StartStopStatusChanged(AutoLoopinfo);
+                StartStopStatusChanged(autoLoopInfo);
             }
             else
             {

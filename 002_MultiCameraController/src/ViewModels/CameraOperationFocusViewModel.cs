@@ -35,7 +35,7 @@ namespace MultiCameraController.ViewModels
         public bool CanControl
         {
             get { return _canControl; }
-            set { SetProperty<bool>(ref _canControl, value); }
+            set { SetProperty(ref _canControl, value); }
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace MultiCameraController.ViewModels
         public bool CanFocusDetectFaceaeChange
         {
             get { return _canFocusDetectFaceaeChange; }
-            set { SetProperty<bool>(ref _canFocusDetectFaceaeChange, value); }
+            set { SetProperty(ref _canFocusDetectFaceaeChange, value); }
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace MultiCameraController.ViewModels
         public bool IsFocusDetectFaceaeOnSelected
         {
             get { return _isFocusDetectFaceaeOnSelected; }
-            set { SetProperty<bool>(ref _isFocusDetectFaceaeOnSelected, value); }
+            set { SetProperty(ref _isFocusDetectFaceaeOnSelected, value); }
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace MultiCameraController.ViewModels
         public bool CanFocusDetectEyeChange
         {
             get { return _canFocusDetectEyeChange; }
-            set { SetProperty<bool>(ref _canFocusDetectEyeChange, value); }
+            set { SetProperty(ref _canFocusDetectEyeChange, value); }
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace MultiCameraController.ViewModels
         public bool IsFocusDetectEyeOnSelected
         {
             get { return _isFocusDetectEyeOnSelected; }
-            set { SetProperty<bool>(ref _isFocusDetectEyeOnSelected, value); }
+            set { SetProperty(ref _isFocusDetectEyeOnSelected, value); }
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace MultiCameraController.ViewModels
         public bool CanClickFocusTargetButton
         {
             get { return _canClickFocusTargetButton; }
-            set { SetProperty<bool>(ref _canClickFocusTargetButton, value); }
+            set { SetProperty(ref _canClickFocusTargetButton, value); }
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace MultiCameraController.ViewModels
         public bool CanAutoFocusLockChange
         {
             get { return _canAutoFocusLockChange; }
-            set { SetProperty<bool>(ref _canAutoFocusLockChange, value); }
+            set { SetProperty(ref _canAutoFocusLockChange, value); }
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace MultiCameraController.ViewModels
         public bool IsAutoFocusLockOnSelected
         {
             get { return _isAutoFocusLockOnSelected; }
-            set { SetProperty<bool>(ref _isAutoFocusLockOnSelected, value); }
+            set { SetProperty(ref _isAutoFocusLockOnSelected, value); }
         }
 
         private DelegateCommand<bool?>? _onFocusDetectFaceaeChanged = null;
@@ -296,7 +296,7 @@ namespace MultiCameraController.ViewModels
             // Usability comes from the dependency check, which may depend on several fields such
             // as lens or focus switch status, not only on CanUseFocusDetectFaceae.
             CanFocusDetectFaceaeChange = InformationViewDependencyList.Instance.CheckDependency(info, ViewDependencyFunction.FocusDetectFaceae) == CanUseStatus.Enable;
-            IsFocusDetectFaceaeOnSelected = (info.FocusDetectFaceae.Entity == Models.States.FocusDetectFaceaeState.On);
+            IsFocusDetectFaceaeOnSelected = (info.FocusDetectFaceae.Entity == FocusDetectFaceaeState.On);
         }
 
         /// <summary>
@@ -327,7 +327,7 @@ namespace MultiCameraController.ViewModels
         private void UpdateFocusDetectEye(CameraInformation info)
         {
             CanFocusDetectEyeChange = InformationViewDependencyList.Instance.CheckDependency(info, ViewDependencyFunction.FocusDetectEye) == CanUseStatus.Enable;
-            IsFocusDetectEyeOnSelected = (info.FocusDetectEye.Entity == Models.States.FocusDetectEyeState.On);
+            IsFocusDetectEyeOnSelected = (info.FocusDetectEye.Entity == FocusDetectEyeState.On);
         }
 
         /// <summary>
