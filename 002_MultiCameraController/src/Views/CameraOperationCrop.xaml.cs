@@ -49,7 +49,7 @@ public partial class CameraOperationCrop : UserControl
 
     private void SliderMouseUp(object sender, MouseButtonEventArgs e)
     {
-        Run(ViewModel.OnCropScaleCurrentValueChanged, (double?)CropScaleSlider.Value);
+        Run(ViewModel.OnCropScaleCurrentValueChanged, CropScaleSlider.Value);
     }
 
     private static void Run(ICommand command, object? parameter)
