@@ -167,66 +167,66 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
             switch (_povErrorKind)
             {
                 case PovErrorKind.CameraTargetFocusTargetSamePov:
-                    AssignmentPair x, y;
+                    AssignmentPair changedPair, otherPair;
                     // The pair whose Main was just changed keeps POV. The other pair is cleared to
                     // None.
                     if (_cameraPovPair!.Main.IsChanged)
                     {
-                        x = _cameraPovPair!;
-                        y = _focusPovPair!;
+                        changedPair = _cameraPovPair!;
+                        otherPair = _focusPovPair!;
                     }
                     else
                     {
-                        x = _focusPovPair!;
-                        y = _cameraPovPair!;
+                        changedPair = _focusPovPair!;
+                        otherPair = _cameraPovPair!;
                     }
                     // Committing PreviousKey makes the kept keys the new baseline for any later
                     // cancel.
-                    x.Main.PreviousKey = x.Main.Key;
-                    x.Sub.PreviousKey = x.Sub.Key;
-                    y.Main.Key = JoystickControllerValue.None;
-                    y.Sub.Key = JoystickControllerValue.None;
-                    y.Main.PreviousKey = y.Main.Key;
-                    y.Sub.PreviousKey = y.Sub.Key;
-                    x.Main.IsError = false;
-                    y.Main.IsError = false;
+                    changedPair.Main.PreviousKey = changedPair.Main.Key;
+                    changedPair.Sub.PreviousKey = changedPair.Sub.Key;
+                    otherPair.Main.Key = JoystickControllerValue.None;
+                    otherPair.Sub.Key = JoystickControllerValue.None;
+                    otherPair.Main.PreviousKey = otherPair.Main.Key;
+                    otherPair.Sub.PreviousKey = otherPair.Sub.Key;
+                    changedPair.Main.IsError = false;
+                    otherPair.Main.IsError = false;
                     // The cleared pair's Sub is made editable again because it no longer follows a
                     // POV Main.
-                    y.Sub.IsEditable = true;
-                    restoreList.Add(x.Main);
-                    restoreList.Add(x.Sub);
-                    restoreList.Add(y.Main);
-                    restoreList.Add(y.Sub);
+                    otherPair.Sub.IsEditable = true;
+                    restoreList.Add(changedPair.Main);
+                    restoreList.Add(changedPair.Sub);
+                    restoreList.Add(otherPair.Main);
+                    restoreList.Add(otherPair.Sub);
                     break;
                 case PovErrorKind.CameraTargetCancelPov:
                     AssignmentPair camaraPair = _cameraPovPair!;
-                    ObservableFunctionJoystickKeyAssignment __otherassig1 = _otherAssignment!;
+                    ObservableFunctionJoystickKeyAssignment cameraPairConflict = _otherAssignment!;
                     camaraPair.Main.PreviousKey = camaraPair.Main.Key;
                     camaraPair.Sub.PreviousKey = camaraPair.Sub.Key;
-                    __otherassig1.Key = JoystickControllerValue.None;
-                    __otherassig1.PreviousKey = __otherassig1.Key;
+                    cameraPairConflict.Key = JoystickControllerValue.None;
+                    cameraPairConflict.PreviousKey = cameraPairConflict.Key;
                     camaraPair.Main.IsError = false;
-                    __otherassig1.IsError = false;
+                    cameraPairConflict.IsError = false;
                     restoreList.Add(camaraPair.Main);
                     restoreList.Add(camaraPair.Sub);
-                    restoreList.Add(__otherassig1);
+                    restoreList.Add(cameraPairConflict);
                     break;
                 case PovErrorKind.FocusTargetCancelPov:
                     AssignmentPair focusPair = _focusPovPair!;
-                    ObservableFunctionJoystickKeyAssignment __otherassig2 = _otherAssignment!;
+                    ObservableFunctionJoystickKeyAssignment focusPairConflict = _otherAssignment!;
                     focusPair.Main.PreviousKey = focusPair.Main.Key;
                     focusPair.Sub.PreviousKey = focusPair.Sub.Key;
-                    __otherassig2.Key = JoystickControllerValue.None;
-                    __otherassig2.PreviousKey = __otherassig2.Key;
+                    focusPairConflict.Key = JoystickControllerValue.None;
+                    focusPairConflict.PreviousKey = focusPairConflict.Key;
                     focusPair.Main.IsError = false;
-                    __otherassig2.IsError = false;
+                    focusPairConflict.IsError = false;
                     restoreList.Add(focusPair.Main);
                     restoreList.Add(focusPair.Sub);
-                    restoreList.Add(__otherassig2);
+                    restoreList.Add(focusPairConflict);
                     break;
                 default:
-                    ObservableFunctionJoystickKeyAssignment? changeassig = _changeAssignment;
-                    ObservableFunctionJoystickKeyAssignment? __otherassig3 = _otherAssignment;
+                    ObservableFunctionJoystickKeyAssignment? changeAssignment = _changeAssignment;
+                    ObservableFunctionJoystickKeyAssignment? otherAssignment = _otherAssignment;
                     // When the changed row loses focus, the error is lifted only if its key now
                     // differs from the other row. If the keys are still equal, the method returns
                     // with IsError still true and an empty list.
@@ -235,10 +235,10 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                         //サンプル機能とキーを割り当てた機能が同じで、当該機能から離れたときは、エラー解除。
                         if (_changeAssignment.Key != _otherAssignment!.Key)
                         {
-                            changeassig.IsError = false;
-                            __otherassig3.IsError = false;
-                            restoreList.Add(changeassig);
-                            restoreList.Add(__otherassig3);
+                            changeAssignment.IsError = false;
+                            otherAssignment.IsError = false;
+                            restoreList.Add(changeAssignment);
+                            restoreList.Add(otherAssignment);
 
                             IsError = false;
                         }
@@ -246,13 +246,13 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                     }
                     // Otherwise the changed row keeps its key and the other row is cleared to
                     // None.
-                    changeassig.PreviousKey = changeassig.Key;
-                    __otherassig3.Key = JoystickControllerValue.None;
-                    __otherassig3.PreviousKey = __otherassig3.Key;
-                    changeassig.IsError = false;
-                    __otherassig3.IsError = false;
-                    restoreList.Add(changeassig);
-                    restoreList.Add(__otherassig3);
+                    changeAssignment.PreviousKey = changeAssignment.Key;
+                    otherAssignment.Key = JoystickControllerValue.None;
+                    otherAssignment.PreviousKey = otherAssignment.Key;
+                    changeAssignment.IsError = false;
+                    otherAssignment.IsError = false;
+                    restoreList.Add(changeAssignment);
+                    restoreList.Add(otherAssignment);
                     break;
             }
             IsError = false;
@@ -271,53 +271,53 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
             switch (_povErrorKind)
             {
                 case PovErrorKind.CameraTargetFocusTargetSamePov:
-                    AssignmentPair x, y;
+                    AssignmentPair changedPair, otherPair;
                     if (_cameraPovPair!.Main.IsChanged)
                     {
-                        x = _cameraPovPair!;
-                        y = _focusPovPair!;
+                        changedPair = _cameraPovPair!;
+                        otherPair = _focusPovPair!;
                     }
                     else
                     {
-                        x = _focusPovPair!;
-                        y = _cameraPovPair!;
+                        changedPair = _focusPovPair!;
+                        otherPair = _cameraPovPair!;
                     }
                     // Cancel rolls back only the pair that was changed. The other pair keeps POV,
                     // and PreviousKey is left as it was.
-                    x.Main.Key = x.Main.PreviousKey;
-                    x.Sub.Key = x.Sub.PreviousKey;
-                    x.Main.IsError = false;
-                    y.Main.IsError = false;
-                    x.Sub.IsEditable = true;
+                    changedPair.Main.Key = changedPair.Main.PreviousKey;
+                    changedPair.Sub.Key = changedPair.Sub.PreviousKey;
+                    changedPair.Main.IsError = false;
+                    otherPair.Main.IsError = false;
+                    changedPair.Sub.IsEditable = true;
                     break;
                 case PovErrorKind.CameraTargetCancelPov:
                     AssignmentPair camaraPair = _cameraPovPair!;
-                    ObservableFunctionJoystickKeyAssignment __otherassig1 = _otherAssignment!;
+                    ObservableFunctionJoystickKeyAssignment cameraPairConflict = _otherAssignment!;
                     camaraPair.Main.Key = camaraPair.Main.PreviousKey;
                     camaraPair.Sub.Key = camaraPair.Sub.PreviousKey;
                     camaraPair.Main.IsError = false;
-                    __otherassig1.IsError = false;
+                    cameraPairConflict.IsError = false;
                     // The Sub was detached from POV in SetError. Here it becomes read-only again
                     // after its key is rolled back.
                     camaraPair.Sub.IsEditable = false;
                     break;
                 case PovErrorKind.FocusTargetCancelPov:
                     AssignmentPair focusPair = _focusPovPair!;
-                    ObservableFunctionJoystickKeyAssignment __otherassig2 = _otherAssignment!;
+                    ObservableFunctionJoystickKeyAssignment focusPairConflict = _otherAssignment!;
                     focusPair.Main.Key = focusPair.Main.PreviousKey;
                     focusPair.Sub.Key = focusPair.Sub.PreviousKey;
                     focusPair.Main.IsError = false;
-                    __otherassig2.IsError = false;
+                    focusPairConflict.IsError = false;
                     focusPair.Sub.IsEditable = false;
                     break;
                 default:
-                    ObservableFunctionJoystickKeyAssignment? changeassig = _changeAssignment;
-                    ObservableFunctionJoystickKeyAssignment? __otherassig3 = _otherAssignment;
+                    ObservableFunctionJoystickKeyAssignment? changeAssignment = _changeAssignment;
+                    ObservableFunctionJoystickKeyAssignment? otherAssignment = _otherAssignment;
                     // Only the changed row is rolled back. The other row already held this key and
                     // keeps it.
-                    changeassig!.Key = changeassig.PreviousKey;
-                    changeassig.IsError = false;
-                    __otherassig3!.IsError = false;
+                    changeAssignment!.Key = changeAssignment.PreviousKey;
+                    changeAssignment.IsError = false;
+                    otherAssignment!.IsError = false;
                     break;
             }
             IsError = false;
@@ -334,40 +334,40 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
             switch (_povErrorKind)
             {
                 case PovErrorKind.CameraTargetFocusTargetSamePov:
-                    AssignmentPair x, y;
+                    AssignmentPair changedPair, otherPair;
                     if (_cameraPovPair!.Main.IsChanged)
                     {
-                        x = _cameraPovPair!;
-                        y = _focusPovPair!;
+                        changedPair = _cameraPovPair!;
+                        otherPair = _focusPovPair!;
                     }
                     else
                     {
-                        x = _focusPovPair!;
-                        y = _cameraPovPair!;
+                        changedPair = _focusPovPair!;
+                        otherPair = _cameraPovPair!;
                     }
                     // Presence is captured before clearing, so only rows that had a committed key
                     // are returned for restoring.
-                    bool isMainExsit = x.Main.PreviousKey != JoystickControllerValue.None;
-                    bool isSubExsit = x.Sub.PreviousKey != JoystickControllerValue.None;
-                    x.Main.Key = JoystickControllerValue.None;
-                    x.Sub.Key = JoystickControllerValue.None;
-                    x.Main.PreviousKey = x.Main.Key;
-                    x.Sub.PreviousKey = x.Sub.Key;
-                    x.Main.IsError = false;
-                    y.Main.IsError = false;
-                    x.Sub.IsEditable = true;
+                    bool isMainExsit = changedPair.Main.PreviousKey != JoystickControllerValue.None;
+                    bool isSubExsit = changedPair.Sub.PreviousKey != JoystickControllerValue.None;
+                    changedPair.Main.Key = JoystickControllerValue.None;
+                    changedPair.Sub.Key = JoystickControllerValue.None;
+                    changedPair.Main.PreviousKey = changedPair.Main.Key;
+                    changedPair.Sub.PreviousKey = changedPair.Sub.Key;
+                    changedPair.Main.IsError = false;
+                    otherPair.Main.IsError = false;
+                    changedPair.Sub.IsEditable = true;
                     if (isMainExsit)
                     {
-                        restoreList.Add(x.Main);
+                        restoreList.Add(changedPair.Main);
                     }
                     if (isSubExsit)
                     {
-                        restoreList.Add(x.Sub);
+                        restoreList.Add(changedPair.Sub);
                     }
                     break;
                 case PovErrorKind.CameraTargetCancelPov:
                     AssignmentPair camaraPair = _cameraPovPair!;
-                    ObservableFunctionJoystickKeyAssignment __otherassig1 = _otherAssignment!;
+                    ObservableFunctionJoystickKeyAssignment cameraPairConflict = _otherAssignment!;
                     // The whole pair is cleared, not just Main, so a Sub is never left on POV
                     // without its Main. The other row keeps the key.
                     camaraPair.Main.Key = JoystickControllerValue.None;
@@ -375,37 +375,37 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                     camaraPair.Main.PreviousKey = camaraPair.Main.Key;
                     camaraPair.Sub.PreviousKey = camaraPair.Sub.Key;
                     camaraPair.Main.IsError = false;
-                    __otherassig1.IsError = false;
+                    cameraPairConflict.IsError = false;
                     camaraPair.Sub.IsEditable = true;
                     restoreList.Add(camaraPair.Main);
                     restoreList.Add(camaraPair.Sub);
                     break;
                 case PovErrorKind.FocusTargetCancelPov:
                     AssignmentPair focusPair = _focusPovPair!;
-                    ObservableFunctionJoystickKeyAssignment __otherassig2 = _otherAssignment!;
+                    ObservableFunctionJoystickKeyAssignment focusPairConflict = _otherAssignment!;
                     focusPair.Main.Key = JoystickControllerValue.None;
                     focusPair.Sub.Key = JoystickControllerValue.None;
                     focusPair.Main.PreviousKey = focusPair.Main.Key;
                     focusPair.Sub.PreviousKey = focusPair.Sub.Key;
                     focusPair.Main.IsError = false;
-                    __otherassig2.IsError = false;
+                    focusPairConflict.IsError = false;
                     focusPair.Sub.IsEditable = true;
                     restoreList.Add(focusPair.Main);
                     restoreList.Add(focusPair.Sub);
                     break;
                 default:
-                    ObservableFunctionJoystickKeyAssignment? changeassig = _changeAssignment;
-                    ObservableFunctionJoystickKeyAssignment? __otherassig3 = _otherAssignment;
+                    ObservableFunctionJoystickKeyAssignment? changeAssignment = _changeAssignment;
+                    ObservableFunctionJoystickKeyAssignment? otherAssignment = _otherAssignment;
                     // The changed row is dropped, and it is returned only if it had a committed
                     // key before the edit.
-                    bool isExist = changeassig!.PreviousKey != JoystickControllerValue.None;
-                    changeassig.Key = JoystickControllerValue.None;
-                    changeassig.PreviousKey = changeassig.Key;
-                    changeassig.IsError = false;
-                    __otherassig3!.IsError = false;
+                    bool isExist = changeAssignment!.PreviousKey != JoystickControllerValue.None;
+                    changeAssignment.Key = JoystickControllerValue.None;
+                    changeAssignment.PreviousKey = changeAssignment.Key;
+                    changeAssignment.IsError = false;
+                    otherAssignment!.IsError = false;
                     if (isExist)
                     {
-                        restoreList.Add(changeassig);
+                        restoreList.Add(changeAssignment);
                     }
                     break;
             }
@@ -438,21 +438,21 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                     _focusPovPair!.Main.IsEditable = true;
                     _cameraPovPair!.Sub.IsEditable = false;
                     _focusPovPair!.Sub.IsEditable = false;
-                    ObservableFunctionJoystickKeyAssignment x;
-                    ObservableFunctionJoystickKeyAssignment y;
+                    ObservableFunctionJoystickKeyAssignment changedMain;
+                    ObservableFunctionJoystickKeyAssignment otherMain;
                     // The guidance goes on the row the user changed and names the function that is
                     // already on POV.
                     if (_cameraPovPair!.Main.IsChanged)
                     {
-                        x = _cameraPovPair!.Main;
-                        y = _focusPovPair!.Main;
+                        changedMain = _cameraPovPair!.Main;
+                        otherMain = _focusPovPair!.Main;
                     }
                     else
                     {
-                        x = _focusPovPair!.Main;
-                        y = _cameraPovPair!.Main;
+                        changedMain = _focusPovPair!.Main;
+                        otherMain = _cameraPovPair!.Main;
                     }
-                    x.Guidance = string.Format(Resources.err_keyIsAssigned, y.FunctionText);
+                    changedMain.Guidance = string.Format(Resources.err_keyIsAssigned, otherMain.FunctionText);
                     break;
                 case PovErrorKind.CameraTargetCancelPov:
                     // The Sub loses POV at once because the pair no longer shares it. It stays
