@@ -23,6 +23,6 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
             /// Dictionary keys are unique, so each JoystickControllerValue appears at most once in
             /// the result.
             /// </summary>
-            Dictionary<MultiCameraController.Models.States.JoystickControllerValue, string> GetSettingList(MultiCameraController.Models.States.JoystickControllerFunction f);
+            Dictionary<MultiCameraController.Models.States.JoystickControllerValue, string> GetSettingList(MultiCameraController.Models.States.JoystickControllerFunction function);
         }
     }

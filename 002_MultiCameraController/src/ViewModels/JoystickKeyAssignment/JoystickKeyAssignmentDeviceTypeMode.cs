@@ -123,20 +123,20 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                 var pov = _vm.Assignments.FirstOrDefault(a => a.Function == JoystickControllerFunction.PovPrevious);
                 if (pov != null && pov.Key == JoystickControllerValue.POV)
                 {
-                    foreach (var target in _functionEditableCameraTarget)
+                    foreach (var (function, isEditable) in _functionEditableCameraTarget)
                     {
                         // First throws if a pair function is missing from Assignments; every
                         // function in the pair tables is assumed to be present.
-                        _vm.Assignments.First(a => a.Function == target.Item1).IsEditable = target.Item2;
+                        _vm.Assignments.First(a => a.Function == function).IsEditable = isEditable;
                     }
                 }
 
                 var ft = _vm.Assignments.FirstOrDefault(a => a.Function == JoystickControllerFunction.FocusTargetLeft);
                 if (ft != null && ft.Key == JoystickControllerValue.POV)
                 {
-                    foreach (var target in _functionEditableFocusTarget)
+                    foreach (var (function, isEditable) in _functionEditableFocusTarget)
                     {
-                        _vm.Assignments.First(a => a.Function == target.Item1).IsEditable = target.Item2;
+                        _vm.Assignments.First(a => a.Function == function).IsEditable = isEditable;
                     }
                 }
             }
@@ -178,8 +178,7 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
 
         public List<ObservableFunctionJoystickKeyAssignment> ClearError(ObservableFunctionJoystickKeyAssignment assignment)
         {
-            var errorAssignments = _error.Clear(assignment);
-            return errorAssignments;
+            return _error.Clear(assignment);
         }
 
         public void CancelError()
@@ -196,21 +195,20 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                 return DeleteKeyNormal(assignment);
             }
 
-            var errorAssignments = _error.DeleteKey(assignment);
-            return errorAssignments;
+            return _error.DeleteKey(assignment);
         }
 
         /// <summary>
         /// The first value group containing the function wins. If no group contains it, an empty
         /// dictionary is returned.
         /// </summary>
-        public Dictionary<JoystickControllerValue, string> GetSettingList(JoystickControllerFunction f)
+        public Dictionary<JoystickControllerValue, string> GetSettingList(JoystickControllerFunction function)
         {
             Dictionary<JoystickControllerValue, string> list = new();
 
             foreach (var functionValue in _functionValueList)
             {
-                if (functionValue.ContainsFunctions(f))
+                if (functionValue.ContainsFunctions(function))
                 {
                     list = functionValue.GetValueDictionary();
                     break;
@@ -257,34 +255,32 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
         {
             foreach (var sourceAssignment in sourceAssignments)
             {
+                var assignment = _vm.Assignments.Where(a => a.Function == sourceAssignment.Function).FirstOrDefault();
+                if (assignment != null)
                 {
-                    var assignment = _vm.Assignments.Where(a => a.Function == sourceAssignment.Function).FirstOrDefault();
-                    if (assignment != null)
-                    {
-                        assignment.SettingList = GetSettingList(assignment.Function);
-                        assignment.Key = sourceAssignment.Key;
-                        assignment.PreviousKey = assignment.Key;
-                        assignment.IsError = false;
-                        assignment.IsEditable = !_notEditableFunctions.Any(f => f == assignment.Function);
-                    }
+                    assignment.SettingList = GetSettingList(assignment.Function);
+                    assignment.Key = sourceAssignment.Key;
+                    assignment.PreviousKey = assignment.Key;
+                    assignment.IsError = false;
+                    assignment.IsEditable = !_notEditableFunctions.Any(f => f == assignment.Function);
                 }
             }
 
             var pov = _vm.Assignments.FirstOrDefault(a => a.Function == JoystickControllerFunction.PovPrevious);
             if (pov != null && pov.Key == JoystickControllerValue.POV)
             {
-                foreach (var target in _functionEditableCameraTarget)
+                foreach (var (function, isEditable) in _functionEditableCameraTarget)
                 {
-                    _vm.Assignments.First(a => a.Function == target.Item1).IsEditable = target.Item2;
+                    _vm.Assignments.First(a => a.Function == function).IsEditable = isEditable;
                 }
             }
 
             var ft = _vm.Assignments.FirstOrDefault(a => a.Function == JoystickControllerFunction.FocusTargetLeft);
             if (ft != null && ft.Key == JoystickControllerValue.POV)
             {
-                foreach (var target in _functionEditableFocusTarget)
+                foreach (var (function, isEditable) in _functionEditableFocusTarget)
                 {
-                    _vm.Assignments.First(a => a.Function == target.Item1).IsEditable = target.Item2;
+                    _vm.Assignments.First(a => a.Function == function).IsEditable = isEditable;
                 }
             }
         }
@@ -346,9 +342,9 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                     updateAssignments.Add(pair);
                 }
 
-                foreach (var target in editableTargetFunctions)
+                foreach (var (function, isEditable) in editableTargetFunctions)
                 {
-                    _vm.Assignments.First(a => a.Function == target.Item1).IsEditable = target.Item2;
+                    _vm.Assignments.First(a => a.Function == function).IsEditable = isEditable;
                 }
 
                 return updateAssignments;

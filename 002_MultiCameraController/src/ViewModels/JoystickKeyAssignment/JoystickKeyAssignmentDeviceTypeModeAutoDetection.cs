@@ -119,7 +119,7 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
         /// This mode does no duplicate checking, so there is never anything to restore and the list
         /// is always empty.
         /// </summary>
-        public List<ObservableFunctionJoystickKeyAssignment> BeforeUpdate(ObservableFunctionJoystickKeyAssignment assignments)
+        public List<ObservableFunctionJoystickKeyAssignment> BeforeUpdate(ObservableFunctionJoystickKeyAssignment assignment)
         {
             //空のリストを返す
             return [];
@@ -139,12 +139,12 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
             //空のリストを返す
             return [];
         }
-        public Dictionary<JoystickControllerValue, string> GetSettingList(JoystickControllerFunction f)
+        public Dictionary<JoystickControllerValue, string> GetSettingList(JoystickControllerFunction function)
         {
             //ジョイスティックの中では制限チェックを行わなので、すべてを返す
             Dictionary<JoystickControllerValue, string> list = new();
             // A function outside _allFunctionValue gets an empty dictionary, not null.
-            if (_allFunctionValue.ContainsFunctions(f))
+            if (_allFunctionValue.ContainsFunctions(function))
             {
                 //設定中の機能、または、空値もこの中に含まれる場合は、リストを更新
                 list = _allFunctionValue.GetValueDictionary();

@@ -169,11 +169,11 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
         }
 
         /// <summary>
-        /// Returns the choices the shared editor allows for f on type 1, keyed by value.
+        /// Returns the choices the shared editor allows for function on type 1, keyed by value.
         /// </summary>
-        public Dictionary<JoystickControllerValue, string> GetSettingList(JoystickControllerFunction f)
+        public Dictionary<JoystickControllerValue, string> GetSettingList(JoystickControllerFunction function)
         {
-            return _deviceTypeMode.GetSettingList(f);
+            return _deviceTypeMode.GetSettingList(function);
         }
     }
 }

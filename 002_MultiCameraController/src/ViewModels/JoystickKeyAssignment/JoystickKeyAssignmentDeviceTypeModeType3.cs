@@ -165,11 +165,11 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
         }
 
         /// <summary>
-        /// Returns the value choices allowed for f under the type 3 tables.
+        /// Returns the value choices allowed for function under the type 3 tables.
         /// </summary>
-        public Dictionary<JoystickControllerValue, string> GetSettingList(JoystickControllerFunction f)
+        public Dictionary<JoystickControllerValue, string> GetSettingList(JoystickControllerFunction function)
         {
-            return _deviceTypeMode.GetSettingList(f);
+            return _deviceTypeMode.GetSettingList(function);
         }
     }
 }

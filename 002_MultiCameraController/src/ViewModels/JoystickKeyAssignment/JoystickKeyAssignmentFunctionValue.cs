@@ -16,10 +16,10 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
         /// here. Passing null for either list only fails later, when ContainsFunctions or
         /// GetValueDictionary is called.
         /// </summary>
-        public JoystickKeyAssignmentFunctionValue(List<JoystickControllerFunction> f, List<JoystickControllerValue> v)
+        public JoystickKeyAssignmentFunctionValue(List<JoystickControllerFunction> functions, List<JoystickControllerValue> values)
         {
-            _functions = f;
-            _values = v;
+            _functions = functions;
+            _values = values;
         }
 
         private readonly List<JoystickControllerFunction> _functions;
@@ -29,7 +29,7 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
         /// Tells whether this assignment applies to the given camera control function. The test
         /// uses the default equality of JoystickControllerFunction.
         /// </summary>
-        public bool ContainsFunctions(JoystickControllerFunction f) => _functions.Contains(f);
+        public bool ContainsFunctions(JoystickControllerFunction function) => _functions.Contains(function);
         /// <summary>
         /// Maps each value in _values to its display label, keeping the order of _values for the
         /// choice list. A value listed twice makes ToDictionary throw ArgumentException. A value
