@@ -67,7 +67,7 @@ namespace MultiCameraController.ViewModels
             {
                 // Only the local copy changes and PropertyChanged is raised; the store changes
                 // only through the matching On...Changed command.
-                SetProperty<bool>(ref _isButtonPanDirectionForward, value);
+                SetProperty(ref _isButtonPanDirectionForward, value);
             }
         }
 
@@ -77,7 +77,7 @@ namespace MultiCameraController.ViewModels
             get { return _isButtonTiltDirectionForward; }
             set
             {
-                SetProperty<bool>(ref _isButtonTiltDirectionForward, value);
+                SetProperty(ref _isButtonTiltDirectionForward, value);
             }
         }
 
@@ -87,7 +87,7 @@ namespace MultiCameraController.ViewModels
             get { return _isJoystickPanDirectionForward; }
             set
             {
-                SetProperty<bool>(ref _isJoystickPanDirectionForward, value);
+                SetProperty(ref _isJoystickPanDirectionForward, value);
             }
         }
 
@@ -97,7 +97,7 @@ namespace MultiCameraController.ViewModels
             get { return _isJoystickTiltDirectionForward; }
             set
             {
-                SetProperty<bool>(ref _isJoystickTiltDirectionForward, value);
+                SetProperty(ref _isJoystickTiltDirectionForward, value);
             }
         }
 
@@ -107,7 +107,7 @@ namespace MultiCameraController.ViewModels
             get { return _isJoystickZoomDirectionForward; }
             set
             {
-                SetProperty<bool>(ref _isJoystickZoomDirectionForward, value);
+                SetProperty(ref _isJoystickZoomDirectionForward, value);
             }
         }
 
@@ -117,19 +117,19 @@ namespace MultiCameraController.ViewModels
             get { return _isJoystickPtzSpeedDirectionForward; }
             set
             {
-                SetProperty<bool>(ref _isJoystickPtzSpeedDirectionForward, value);
+                SetProperty(ref _isJoystickPtzSpeedDirectionForward, value);
             }
         }
 
         /// <summary>ボタンPANの動作方向が変更された場合の処理を取得するプロパティ</summary>
         public DelegateCommand<bool?> OnButtonPanDirectionChanged => _onButtonPanDirectionChanged ??= new DelegateCommand<bool?>(
-            (bool? isForward) =>
+            isForward =>
             {
                 // The command is always enabled; a null argument is accepted here and dropped in
                 // the Change method.
                 ChangeButtonPanDirection(isForward);
             },
-            (bool? _) =>
+            _ =>
             {
                 return true;
             }
@@ -137,11 +137,11 @@ namespace MultiCameraController.ViewModels
 
         /// <summary>ボタンTILTの動作方向が変更された場合の処理を取得するプロパティ</summary>
         public DelegateCommand<bool?> OnButtonTiltDirectionChanged => _onButtonTiltDirectionChanged ??= new DelegateCommand<bool?>(
-            (bool? isForward) =>
+            isForward =>
             {
                 ChangeButtonTiltDirection(isForward);
             },
-            (bool? _) =>
+            _ =>
             {
                 return true;
             }
@@ -149,11 +149,11 @@ namespace MultiCameraController.ViewModels
 
         /// <summary>ジョイスティックPANの動作方向が変更された場合の処理を取得するプロパティ</summary>
         public DelegateCommand<bool?> OnJoystickPanDirectionChanged => _onJoystickPanDirectionChanged ??= new DelegateCommand<bool?>(
-            (bool? isForward) =>
+            isForward =>
             {
                 ChangeJoystickPanDirection(isForward);
             },
-            (bool? _) =>
+            _ =>
             {
                 return true;
             }
@@ -161,11 +161,11 @@ namespace MultiCameraController.ViewModels
 
         /// <summary>ジョイスティックTILTの動作方向が変更された場合の処理を取得するプロパティ</summary>
         public DelegateCommand<bool?> OnJoystickTiltDirectionChanged => _onJoystickTiltDirectionChanged ??= new DelegateCommand<bool?>(
-            (bool? isForward) =>
+            isForward =>
             {
                 ChangeJoystickTiltDirection(isForward);
             },
-            (bool? _) =>
+            _ =>
             {
                 return true;
             }
@@ -173,11 +173,11 @@ namespace MultiCameraController.ViewModels
 
         /// <summary>ジョイスティックズームの動作方向が変更された場合の処理を取得するプロパティ</summary>
         public DelegateCommand<bool?> OnJoystickZoomDirectionChanged => _onJoystickZoomDirectionChanged ??= new DelegateCommand<bool?>(
-            (bool? isForward) =>
+            isForward =>
             {
                 ChangeJoystickZoomDirection(isForward);
             },
-            (bool? _) =>
+            _ =>
             {
                 return true;
             }
@@ -185,11 +185,11 @@ namespace MultiCameraController.ViewModels
 
         /// <summary>ジョイスティックPTZスピードの動作方向が変更された場合の処理を取得するプロパティ</summary>
         public DelegateCommand<bool?> OnJoystickPtzSpeedDirectionChanged => _onJoystickPtzSpeedDirectionChanged ??= new DelegateCommand<bool?>(
-            (bool? isForward) =>
+            isForward =>
             {
                 ChangeJoystickPtzSpeedDirection(isForward);
             },
-            (bool? _) =>
+            _ =>
             {
                 return true;
             }
