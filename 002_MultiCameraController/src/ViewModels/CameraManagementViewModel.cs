@@ -104,9 +104,9 @@ namespace MultiCameraController.ViewModels
             // The projection wraps the slice in a new anonymous object; anonymous types compare by
             // member value, so a notification passes only when the ApplicationState reference
             // itself changes.
-            _unsubscriber = Observable.DistinctUntilChanged(_store, state => new { state.ApplicationState })
+            _unsubscriber = _store.DistinctUntilChanged(state => new { state.ApplicationState })
                 .Subscribe(_ => StateChanged());
-            _infoUnsubscriber = Observable.DistinctUntilChanged(_store, state => new { state.InformationState })
+            _infoUnsubscriber = _store.DistinctUntilChanged(state => new { state.InformationState })
                 .Subscribe(_ => InfoStateChanged());
 
 
@@ -219,7 +219,7 @@ namespace MultiCameraController.ViewModels
             UpdateRegisteredCameraCount();
 
             // カメラ追加の可否を判定
-            CanAddCamera = CameraList.Count() < 20;
+            CanAddCamera = CameraList.Count() < MaxCameraCount;
         }
         /// <summary>
         /// カメラログインダイアログ表示(登録)
@@ -309,7 +309,7 @@ namespace MultiCameraController.ViewModels
         /// リスト表示ソート設定を変更
         /// </summary>
         /// <param name="sort">ソート情報</param>
-        private void ChangeListSort(MultiCameraController.Models.States.ListSortInfomation sort)
+        private void ChangeListSort(ListSortInfomation sort)
         {
             // 既存のソート情報をクリア
             _cameraListCollection.SortDescriptions.Clear();
@@ -464,10 +464,10 @@ namespace MultiCameraController.ViewModels
         private void ApplyDeletedCamera(System.Collections.Generic.List<Camera> deleteCameraList)
         {
             // 削除されたカメラを取得
-            string deleted = CameraList.Single(s => !deleteCameraList.Any(c => s.MacAddress == c.MacAddress)).MacAddress;
+            string deletedMacAddress = CameraList.Single(s => !deleteCameraList.Any(c => s.MacAddress == c.MacAddress)).MacAddress;
 
             // CameraListから削除されたカメラを削除
-            _ = CameraList.Remove(CameraList.First(c => c.MacAddress == deleted));
+            _ = CameraList.Remove(CameraList.First(c => c.MacAddress == deletedMacAddress));
         }
         /// <summary>
         /// 個々のカメラの更新処理
@@ -479,18 +479,18 @@ namespace MultiCameraController.ViewModels
             {
                 // object.Equals also matches when both MAC addresses are null, whereas
                 // InfoStateChanged skips cameras with an empty MAC.
-                Camera result = updateCameraList.Find(c => object.Equals(c.MacAddress, camera.MacAddress));
+                Camera updatedCamera = updateCameraList.Find(c => object.Equals(c.MacAddress, camera.MacAddress));
 
-                if (result != null)
+                if (updatedCamera != null)
                 {
-                    camera.CameraName = result.CameraName;
+                    camera.CameraName = updatedCamera.CameraName;
                     // The state is kept as display text, so it is converted from the camera state
                     // value on every update.
-                    camera.State = camera.ConvertCameraStateToString(result.State);
-                    camera.IPv4Address = result.HostName;
-                    camera.MacAddress = result.MacAddress;
-                    camera.ModelName = result.ModelName;
-                    camera.CurrentPtSpeedControlMode = result.PtSpeedControlMode;
+                    camera.State = camera.ConvertCameraStateToString(updatedCamera.State);
+                    camera.IPv4Address = updatedCamera.HostName;
+                    camera.MacAddress = updatedCamera.MacAddress;
+                    camera.ModelName = updatedCamera.ModelName;
+                    camera.CurrentPtSpeedControlMode = updatedCamera.PtSpeedControlMode;
                 }
             }
         }
