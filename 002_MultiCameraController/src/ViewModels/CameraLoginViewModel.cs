@@ -153,12 +153,12 @@ namespace MultiCameraController.ViewModels
                 {
                     // Switching secure connection on or off always discards the typed port and
                     // restores that scheme's default, along with its range hint.
-                    PortNo = CameraLoginViewModel.HttpsPort.ToString();
+                    PortNo = HttpsPort.ToString();
                     PortNoRenge = Resources.portNoRangeHttps;
                 }
                 else
                 {
-                    PortNo = CameraLoginViewModel.HttpPort.ToString();
+                    PortNo = HttpPort.ToString();
                     PortNoRenge = Resources.portNoRangeHttp;
                 }
             }
@@ -333,10 +333,10 @@ namespace MultiCameraController.ViewModels
 
         private void ApplyChangeIfValid()
         {
-            var camera = _store.GetState().ApplicationState.CameraList.Entity.Where(c => c.HostName == IPv4Address);
+            var sameAddressCameras = _store.GetState().ApplicationState.CameraList.Entity.Where(c => c.HostName == IPv4Address);
             // An address already in the list is refused, unless it is the address of the camera
             // being edited.
-            if (camera.Any() && (IPv4Address != _beforeChangedHostName))
+            if (sameAddressCameras.Any() && (IPv4Address != _beforeChangedHostName))
             {
                 _dialogService.ShowDialog("MessageDialog", new DialogParameters
                     {

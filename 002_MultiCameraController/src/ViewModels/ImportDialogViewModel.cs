@@ -15,7 +15,7 @@ namespace MultiCameraController.ViewModels
     /// </summary>
     public class ImportDialogViewModel : BindableBase, IDialogAware
     {
-        private readonly Redux.IStore<Models.States.State> _store;
+        private readonly Redux.IStore<State> _store;
         private readonly IDisposable _unsubscriber;
 
         private bool _canImportClick;
@@ -35,7 +35,7 @@ namespace MultiCameraController.ViewModels
         private bool _canImportPTDirection = true;
         private bool _canImportApplicationConfig = true;
 
-        public ImportDialogViewModel(Redux.IStore<Models.States.State> store)
+        public ImportDialogViewModel(Redux.IStore<State> store)
         {
             _store = store;
 

@@ -16,7 +16,7 @@ namespace MultiCameraController.ViewModels
     /// </summary>
     public class InVideoIconDisplaySettingsViewModel : BindableBase
     {
-        private readonly Redux.IStore<Models.States.State> _store;
+        private readonly Redux.IStore<State> _store;
         private readonly IEventAggregator _eventAggregator;
         private readonly SubscriptionToken _token;
         private readonly IDisposable _unsubscriber;
@@ -30,7 +30,7 @@ namespace MultiCameraController.ViewModels
         private bool _enabledButtonVisiblePowerCondition = true;
         private bool _enabledButtonVisibleAudioLevelCondition = true;
 
-        public InVideoIconDisplaySettingsViewModel(Redux.IStore<Models.States.State> store,
+        public InVideoIconDisplaySettingsViewModel(Redux.IStore<State> store,
             IEventAggregator eventAggregator)
         {
             _store = store;

@@ -235,16 +235,16 @@ namespace MultiCameraController.ViewModels
             {
                 // object.Equals also handles null MAC addresses; a row with no match keeps its
                 // previous state.
-                var args = cameraWithInfoList.Find(c => object.Equals(c.CurrentCamera.MacAddress, camera.MacAddress));
-                if (args != null)
+                var cameraWithInfo = cameraWithInfoList.Find(c => object.Equals(c.CurrentCamera.MacAddress, camera.MacAddress));
+                if (cameraWithInfo != null)
                 {
                     // The result is copied only when flagged as changed, so unrelated information
                     // updates do not overwrite it, for example a None set by ClearResult.
-                    if (args.Info.CurrentResultSave.IsChanged)
+                    if (cameraWithInfo.Info.CurrentResultSave.IsChanged)
                     {
-                        camera.SaveSettingResult = args.Info.CurrentResultSave.Entity;
+                        camera.SaveSettingResult = cameraWithInfo.Info.CurrentResultSave.Entity;
                     }
-                    camera.ChangeSaveSettingState(args.CurrentCamera, args.Info);
+                    camera.ChangeSaveSettingState(cameraWithInfo.CurrentCamera, cameraWithInfo.Info);
                 }
             }
         }

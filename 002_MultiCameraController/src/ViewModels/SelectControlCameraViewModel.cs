@@ -343,26 +343,26 @@ namespace MultiCameraController.ViewModels
         /// <summary>
         /// An ImageDisplayType outside these four cases leaves every visibility unchanged.
         /// </summary>
-        private void UpdateDisplayCameraNumber(Models.States.ImageDisplayType type)
+        private void UpdateDisplayCameraNumber(ImageDisplayType type)
         {
             switch (type)
             {
-                case Models.States.ImageDisplayType.D1x1:
+                case ImageDisplayType.D1x1:
                     MoreThan1Cameras = Visibility.Collapsed;
                     MoreThan4Cameras = Visibility.Collapsed;
                     MoreThan6Cameras = Visibility.Collapsed;
                     break;
-                case Models.States.ImageDisplayType.D2x2:
+                case ImageDisplayType.D2x2:
                     MoreThan1Cameras = Visibility.Visible;
                     MoreThan4Cameras = Visibility.Collapsed;
                     MoreThan6Cameras = Visibility.Collapsed;
                     break;
-                case Models.States.ImageDisplayType.L1S5:
+                case ImageDisplayType.L1S5:
                     MoreThan1Cameras = Visibility.Visible;
                     MoreThan4Cameras = Visibility.Visible;
                     MoreThan6Cameras = Visibility.Collapsed;
                     break;
-                case Models.States.ImageDisplayType.D3x3:
+                case ImageDisplayType.D3x3:
                     MoreThan1Cameras = Visibility.Visible;
                     MoreThan4Cameras = Visibility.Visible;
                     MoreThan6Cameras = Visibility.Visible;
@@ -409,7 +409,7 @@ namespace MultiCameraController.ViewModels
             {
                 return false;
             }
-            return groupCameras.Single(c => c.Order == order).DoesControl; ;
+            return groupCameras.Single(c => c.Order == order).DoesControl;
         }
 
         /// <summary>
