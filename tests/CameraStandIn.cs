@@ -20,21 +20,31 @@ public sealed class CameraStandIn : IDisposable
     public CameraStandIn(string arguments, string host = "127.0.0.1", int port = 0)
     {
         Host = host;
-        Port = port == 0 ? FreePort() : port;
-        var root = RepositoryRoot();
-        var dll = Path.Combine(root, "stubs", "Camera", "bin", "Debug", "net10.0", "Camera.dll");
-        var info = new ProcessStartInfo("dotnet", $"\"{dll}\" --host {Host} --port {Port} {arguments}")
+        var dll = Path.Combine(RepositoryRoot(), "stubs", "Camera", "bin", "Debug", "net10.0", "Camera.dll");
+        // The runtime's HttpListener can throw in Start when a client connects meanwhile (the
+        // stores of earlier tests keep polling their cameras' ports, which come round again), so a
+        // start that fails is tried again, on a new free port unless the test gave one.
+        for (var attempt = 1; ; attempt++)
         {
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-            UseShellExecute = false,
-        };
-        _process = Process.Start(info)!;
-        var ready = _process.StandardOutput.ReadLineAsync();
-        if (!ready.Wait(TimeSpan.FromSeconds(20)) || ready.Result?.StartsWith("listening") != true)
-        {
+            Port = port == 0 ? FreePort() : port;
+            var info = new ProcessStartInfo("dotnet", $"\"{dll}\" --host {Host} --port {Port} {arguments}")
+            {
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            _process = Process.Start(info)!;
+            var ready = _process.StandardOutput.ReadLineAsync();
+            if (ready.Wait(TimeSpan.FromSeconds(20)) && ready.Result?.StartsWith("listening") == true)
+            {
+                return;
+            }
+
             _process.Kill();
-            throw new InvalidOperationException("camera stand-in did not start: " + _process.StandardError.ReadToEnd());
+            if (attempt == 3)
+            {
+                throw new InvalidOperationException("camera stand-in did not start: " + _process.StandardError.ReadToEnd());
+            }
         }
     }
 
