@@ -66,8 +66,8 @@ namespace CameraDiscoveryCore.Models.Middlewares
             using var mdns = new MdnsCommunication();
             var onInterfaceDiscovered = this.OnInterfaceDiscovered(mdns);
             mdns.MdnsNetworkInterfaceDiscoveredEvent += onInterfaceDiscovered;
-            var onServiceDiscoverd = this.OnServiceDiscoverd(mdns);
-            mdns.SdServiceDiscoveredEvent += onServiceDiscoverd;
+            var onServiceDiscovered = this.OnServiceDiscovered(mdns);
+            mdns.SdServiceDiscoveredEvent += onServiceDiscovered;
             var onAnswerReceived = this.OnAnswerReceived(next);
             mdns.MdnsAnswerReceivedEvent += onAnswerReceived;
             mdns.MdnsStart();
@@ -75,7 +75,7 @@ namespace CameraDiscoveryCore.Models.Middlewares
             // the using block disposes the mDNS service.
             await Task.Delay(Deferment).ConfigureAwait(false);
             mdns.MdnsNetworkInterfaceDiscoveredEvent -= onInterfaceDiscovered;
-            mdns.SdServiceDiscoveredEvent -= onServiceDiscoverd;
+            mdns.SdServiceDiscoveredEvent -= onServiceDiscovered;
             mdns.MdnsAnswerReceivedEvent -= onAnswerReceived;
             // Dispatched through next, not the store, so it skips this middleware and only
             // re-enables searching.
@@ -114,7 +114,7 @@ namespace CameraDiscoveryCore.Models.Middlewares
         /// </summary>
         /// <param name="mdns">MDNS communication instance.</param>
         /// <returns>The handler at the time of SD service discovery.</returns>
-        private EventHandler<DomainName> OnServiceDiscoverd(IMdnsCommunication mdns)
+        private EventHandler<DomainName> OnServiceDiscovered(IMdnsCommunication mdns)
         {
             return (s, e) =>
             {
