@@ -451,7 +451,7 @@ namespace MultiCameraController.ViewModels
                     {
                         // The other crop is unchecked locally before dispatch, so the two buttons
                         // behave as a radio pair at once. The checked crop itself comes back
-                        // through the store and UpdateTargtCrop.
+                        // through the store and UpdateTargetCrop.
                         this.IsCheckedTargetCrop2 = false;
                         _store.Dispatch(new TargetCropButtonClickedAction
                             {MacAddress = target.MacAddress, SelectedTargetCrop = TargetCrop.Crop1});
@@ -588,7 +588,7 @@ namespace MultiCameraController.ViewModels
                         
                         if (this.CanControl)
                         {
-                            // This must run before CanSelectAnyOuputCrop because that check reads
+                            // This must run before CanSelectAnyOutputCrop because that check reads
                             // the output choice lists filled here.
                             UpdateCropOutput(info);
                             
@@ -597,10 +597,10 @@ namespace MultiCameraController.ViewModels
                             // With no crop operation recorded for this camera, or no output that
                             // offers a real crop choice, every crop control is cleared. The output
                             // names and lists set just above stay in place.
-                            if (op == null || !CanSelectAnyOuputCrop())
+                            if (op == null || !CanSelectAnyOutputCrop())
                             {
                                 ClearCanUseCrop();
-                                ClearTargtCrop();
+                                ClearTargetCrop();
                                 ClearIsVisibleCrop();
                                 ClearSliderCrop();
                                 UpdateEnabledCrop();
@@ -608,7 +608,7 @@ namespace MultiCameraController.ViewModels
                             }
                             
                             UpdateCanUseCrop(op);
-                            UpdateTargtCrop(op);
+                            UpdateTargetCrop(op);
                             UpdateIsVisibleCrop(op);
                             // While a size-change operation is in flight, only the current value
                             // from that operation is applied and the bounds stay as they were.
@@ -686,7 +686,7 @@ namespace MultiCameraController.ViewModels
         /// <summary>
         /// ターゲットクロップの切り替え更新
         /// </summary>
-        private void UpdateTargtCrop(CropOperation op)
+        private void UpdateTargetCrop(CropOperation op)
         {
             // Any value other than Crop1 or Crop2 unchecks both buttons, which leaves
             // GetCurrentTargetCrop returning None.
@@ -762,7 +762,7 @@ namespace MultiCameraController.ViewModels
             int targetNumber;
             bool canUseCrop;
             bool isVisibleCrop;
-            // This reads the check state, so UpdateTargtCrop must run before it. Crop1 wins if
+            // This reads the check state, so UpdateTargetCrop must run before it. Crop1 wins if
             // both are checked. If neither is checked, the slider is cleared.
             if (this.IsCheckedTargetCrop1)
             {
@@ -1024,7 +1024,7 @@ namespace MultiCameraController.ViewModels
         /// <summary>
         /// OUTPUT1/OUTPUT2のいずれかでOutputSourceCropを選択可能か
         /// </summary>
-        private bool CanSelectAnyOuputCrop()
+        private bool CanSelectAnyOutputCrop()
         {
             return CanSelectOutputCrop(1) || CanSelectOutputCrop(2);
         }
@@ -1037,7 +1037,7 @@ namespace MultiCameraController.ViewModels
             // UpdateEnabledCrop runs after the flags are cleared, so all four crop buttons end up
             // disabled.
             ClearCanUseCrop();
-            ClearTargtCrop();
+            ClearTargetCrop();
             ClearIsVisibleCrop();
             ClearCropOutput();
             ClearSliderCrop();
@@ -1056,7 +1056,7 @@ namespace MultiCameraController.ViewModels
         /// <summary>
         /// カメラのクロップ選択状態クリア
         /// </summary>
-        private void ClearTargtCrop()
+        private void ClearTargetCrop()
         {
             this.IsCheckedTargetCrop1 = false;
             this.IsCheckedTargetCrop2 = false;

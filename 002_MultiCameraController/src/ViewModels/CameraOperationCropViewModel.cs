@@ -505,7 +505,7 @@ namespace MultiCameraController.ViewModels
                     {
                         // The other crop toggle is unchecked locally right away, so the two target
                         // toggles stay mutually exclusive until the store echoes the selection
-                        // back through UpdateTargtCrop.
+                        // back through UpdateTargetCrop.
                         IsCheckedTargetCrop2 = false;
                         _store.Dispatch(new TargetCropButtonClickedAction() { MacAddress = target.MacAddress, SelectedTargetCrop = TargetCrop.Crop1 });
                     }
@@ -644,14 +644,14 @@ namespace MultiCameraController.ViewModels
                             UpdateCropOutput(info);
 
                             var cropOperation = state.ApplicationState.CropOperationList.Entity.FirstOrDefault(c => c.MacAddress == target.MacAddress);
-                            // CanSelectAnyOuputCrop reads the Output lists rebuilt by
+                            // CanSelectAnyOutputCrop reads the Output lists rebuilt by
                             // UpdateCropOutput above, so that call must come first. When no output
                             // can show a crop, every crop control is cleared, even if a crop
                             // operation exists.
-                            if (cropOperation == null || !CanSelectAnyOuputCrop())
+                            if (cropOperation == null || !CanSelectAnyOutputCrop())
                             {
                                 ClearCanUseCrop();
-                                ClearTargtCrop();
+                                ClearTargetCrop();
                                 ClearIsVisibleCrop();
                                 ClearSliderCrop();
                                 UpdateEnabledCrop();
@@ -660,7 +660,7 @@ namespace MultiCameraController.ViewModels
 
                             // Cropを更新
                             UpdateCanUseCrop(cropOperation);
-                            UpdateTargtCrop(cropOperation);
+                            UpdateTargetCrop(cropOperation);
                             UpdateIsVisibleCrop(cropOperation);
                             // While a crop size change operation is in progress, only the current
                             // slider value comes from the store. Min, max and enabled state are
@@ -747,7 +747,7 @@ namespace MultiCameraController.ViewModels
         /// TargetCropState→スライダ連動ボタン状態を更新
         /// </summary>
         /// <param name="op"></param>
-        private void UpdateTargtCrop(CropOperation op)
+        private void UpdateTargetCrop(CropOperation op)
         {
             // Any TargetCrop other than Crop1 or Crop2, None included, leaves both toggles
             // unchecked. GetCurrentTargetCrop then returns None, and slider actions are
@@ -1059,7 +1059,7 @@ namespace MultiCameraController.ViewModels
         /// 出力先Cropに何か出力できるかどうか
         /// </summary>
         /// <returns></returns>
-        private bool CanSelectAnyOuputCrop()
+        private bool CanSelectAnyOutputCrop()
         {
             return CanSelectOutputCrop(1) || CanSelectOutputCrop(2);
         }
@@ -1070,7 +1070,7 @@ namespace MultiCameraController.ViewModels
         private void ClearControl()
         {
             ClearCanUseCrop();
-            ClearTargtCrop();
+            ClearTargetCrop();
             ClearIsVisibleCrop();
             ClearCropOutput();
             ClearSliderCrop();
@@ -1089,7 +1089,7 @@ namespace MultiCameraController.ViewModels
         /// <summary>
         /// TargetCropをクリア
         /// </summary>
-        private void ClearTargtCrop()
+        private void ClearTargetCrop()
         {
             IsCheckedTargetCrop1 = false;
             IsCheckedTargetCrop2 = false;

@@ -84,14 +84,14 @@ namespace MultiCameraController.ViewModels
             // With exactly one controllable camera, take that camera's base ISO flag from the
             // camera list; otherwise the result is false. The null-forgiving access throws if that
             // camera is absent from the camera list.
-            var canUserBaseIso = isSingleCamera ? cameraList.FirstOrDefault(c => c.MacAddress.Equals(controllableCameras.Single().MacAddress))!.CanUseBaseIso : isSingleCamera;
+            var canUseBaseIso = isSingleCamera ? cameraList.FirstOrDefault(c => c.MacAddress.Equals(controllableCameras.Single().MacAddress))!.CanUseBaseIso : isSingleCamera;
 
             // Enabled only when exactly one controllable camera is in the selected group, it has
             // an info entry, and either the exposure-detail dependency check passes or base ISO is
             // usable; the single operator binds loosest, so the base ISO pair can enable this
             // alone.
             return isSingleCamera && cameraInformationTable.TryGetValue(controllableCameras.Single().MacAddress, out var info)
-                && ((InformationViewDependencyList.Instance.CheckDependency(info, ViewDependencyFunction.ExposureDetail) == CanUseStatus.Enable) || IsVisibleBaseIso & canUserBaseIso);
+                && ((InformationViewDependencyList.Instance.CheckDependency(info, ViewDependencyFunction.ExposureDetail) == CanUseStatus.Enable) || IsVisibleBaseIso & canUseBaseIso);
         }
 
         private void InfoStateChanged()
@@ -129,13 +129,13 @@ namespace MultiCameraController.ViewModels
                 var controllable = group?.GroupCameraList.SingleOrDefault(c => c.DoesControl);
                 var target = controllable?.MacAddress;
                 var connectionStatus = state.ApplicationState.CameraList.Entity.SingleOrDefault(c => c.MacAddress == target)?.State;
-                var canUserBaseIso = state.ApplicationState.CameraList.Entity.SingleOrDefault(c => c.MacAddress == target)?.CanUseBaseIso;
+                var canUseBaseIso = state.ApplicationState.CameraList.Entity.SingleOrDefault(c => c.MacAddress == target)?.CanUseBaseIso;
 
                 if (target is not null && state.InformationState.CameraInformationTable.TryGetValue(target, out var info))
                 {
                     // Controls are filled only for a Connectable camera that also appears in the
                     // camera list; otherwise everything is cleared.
-                    if (connectionStatus == CameraState.Connectable && canUserBaseIso is not null)
+                    if (connectionStatus == CameraState.Connectable && canUseBaseIso is not null)
                     {
                         if (isInfoChange)
                         {
@@ -156,9 +156,9 @@ namespace MultiCameraController.ViewModels
                             // exposure mode and the list trigger a rebuild.
                             if (info.Exposure.IsChanged || info.BaseIsoList.IsChanged)
                             {
-                                // canUserBaseIso was checked for null above, so the forced unwrap
+                                // canUseBaseIso was checked for null above, so the forced unwrap
                                 // cannot fail here.
-                                UpdateBaseIso(info, canUserBaseIso!.Value);
+                                UpdateBaseIso(info, canUseBaseIso!.Value);
                             }
 
                             if (info.BaseIsoValue.IsChanged)
@@ -170,7 +170,7 @@ namespace MultiCameraController.ViewModels
                         {
                             UpdateInfrared(info);
                             UpdateEnhancedNdFilter(info);
-                            UpdateBaseIso(info, canUserBaseIso!.Value);
+                            UpdateBaseIso(info, canUseBaseIso!.Value);
                             UpdateBaseIsoValue(info);
                         }
                     }

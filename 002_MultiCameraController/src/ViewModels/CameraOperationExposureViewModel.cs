@@ -1344,7 +1344,7 @@ namespace MultiCameraController.ViewModels
 
         /// <summary>
         /// Scale factor for the ND display, in percent. Zero means no scaling; see
-        /// CulculationEnhancedNdFilter.
+        /// CalculationEnhancedNdFilter.
         /// </summary>
         public int EnhancedNdFilterValue
         {
@@ -1504,11 +1504,11 @@ namespace MultiCameraController.ViewModels
             NdFilterMaxValueCount = info.Exposure.Entity.NdFilterList.Count() > 0 ? info.Exposure.Entity.NdFilterList.Count() - 1 : 0;
             NdFilterValueCount = info.Exposure.Entity.NdFilterList.Contains(info.Exposure.Entity.NdFilterValue) ? info.Exposure.Entity.NdFilterList.Select((item, index) => new { Index = index, Item = item }).FirstOrDefault(item => item.Item == info.Exposure.Entity.NdFilterValue).Index : 0;
             // The scale factor has to be set before the display strings below, because
-            // CulculationEnhancedNdFilter reads it.
+            // CalculationEnhancedNdFilter reads it.
             EnhancedNdFilterValue = info.EnhancedNdFilterValue.Entity;
-            NdFilterDisplayValue = ConvertNdFilterToDisplayString(CulculationEnhancedNdFilter(info.Exposure.Entity.NdFilterValue));
-            NdFilterMinValue = ConvertNdFilterToDisplayString(CulculationEnhancedNdFilter(info.Exposure.Entity.NdFilterList.FirstOrDefault()));
-            NdFilterMaxValue = ConvertNdFilterToDisplayString(CulculationEnhancedNdFilter(info.Exposure.Entity.NdFilterList.LastOrDefault()));
+            NdFilterDisplayValue = ConvertNdFilterToDisplayString(CalculationEnhancedNdFilter(info.Exposure.Entity.NdFilterValue));
+            NdFilterMinValue = ConvertNdFilterToDisplayString(CalculationEnhancedNdFilter(info.Exposure.Entity.NdFilterList.FirstOrDefault()));
+            NdFilterMaxValue = ConvertNdFilterToDisplayString(CalculationEnhancedNdFilter(info.Exposure.Entity.NdFilterList.LastOrDefault()));
             CanNdFilterParametersChange = CanNdFilterModeChange || CanNdFilterValueChange;
         }
 
@@ -1516,10 +1516,10 @@ namespace MultiCameraController.ViewModels
         /// Moves the ND thumb and label to a given ND value without dispatching anything. A value
         /// that is not in the list puts the thumb at index 0.
         /// </summary>
-        private void UpdateNdFilterCurrentValue(int ndFileterValue)
+        private void UpdateNdFilterCurrentValue(int ndFilterValue)
         {
-            NdFilterValueCount = _ndFilterValueList.Contains(ndFileterValue) ? _ndFilterValueList.Select((item, index) => new { Index = index, Item = item }).FirstOrDefault(item => item.Item == ndFileterValue).Index : 0;
-            NdFilterDisplayValue = ConvertNdFilterToDisplayString(CulculationEnhancedNdFilter(ndFileterValue));
+            NdFilterValueCount = _ndFilterValueList.Contains(ndFilterValue) ? _ndFilterValueList.Select((item, index) => new { Index = index, Item = item }).FirstOrDefault(item => item.Item == ndFilterValue).Index : 0;
+            NdFilterDisplayValue = ConvertNdFilterToDisplayString(CalculationEnhancedNdFilter(ndFilterValue));
         }
 
         private void ClearNdFilter()
@@ -1550,7 +1550,7 @@ namespace MultiCameraController.ViewModels
         /// first, so 0 at 200 gives 2 and is no longer shown as "OFF". A factor of 0 leaves the
         /// input unchanged.
         /// </summary>
-        private int? CulculationEnhancedNdFilter(int? input)
+        private int? CalculationEnhancedNdFilter(int? input)
         {
             if (input is not null && EnhancedNdFilterValue != 0)
             {
@@ -1850,8 +1850,8 @@ namespace MultiCameraController.ViewModels
 
         public ObservableCollection<ObservableShutterSpeedList> ShutterSpeedModeList
         {
-            get => _shuttterSpeedModeList;
-            set => SetProperty(ref _shuttterSpeedModeList, value);
+            get => _shutterSpeedModeList;
+            set => SetProperty(ref _shutterSpeedModeList, value);
         }
 
         public ShutterSpeedMode? CurrentShutterSpeedMode
@@ -1995,7 +1995,7 @@ namespace MultiCameraController.ViewModels
         private bool _canShutterSpeedParametersChange;
         private bool _canShutterSpeedModeChange;
         private bool _shutterSpeedVisibility = true;
-        private ObservableCollection<ObservableShutterSpeedList> _shuttterSpeedModeList = new ObservableCollection<ObservableShutterSpeedList>();
+        private ObservableCollection<ObservableShutterSpeedList> _shutterSpeedModeList = new ObservableCollection<ObservableShutterSpeedList>();
         private ShutterSpeedMode? _currentShutterSpeedMode;
         private bool _canShutterValueChange;
         private string _shutterMinValue;

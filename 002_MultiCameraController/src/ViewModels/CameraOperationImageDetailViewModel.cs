@@ -1383,7 +1383,7 @@ namespace MultiCameraController.ViewModels
                     UpdateSharpness(cameraInfo, imageDetail, canImageDetailChange, isAcceptedShootingMode);
                     UpdateBlack(cameraInfo, imageDetail, canImageDetailChange, isAcceptedShootingMode);
                     UpdateBlackGamma(cameraInfo, imageDetail, canImageDetailChange, isAcceptedShootingMode);
-                    UpdateKneel(cameraInfo, imageDetail, canImageDetailChange, isAcceptedShootingMode);
+                    UpdateKnee(cameraInfo, imageDetail, canImageDetailChange, isAcceptedShootingMode);
                 }
             }
             else
@@ -1651,14 +1651,14 @@ namespace MultiCameraController.ViewModels
 
         #endregion UpdateBlackGamma
 
-        #region UpdateKneel
+        #region UpdateKnee
 
-        #region UpdateKneel
+        #region UpdateKnee
         /// <summary>
         /// Knee refresh. Beyond the shared gate, slider availability depends on knee active, knee
         /// automatic and WhiteLevel100.
         /// </summary>
-        private void UpdateKneel(
+        private void UpdateKnee(
             CameraInformation info,
             ImageDetail imageDetail,
             bool canImageDetailChange,
@@ -1782,12 +1782,12 @@ namespace MultiCameraController.ViewModels
             }
 
         }
-        #endregion UpdateKneel
+        #endregion UpdateKnee
 
         #region ClearImageDetailKnee
         /// <summary>
         /// Clearing knee also unchecks and disables both toggles, unlike the partial clears inside
-        /// UpdateKneel, which keep knee active usable.
+        /// UpdateKnee, which keep knee active usable.
         /// </summary>
         private void ClearImageDetailKnee()
         {
@@ -1824,7 +1824,7 @@ namespace MultiCameraController.ViewModels
         }
         #endregion ClearImageDetailKnee
 
-        #endregion UpdateKneel
+        #endregion UpdateKnee
         #endregion 操作設定一覧の表示
 
         #region 操作設定一覧の変更

@@ -54,7 +54,7 @@ namespace MultiCameraController.ViewModels
 
             // Evaluate once at construction so the button state is correct before any state change
             // arrives.
-            UpdateOtherFucntionCanControl();
+            UpdateOtherFunctionCanControl();
         }
 
         private bool _canWiperControl;
@@ -93,13 +93,13 @@ namespace MultiCameraController.ViewModels
             // application-state changes that pass the structural comparison are ignored.
             if(currentState.ApplicationState.GroupList.IsChanged || currentState.ApplicationState.CameraList.IsChanged)
             {
-                UpdateOtherFucntionCanControl();
+                UpdateOtherFunctionCanControl();
                 
             }
 
         }
 
-        private void UpdateOtherFucntionCanControl()
+        private void UpdateOtherFunctionCanControl()
         {
              var currentState = _store.GetState();
 
@@ -127,7 +127,7 @@ namespace MultiCameraController.ViewModels
 
         private void InfoStateChanged()
         {
-            UpdateOtherFucntionCanControl();
+            UpdateOtherFunctionCanControl();
         }
     }
 }

@@ -31,7 +31,7 @@ namespace MultiCameraController.ViewModels
         private string _colorTemperatureCurrentValue;
         private string _colorTemperatureMinValue;
         private string _colorTemperatureMaxValue;
-        private List<int> _colorTemeratureValueList;
+        private List<int> _colorTemperatureValueList;
         private int _colorTemperatureMinValueCount;
         private int _colorTemperatureMaxValueCount;
         private int _colorTemperatureCurrentValueCount;
@@ -566,12 +566,12 @@ namespace MultiCameraController.ViewModels
 
         private void ChangeColorTemperatureValue(double? value)
         {
-            // The slider reports a position in _colorTemeratureValueList, not a kelvin value, so
+            // The slider reports a position in _colorTemperatureValueList, not a kelvin value, so
             // the value is cast to an index and looked up. Positions past the end of the list are
             // dropped without dispatching.
-            if (value != null && _colorTemeratureValueList.Count() > (int)value)
+            if (value != null && _colorTemperatureValueList.Count() > (int)value)
             {
-                _store.Dispatch(new ColorTemperatureChangedAction() { Value = _colorTemeratureValueList[(int)value] });
+                _store.Dispatch(new ColorTemperatureChangedAction() { Value = _colorTemperatureValueList[(int)value] });
             }
         }
 
@@ -583,11 +583,11 @@ namespace MultiCameraController.ViewModels
             // ColorTemperatureCurrentValueCount is bound to the slider while it is dragged, so the
             // label shows the list entry at that position. An index at or past the end of the list
             // leaves the label unchanged.
-            if (_colorTemeratureValueList.Count() <= ColorTemperatureCurrentValueCount)
+            if (_colorTemperatureValueList.Count() <= ColorTemperatureCurrentValueCount)
             {
                 return;
             }
-            ColorTemperatureCurrentValue = ConvertColorTemperatureDisplayValue(_colorTemeratureValueList[ColorTemperatureCurrentValueCount]);
+            ColorTemperatureCurrentValue = ConvertColorTemperatureDisplayValue(_colorTemperatureValueList[ColorTemperatureCurrentValueCount]);
         }
 
         private void DecrementColorTemperatureValue()
@@ -843,7 +843,7 @@ namespace MultiCameraController.ViewModels
                     if (cameraState == CameraState.Connectable && info.InfraredMode.Entity == InfraredState.Off)
                     {
                         var whiteBalance = info.WhiteBalance.Entity;
-                        _colorTemeratureValueList = whiteBalance.ColorTemperatureValueList;
+                        _colorTemperatureValueList = whiteBalance.ColorTemperatureValueList;
                         UpdateWhiteBalanceModeList(whiteBalance.WhiteBalanceModeList);
                         CurrentWhiteBalanceMode = whiteBalance.WhiteBalanceMode;
                         // Colour temperature is not shown in Manual mode. There the slider

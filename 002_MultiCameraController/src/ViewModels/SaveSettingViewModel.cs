@@ -126,7 +126,7 @@ namespace MultiCameraController.ViewModels
 
         private void OpenSaveConfirmDialog()
         {
-            // ExcuteSaveSetting receives the dialog result after the confirmation closes.
+            // ExecuteSaveSetting receives the dialog result after the confirmation closes.
             _dialogService.ShowDialog("MessageDialog",
                 new DialogParameters()
                 {
@@ -134,13 +134,13 @@ namespace MultiCameraController.ViewModels
                     { "message-type", MessageType.Confirm },
                     { "button-type", MessageButtonType.OkCancel }
                 },
-                ExcuteSaveSetting);
+                ExecuteSaveSetting);
         }
 
         /// <summary>
         /// カメラ設定保存実行
         /// </summary>
-        private void ExcuteSaveSetting(IDialogResult dr)
+        private void ExecuteSaveSetting(IDialogResult dr)
         {
             if (dr.Result == ButtonResult.OK)
             {

@@ -63,7 +63,7 @@ namespace MultiCameraController.ViewModels
             _drawingTimer.Tick += (s, e) =>
             {
                 Draw();
-                UpdateMetaDateRectangles();
+                UpdateMetaDataRectangles();
             };
             _drawingTimer.Start();
         }
@@ -417,7 +417,7 @@ namespace MultiCameraController.ViewModels
             var informationDictionary = _store.GetState().InformationState.CameraInformationTable;
             if (informationDictionary.TryGetValue(Camera.MacAddress, out CameraInformation info))
             {
-                Camera.IsEnableCropMode = CanSelectAnyOuputCrop(info.OutputSourceCropSelectableItemsList.Entity);
+                Camera.IsEnableCropMode = CanSelectAnyOutputCrop(info.OutputSourceCropSelectableItemsList.Entity);
                 Camera.IsSupportCrop = info.CanUseCrop.Entity;
             }
             else
@@ -677,7 +677,7 @@ namespace MultiCameraController.ViewModels
                             }
                             if (info.OutputSourceCropSelectableItemsList.IsChanged)
                             {
-                                Camera.IsEnableCropMode = CanSelectAnyOuputCrop(info.OutputSourceCropSelectableItemsList.Entity);
+                                Camera.IsEnableCropMode = CanSelectAnyOutputCrop(info.OutputSourceCropSelectableItemsList.Entity);
                                 Camera.UpdateVisibleCrop();
                             }
                             if (info.CanUseCrop.IsChanged || info.CropList.IsChanged)
@@ -710,7 +710,7 @@ namespace MultiCameraController.ViewModels
         /// This is true when at least one output has a selectable crop source. A null or empty
         /// table counts as none.
         /// </summary>
-        private bool CanSelectAnyOuputCrop(Dictionary<int, List<OutputSourceCrop>> outputSourceCropSelectableItemsList)
+        private bool CanSelectAnyOutputCrop(Dictionary<int, List<OutputSourceCrop>> outputSourceCropSelectableItemsList)
         {
             if (outputSourceCropSelectableItemsList == null || outputSourceCropSelectableItemsList.Count == 0)
             {
@@ -738,7 +738,7 @@ namespace MultiCameraController.ViewModels
         /// gives a null camInfo and nothing is drawn. All markers are cleared and set to their
         /// neutral values first, so a tick that draws nothing leaves nothing shown.
         /// </summary>
-        private void UpdateMetaDateRectangles()
+        private void UpdateMetaDataRectangles()
         {
            CameraInformation? camInfo = _store.GetState().InformationState.CameraInformationTable.
                 SingleOrDefault(c => c.Key == SelectedMacAddress).Value;

@@ -94,7 +94,7 @@ public class DeviceMiddleware
         JoystickIO joystickIO = storeJoystick.Joystick;
         // Single throws unless exactly one group is selected. This flag is computed once per tick
         // and reused for PTZ.
-        bool isExistControledList = store.GetState().ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl);
+        bool isExistControlledList = store.GetState().ApplicationState.GroupList.Entity.Single(g => g.IsSelected).GroupCameraList.Any(i => i.DoesControl);
         List<FunctionJoystickKeyAssignment> functionJoystickKeys = store.GetState().ApplicationState.FunctionJoystickKeyAssignmentList.Entity;
         // While the control-setting window is open, the raw stick state is always reported for key
         // assignment. Camera control runs as well only when that window's camera-control option is
@@ -105,23 +105,23 @@ public class DeviceMiddleware
         }
         if (!store.GetState().ApplicationState.IsControlSettingWindowOpening.Entity || (store.GetState().ApplicationState.IsControlSettingWindowOpening.Entity && store.GetState().ApplicationState.JoystickKeyAssignmentIsButtonCameraControl.Entity))
         {
-            OnJoystickOperationAction(storeJoystick, joystickIO, isExistControledList, functionJoystickKeys, store);
+            OnJoystickOperationAction(storeJoystick, joystickIO, isExistControlledList, functionJoystickKeys, store);
         }
     }
 
-    private static void OnJoystickKeyAssignmentJoystickControllerStateAction(StoreJoystick storeJoystic, JoystickIO joystic)
+    private static void OnJoystickKeyAssignmentJoystickControllerStateAction(StoreJoystick storeJoystick, JoystickIO joystick)
     {
-        JoystickControllerState value = joystic.GetJoystickStateValue();
+        JoystickControllerState value = joystick.GetJoystickStateValue();
         JoystickKeyAssignmentJoystickControllerStateAction action = new JoystickKeyAssignmentJoystickControllerStateAction
         {
             Value = value
         };
         // Next passes the action to the rest of the middleware chain rather than through
         // store.Dispatch, so this middleware does not see its own actions.
-        storeJoystic.Next(action);
+        storeJoystick.Next(action);
     }
 
-    private static void OnJoystickOperationAction(StoreJoystick storeJoystick, JoystickIO joystick, bool isExistControledList, List<FunctionJoystickKeyAssignment> functionJoystickKeys, IStore<State> store)
+    private static void OnJoystickOperationAction(StoreJoystick storeJoystick, JoystickIO joystick, bool isExistControlledList, List<FunctionJoystickKeyAssignment> functionJoystickKeys, IStore<State> store)
     {
         ApplicationState applicationState = store.GetState().ApplicationState;
         bool isAutoDetection = applicationState.JoystickKeyAssignmentSelectedDeviceType.Entity == JoystickKeyAssignmentDeviceType.AutoDetection;
@@ -150,7 +150,7 @@ public class DeviceMiddleware
                 IdentifyPovAction(joystick.CurrentPosition.Pov, functionJoystickKeys, store, storeJoystick);
             }
         }
-        if (isExistControledList)
+        if (isExistControlledList)
         {
             var (panParameter, tiltParameter, zoomParameter) = joystick.ToDirectionFromPosition(joystick.CurrentPosition);
             // Pan/tilt is sent when either axis moved since the last tick, or when the speed

@@ -232,13 +232,13 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
 
             // In non-custom mode every row is forced back to its default key and locked. Functions
             // absent from Assignments are skipped.
-            foreach (var defultAssignment in FunctionJoystickKeyAssignment.CreateDefalutAssignments(_deviceType))
+            foreach (var defaultAssignment in FunctionJoystickKeyAssignment.CreateDefalutAssignments(_deviceType))
             {
-                var assignment = _vm.Assignments.Where(a => a.Function == defultAssignment.Function).FirstOrDefault();
+                var assignment = _vm.Assignments.Where(a => a.Function == defaultAssignment.Function).FirstOrDefault();
                 if (assignment != null)
                 {
                     assignment.SettingList = GetSettingList(assignment.Function);
-                    assignment.Key = defultAssignment.Key;
+                    assignment.Key = defaultAssignment.Key;
                     // PreviousKey is synced with Key so the restored value counts as unchanged.
                     assignment.PreviousKey = assignment.Key;
                     assignment.IsError = false;

@@ -67,11 +67,11 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
         public void InitializeAssignments()
         {
             //機能割当とデフォルトのキー割当を表示
-            foreach (FunctionJoystickKeyAssignment defultAssignments in FunctionJoystickKeyAssignment.CreateDefalutAssignments(_deviceType))
+            foreach (FunctionJoystickKeyAssignment defaultAssignments in FunctionJoystickKeyAssignment.CreateDefalutAssignments(_deviceType))
             {
                 // Default entries with no matching row in Assignments are skipped, so a
                 // device-type default never adds rows.
-                ObservableFunctionJoystickKeyAssignment? assignment = _vm.Assignments.Where((a) => a.Function == defultAssignments.Function).FirstOrDefault();
+                ObservableFunctionJoystickKeyAssignment? assignment = _vm.Assignments.Where((a) => a.Function == defaultAssignments.Function).FirstOrDefault();
                 if (assignment is null)
                 {
                     continue;
@@ -80,7 +80,7 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                 //設定中の機能、または、空値もこの中に含まれる場合は、値を更新
                 assignment.SettingList = GetSettingList(assignment.Function);
                 //機能割当の値を更新
-                assignment.Key = defultAssignments.Key;
+                assignment.Key = defaultAssignments.Key;
                 // PreviousKey is set equal to the default key so that a later cancel or restore
                 // returns to the default rather than to an older value.
                 assignment.PreviousKey = assignment.Key;

@@ -199,16 +199,16 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                     restoreList.Add(otherPair.Sub);
                     break;
                 case PovErrorKind.CameraTargetCancelPov:
-                    AssignmentPair camaraPair = _cameraPovPair!;
+                    AssignmentPair cameraPair = _cameraPovPair!;
                     ObservableFunctionJoystickKeyAssignment cameraPairConflict = _otherAssignment!;
-                    camaraPair.Main.PreviousKey = camaraPair.Main.Key;
-                    camaraPair.Sub.PreviousKey = camaraPair.Sub.Key;
+                    cameraPair.Main.PreviousKey = cameraPair.Main.Key;
+                    cameraPair.Sub.PreviousKey = cameraPair.Sub.Key;
                     cameraPairConflict.Key = JoystickControllerValue.None;
                     cameraPairConflict.PreviousKey = cameraPairConflict.Key;
-                    camaraPair.Main.IsError = false;
+                    cameraPair.Main.IsError = false;
                     cameraPairConflict.IsError = false;
-                    restoreList.Add(camaraPair.Main);
-                    restoreList.Add(camaraPair.Sub);
+                    restoreList.Add(cameraPair.Main);
+                    restoreList.Add(cameraPair.Sub);
                     restoreList.Add(cameraPairConflict);
                     break;
                 case PovErrorKind.FocusTargetCancelPov:
@@ -291,15 +291,15 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                     changedPair.Sub.IsEditable = true;
                     break;
                 case PovErrorKind.CameraTargetCancelPov:
-                    AssignmentPair camaraPair = _cameraPovPair!;
+                    AssignmentPair cameraPair = _cameraPovPair!;
                     ObservableFunctionJoystickKeyAssignment cameraPairConflict = _otherAssignment!;
-                    camaraPair.Main.Key = camaraPair.Main.PreviousKey;
-                    camaraPair.Sub.Key = camaraPair.Sub.PreviousKey;
-                    camaraPair.Main.IsError = false;
+                    cameraPair.Main.Key = cameraPair.Main.PreviousKey;
+                    cameraPair.Sub.Key = cameraPair.Sub.PreviousKey;
+                    cameraPair.Main.IsError = false;
                     cameraPairConflict.IsError = false;
                     // The Sub was detached from POV in SetError. Here it becomes read-only again
                     // after its key is rolled back.
-                    camaraPair.Sub.IsEditable = false;
+                    cameraPair.Sub.IsEditable = false;
                     break;
                 case PovErrorKind.FocusTargetCancelPov:
                     AssignmentPair focusPair = _focusPovPair!;
@@ -347,8 +347,8 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                     }
                     // Presence is captured before clearing, so only rows that had a committed key
                     // are returned for restoring.
-                    bool isMainExsit = changedPair.Main.PreviousKey != JoystickControllerValue.None;
-                    bool isSubExsit = changedPair.Sub.PreviousKey != JoystickControllerValue.None;
+                    bool isMainExist = changedPair.Main.PreviousKey != JoystickControllerValue.None;
+                    bool isSubExist = changedPair.Sub.PreviousKey != JoystickControllerValue.None;
                     changedPair.Main.Key = JoystickControllerValue.None;
                     changedPair.Sub.Key = JoystickControllerValue.None;
                     changedPair.Main.PreviousKey = changedPair.Main.Key;
@@ -356,29 +356,29 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                     changedPair.Main.IsError = false;
                     otherPair.Main.IsError = false;
                     changedPair.Sub.IsEditable = true;
-                    if (isMainExsit)
+                    if (isMainExist)
                     {
                         restoreList.Add(changedPair.Main);
                     }
-                    if (isSubExsit)
+                    if (isSubExist)
                     {
                         restoreList.Add(changedPair.Sub);
                     }
                     break;
                 case PovErrorKind.CameraTargetCancelPov:
-                    AssignmentPair camaraPair = _cameraPovPair!;
+                    AssignmentPair cameraPair = _cameraPovPair!;
                     ObservableFunctionJoystickKeyAssignment cameraPairConflict = _otherAssignment!;
                     // The whole pair is cleared, not just Main, so a Sub is never left on POV
                     // without its Main. The other row keeps the key.
-                    camaraPair.Main.Key = JoystickControllerValue.None;
-                    camaraPair.Sub.Key = JoystickControllerValue.None;
-                    camaraPair.Main.PreviousKey = camaraPair.Main.Key;
-                    camaraPair.Sub.PreviousKey = camaraPair.Sub.Key;
-                    camaraPair.Main.IsError = false;
+                    cameraPair.Main.Key = JoystickControllerValue.None;
+                    cameraPair.Sub.Key = JoystickControllerValue.None;
+                    cameraPair.Main.PreviousKey = cameraPair.Main.Key;
+                    cameraPair.Sub.PreviousKey = cameraPair.Sub.Key;
+                    cameraPair.Main.IsError = false;
                     cameraPairConflict.IsError = false;
-                    camaraPair.Sub.IsEditable = true;
-                    restoreList.Add(camaraPair.Main);
-                    restoreList.Add(camaraPair.Sub);
+                    cameraPair.Sub.IsEditable = true;
+                    restoreList.Add(cameraPair.Main);
+                    restoreList.Add(cameraPair.Sub);
                     break;
                 case PovErrorKind.FocusTargetCancelPov:
                     AssignmentPair focusPair = _focusPovPair!;

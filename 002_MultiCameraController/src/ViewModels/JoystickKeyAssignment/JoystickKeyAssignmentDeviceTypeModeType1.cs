@@ -23,7 +23,7 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
         /// Pan, tilt and zoom accept any of the six single axes or None. Sliders are not offered
         /// here, unlike for PTZSpeed.
         /// </summary>
-        private static readonly JoystickKeyAssignmentFunctionValue _panTiltZoonFunctionValue = new(new List<JoystickControllerFunction>
+        private static readonly JoystickKeyAssignmentFunctionValue _panTiltZoomFunctionValue = new(new List<JoystickControllerFunction>
             {
                 JoystickControllerFunction.Pan, JoystickControllerFunction.Tilt, JoystickControllerFunction.Zoom,
             },
@@ -120,7 +120,7 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                 _notEditableFunctions,
                 new List<JoystickKeyAssignmentFunctionValue>
                 {
-                    _panTiltZoonFunctionValue, _ptzFunctionValue, _povFunctionValue,
+                    _panTiltZoomFunctionValue, _ptzFunctionValue, _povFunctionValue,
                     _otherFunctionValue,
                 });
         }

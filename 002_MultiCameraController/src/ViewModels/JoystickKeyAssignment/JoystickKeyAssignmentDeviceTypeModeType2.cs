@@ -25,7 +25,7 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
         /// Type 2 offers X, Y, Z and rotation Z for pan, tilt and zoom. Rotation X and Y are left
         /// out because they are combined for PTZSpeed.
         /// </summary>
-        private static readonly JoystickKeyAssignmentFunctionValue _panTiltZoonFunctionValue = new(
+        private static readonly JoystickKeyAssignmentFunctionValue _panTiltZoomFunctionValue = new(
             new List<JoystickControllerFunction>
             {
                 JoystickControllerFunction.Pan, JoystickControllerFunction.Tilt, JoystickControllerFunction.Zoom,
@@ -116,7 +116,7 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                 _notEditableFunctions,
                 new List<JoystickKeyAssignmentFunctionValue>
                 {
-                    _panTiltZoonFunctionValue, _ptzFunctionValue, _povFunctionValue,
+                    _panTiltZoomFunctionValue, _ptzFunctionValue, _povFunctionValue,
                     _otherFunctionValue,
                 });
         }

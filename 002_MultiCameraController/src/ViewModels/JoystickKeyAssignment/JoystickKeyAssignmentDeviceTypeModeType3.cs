@@ -24,7 +24,7 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
         /// Pan, tilt and zoom may use X, Y and rotation X and Y. Z and rotation Z are kept out
         /// because PTZSpeed uses them as a pair.
         /// </summary>
-        private static readonly JoystickKeyAssignmentFunctionValue _panTiltZoonFunctionValue = new(
+        private static readonly JoystickKeyAssignmentFunctionValue _panTiltZoomFunctionValue = new(
             new List<JoystickControllerFunction>
             {
                 JoystickControllerFunction.Pan, JoystickControllerFunction.Tilt, JoystickControllerFunction.Zoom,
@@ -116,7 +116,7 @@ namespace MultiCameraController.ViewModels.JoystickKeyAssignment
                 _notEditableFunctions,
                 new List<JoystickKeyAssignmentFunctionValue>
                 {
-                    _panTiltZoonFunctionValue, _ptzFunctionValue, _povFunctionValue,
+                    _panTiltZoomFunctionValue, _ptzFunctionValue, _povFunctionValue,
                     _otherFunctionValue,
                 });
         }
