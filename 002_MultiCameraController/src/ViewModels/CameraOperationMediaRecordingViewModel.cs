@@ -243,8 +243,7 @@ namespace MultiCameraController.ViewModels
         {
             // A null value from a three-state toggle is ignored, and nothing is dispatched.
             if (mode == null) { return; }
-            // true maps to 1 and false maps to 0 before the cast to MediaRecordingCommand.
-            _store.Dispatch(new RecordingCommandChangedAction { Mode = (MediaRecordingCommand)(mode.Value ? 1 : 0) });
+            _store.Dispatch(new RecordingCommandChangedAction { Mode = mode.Value ? MediaRecordingCommand.On : MediaRecordingCommand.Off });
         }
     }
 }
