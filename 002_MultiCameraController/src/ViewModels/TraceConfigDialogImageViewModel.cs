@@ -192,8 +192,8 @@ namespace MultiCameraController.ViewModels
                                         // casts to int happen before the multiply, so sub-pixel
                                         // positions are dropped, and an area width or height under
                                         // 1 makes the division throw.
-                                        focusframe.XPosition = (int)info.Position.X * 10000 / (int)info.ImageSize.Width;
-                                        focusframe.YPosition = (int)info.Position.Y * 10000 / (int)info.ImageSize.Height;
+                                        focusframe.XPosition = (int)info.Position.X * Crop.RelativeRange / (int)info.ImageSize.Width;
+                                        focusframe.YPosition = (int)info.Position.Y * Crop.RelativeRange / (int)info.ImageSize.Height;
                                         focusframe.Width = TouchFocusFrameWidth;
                                         focusframe.Height = TouchFocusFrameHeight;
                                         DrawTouchFocusFrame(focusframe);
@@ -341,26 +341,26 @@ namespace MultiCameraController.ViewModels
         /// Positions are in 0..10000 of the clicked area. The ints are truncated before scaling,
         /// and an area width or height of zero throws.
         /// </summary>
-        private void DispatchTouchFocusClickedAction(ClickedInfo clickedInf)
+        private void DispatchTouchFocusClickedAction(ClickedInfo clickedInfo)
         {
             _store.Dispatch(
             new TouchFocusClickedAction
             {
-                MacAddress = clickedInf.MacAddress,
+                MacAddress = clickedInfo.MacAddress,
                         
-                XPosition = (int)clickedInf.Position.X * 10000 / (int)clickedInf.ImageSize.Width,
-                YPosition = (int)clickedInf.Position.Y * 10000 / (int)clickedInf.ImageSize.Height
+                XPosition = (int)clickedInfo.Position.X * Crop.RelativeRange / (int)clickedInfo.ImageSize.Width,
+                YPosition = (int)clickedInfo.Position.Y * Crop.RelativeRange / (int)clickedInfo.ImageSize.Height
             });
         }
-        private void DispatchFocusGuideClickedAction(ClickedInfo clickedInf)
+        private void DispatchFocusGuideClickedAction(ClickedInfo clickedInfo)
         {
             _store.Dispatch(
             new FocusGuideClickedAction
             {
-                MacAddress = clickedInf.MacAddress,
+                MacAddress = clickedInfo.MacAddress,
 
-                XPosition = (int)clickedInf.Position.X * 10000 / (int)clickedInf.ImageSize.Width,
-                YPosition = (int)clickedInf.Position.Y * 10000 / (int)clickedInf.ImageSize.Height
+                XPosition = (int)clickedInfo.Position.X * Crop.RelativeRange / (int)clickedInfo.ImageSize.Width,
+                YPosition = (int)clickedInfo.Position.Y * Crop.RelativeRange / (int)clickedInfo.ImageSize.Height
             });
         }
         /// <summary>
@@ -914,14 +914,14 @@ namespace MultiCameraController.ViewModels
                 Camera?.StartTouchFocusDraw();
             }
         }
-        private void DispatchFocusTrackingClickedAction(bool isFocusTracking, ClickedInfo clickedInf)
+        private void DispatchFocusTrackingClickedAction(bool isFocusTracking, ClickedInfo clickedInfo)
         {
             if (isFocusTracking)
             {
                 _store.Dispatch(
                 new StopFocusTrackingClickedAction
                 {
-                    MacAddress = clickedInf.MacAddress
+                    MacAddress = clickedInfo.MacAddress
                 });
             }
             else
@@ -930,20 +930,20 @@ namespace MultiCameraController.ViewModels
                 // selected for that camera is used instead. hasPeopleCatch is null when the clicked
                 // camera has no information entry, and then .Value throws.
                 FocusDetectState detectmode = FocusDetectState.FaceCatch;
-                KeyValuePair<string, CameraInformation> informationEntry = _store.GetState().InformationState.CameraInformationTable.SingleOrDefault(c => c.Key == clickedInf.MacAddress);
+                KeyValuePair<string, CameraInformation> informationEntry = _store.GetState().InformationState.CameraInformationTable.SingleOrDefault(c => c.Key == clickedInfo.MacAddress);
                 bool? hasPeopleCatch = informationEntry.Value?.FocusDetectList.Entity.Contains(FocusDetectState.PeopleCatch);
                 if (hasPeopleCatch.Value)
                 {
                     // Single throws unless exactly one camera in the list has this address.
-                    Camera camera = _store.GetState().ApplicationState.CameraList.Entity.Single(c => c.MacAddress == clickedInf.MacAddress);
+                    Camera camera = _store.GetState().ApplicationState.CameraList.Entity.Single(c => c.MacAddress == clickedInfo.MacAddress);
                     detectmode = camera.FocusSubModeSelected;
                 }
                 _store.Dispatch(
                 new StartFocusTrackingClickedAction
                 {
-                    MacAddress = clickedInf.MacAddress,
-                    XPosition = (int)clickedInf.Position.X * 10000 / (int)clickedInf.ImageSize.Width,
-                    YPosition = (int)clickedInf.Position.Y * 10000 / (int)clickedInf.ImageSize.Height,
+                    MacAddress = clickedInfo.MacAddress,
+                    XPosition = (int)clickedInfo.Position.X * Crop.RelativeRange / (int)clickedInfo.ImageSize.Width,
+                    YPosition = (int)clickedInfo.Position.Y * Crop.RelativeRange / (int)clickedInfo.ImageSize.Height,
                     FocusDetectMode = detectmode
                 });
             }
