@@ -806,9 +806,9 @@ namespace MultiCameraController.ViewModels
                     // Width. For example, with WidthMax 1920, WidthMin 480 and Width 960, the
                     // slider runs from 1.0 to 4.0 and sits at 2.0. A narrower crop gives a larger
                     // value.
-                    double minMagnification = ( (double)crop.WidthMax / (double)crop.WidthMax );
-                    double currentMagnification = (double)crop.WidthMax / (double)crop.Width;
-                    double maxMagnification = ( (double)crop.WidthMax / (double)crop.WidthMin );
+                    double minMagnification = (double)crop.WidthMax / crop.WidthMax;
+                    double currentMagnification = (double)crop.WidthMax / crop.Width;
+                    double maxMagnification = (double)crop.WidthMax / crop.WidthMin;
 
                     // The ratio built from WidthMax goes to the slider minimum and the ratio built
                     // from WidthMin goes to the maximum, so the minimum stays at or below the

@@ -866,9 +866,9 @@ namespace MultiCameraController.ViewModels
                 // Width 960 and WidthMin 480 give min 1.0, current 2.0 and max 4.0. A WidthMin or
                 // Width of zero yields infinity rather than an exception, because the division is
                 // done in double.
-                var min = (double)crop.WidthMax / (double)crop.WidthMax;
-                var current = (double)crop.WidthMax / (double)crop.Width;
-                var max = (double)crop.WidthMax / (double)crop.WidthMin;
+                var min = (double)crop.WidthMax / crop.WidthMax;
+                var current = (double)crop.WidthMax / crop.Width;
+                var max = (double)crop.WidthMax / crop.WidthMin;
 
                 CropScaleMinValue = min;
                 CropScaleMaxValue = max;
