@@ -264,11 +264,11 @@ namespace CameraDiscoveryCore.Models.Middlewares
         /// <summary>
         /// Model name delete from TXT keys.
         /// </summary>
-        private string DiscardAllNamesExceptIpStreaming(string? modelName, string? vender)
+        private string DiscardAllNamesExceptIpStreaming(string? modelName, string? vendor)
         {
             // Vendor must match exactly, case included; otherwise the model is blanked, which
             // later drops the whole record.
-            if (modelName == null || vender != IdentifierTarget)
+            if (modelName == null || vendor != IdentifierTarget)
             {
                 return string.Empty;
             }
